@@ -1,0 +1,258 @@
+using Peldenor.Devices;
+using Peldenor.Devices.Products.PX409RS485;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Ports;
+using System.Threading.Tasks;
+
+namespace Peldenor.RS485DeviceWizard.Services
+{
+    public class RS485DeviceService : IRS485DeviceService
+    {
+        public RS485DeviceService()
+        {
+            AddressesInUse = new HashSet<int>();
+        }
+
+        public string LogFilePath { get { return logFilePath; } }
+        public ISet<int> AddressesInUse { get; private set; }
+
+        /// <summary>
+        /// Detects all supported RS485 devices attached to the system.
+        /// When no resource name is given, every serial port is searched.
+        /// </summary>
+        /// <param name="resourceName">Serial port to search, or null/empty to search all ports.</param>
+        /// <returns></returns>
+        public IEnumerable<DetectedRS485Info> DetectRS485Devices(string resourceName)
+        {
+            Debug.Assert(AddressesInUse != null);
+
+            // clear the address in use since we are detecting again
+            // this method is intended to be a forward enumerator and supply results asap.
+            AddressesInUse.Clear();
+
+            if (String.IsNullOrEmpty(resourceName))
+            {
+                foreach (var portName in SerialPort.GetPortNames())
+                {
+                    foreach (var result in DetectRS485Devices(portName))
+                    {
+                        AddressesInUse.Add(result.UnitAddress);
+                        yield return result;
+                    }
+                }
+            }
+            else
+            {
+                using (var bus = new PX409RS485Bus())
+                {
+                    bus.Initialize(resourceName);
+
+                    var detectedUnaddressedDevice = bus.DetectUnaddressedDevice();
+                    if (detectedUnaddressedDevice != null)
+                    {
+                        string serialNumber = null;
+                        byte unitAddress;
+                        using (detectedUnaddressedDevice)
+                        {
+                            detectedUnaddressedDevice.Initialize();
+                            serialNumber = detectedUnaddressedDevice.SerialNumber;
+                            unitAddress = detectedUnaddressedDevice.UnitAddress;
+                        }
+                        AddressesInUse.Add(unitAddress);
+                        yield return new DetectedRS485Info
+                        {
+                            PortName = resourceName,
+                            SerialNumber = serialNumber,
+                            UnitAddress = unitAddress,
+                            IsStandalone = true
+                        };
+                    }
+                    else
+                    {
+                        foreach (var detectedDevice in bus.DetectDevices())
+                        {
+                            string serialNumber = null;
+                            using (detectedDevice)
+                            {
+                                detectedDevice.Initialize();
+                                serialNumber = detectedDevice.SerialNumber;
+                            }
+                            AddressesInUse.Add(detectedDevice.UnitAddress);
+                            yield return new DetectedRS485Info
+                            {
+                                PortName = resourceName,
+                                SerialNumber = serialNumber,
+                                UnitAddress = detectedDevice.UnitAddress,
+                                IsStandalone = false
+                            };
+                        }
+                    }
+                };
+            }
+        }
+
+        public PX409RS485Configuration ReadConfiguration(DetectedRS485Info detectedInfo)
+        {
+            using (var bus = new PX409RS485Bus())
+            {
+                bus.Initialize(detectedInfo.PortName, driverSetup: "DriverSetup=visa=false");
+                if (detectedInfo.IsStandalone)
+                {
+                    using (var device = bus.DetectUnaddressedDevice())
+                    {
+                        if (device == null)
+                        {
+                            throw new InvalidOperationException(
+                                String.Format("Unable to detect device on {0} at address {1}",
+                                    detectedInfo.PortName,
+                                    detectedInfo.UnitAddress));
+                        }
+
+                        device.Initialize();
+                        var result = new PX409RS485Configuration
+                        {
+                            UnitAddress = detectedInfo.UnitAddress,
+                            RSMode = device.RSMode,
+                            IsAnalogOutputEnabled = device.IsAnalogOutputEnabled
+                        };
+                        // switch to dominant mode to read the termination resistor status
+                        device.Protocol.WriteRSMode(PX409RS485Protocol.RSMode.Dominant);
+                        result.IsTerminalResistorEnabled = device.Protocol.ReadTerminationResistorStatus((byte)result.UnitAddress);
+                        device.Protocol.WriteRSMode((byte)result.UnitAddress, result.RSMode);
+                        return result;
+                    }
+                }
+                else
+                {
+                    using (var device = bus.DetectAddressedDevice((byte)detectedInfo.UnitAddress))
+                    {
+                        if (device == null)
+                        {
+                            throw new InvalidOperationException(
+                                String.Format("Unable to detect device on {0} at address {1}",
+                                    detectedInfo.PortName,
+                                    detectedInfo.UnitAddress));
+                        }
+                        device.Initialize();
+                        return new PX409RS485Configuration
+                        {
+                            UnitAddress = detectedInfo.UnitAddress,
+                            RSMode = device.RSMode,
+                            IsAnalogOutputEnabled = device.IsAnalogOutputEnabled,
+                            IsTerminalResistorEnabled = device.IsTerminationResistorEnabled
+                        };
+                    }
+                }
+            }
+        }
+        public Task WriteConfiguration(DetectedRS485Info detectedInfo,
+                                       PX409RS485Configuration px409Configuration,
+                                       Action<int, string> progressChangedHandler,
+                                       bool writeToLog)
+        {
+            var task = new Task(() =>
+            {
+                using (var bus = new PX409RS485Bus())
+                {
+                    progressChangedHandler(15, "Initializing serial port.");
+                    bus.Initialize(detectedInfo.PortName);
+
+                    if (detectedInfo.IsStandalone)
+                    {
+                        using (var device = bus.DetectUnaddressedDevice())
+                        {
+                            progressChangedHandler(45, "Initializing device communication.");
+                            if (device == null)
+                            {
+                                throw new InvalidOperationException(
+                                    String.Format("Unable to communicate with device on {0} at address {1}",
+                                        detectedInfo.PortName,
+                                        detectedInfo.UnitAddress));
+                            }
+                            device.Initialize();
+                            progressChangedHandler(65, "Writing configuration to device.");
+                            device.IsAnalogOutputEnabled = px409Configuration.IsAnalogOutputEnabled;
+                            progressChangedHandler(85, "Writing address to device.");
+                            int lastAddress = device.UnitAddress;
+                            device.UnitAddress = (byte)px409Configuration.UnitAddress;
+                            detectedInfo.UnitAddress = device.UnitAddress;
+                            if (lastAddress != device.UnitAddress)
+                            {
+                                AddressesInUse.Remove(lastAddress);
+                                AddressesInUse.Add(device.UnitAddress);
+                            }
+
+                            if (px409Configuration.RSMode == PX409RS485Protocol.RSMode.Dominant)
+                            {
+                                progressChangedHandler(95, "Updating RSMode");
+                                device.Protocol.WriteRSMode(px409Configuration.RSMode);
+                                if (px409Configuration.RSMode == PX409RS485Protocol.RSMode.Dominant)
+                                {
+                                    detectedInfo.IsStandalone = false;
+
+                                    device.Protocol.WriteTerminationResistorStatus(device.UnitAddress,
+                                        px409Configuration.IsTerminalResistorEnabled);
+                                    return;
+                                }
+                            }
+                            else
+                            {
+                                device.Protocol.WriteRSMode(PX409RS485Protocol.RSMode.Dominant);
+                                device.Protocol.WriteTerminationResistorStatus(device.UnitAddress,
+                                    px409Configuration.IsTerminalResistorEnabled);
+                                device.Protocol.WriteRSMode(device.UnitAddress, px409Configuration.RSMode);
+                            }
+                        }
+                    }
+                    else
+                    {
+                        using (
+                            var device = bus.DetectAddressedDevice((byte)detectedInfo.UnitAddress))
+                        {
+                            progressChangedHandler(45, "Initializing device communication.");
+                            if (device == null)
+                            {
+                                throw new InvalidOperationException(
+                                    String.Format("Unable to communicate with device on {0} at address {1}",
+                                        detectedInfo.PortName,
+                                        detectedInfo.UnitAddress));
+                            }
+                            device.Initialize();
+                            progressChangedHandler(65, "Writing configuration to device.");
+                            device.IsAnalogOutputEnabled = px409Configuration.IsAnalogOutputEnabled;
+                            device.IsTerminationResistorEnabled = px409Configuration.IsTerminalResistorEnabled;
+                            progressChangedHandler(85, "Writing address to device.");
+                            int lastAddress = device.UnitAddress;
+                            device.UnitAddress = (byte)px409Configuration.UnitAddress;
+                            detectedInfo.UnitAddress = device.UnitAddress;
+                            if (lastAddress != device.UnitAddress)
+                            {
+                                AddressesInUse.Remove(lastAddress);
+                                AddressesInUse.Add(device.UnitAddress);
+                            }
+                            progressChangedHandler(95, "Updating RSMode");
+
+                            device.Protocol.WriteRSMode(device.UnitAddress, px409Configuration.RSMode);
+
+                            if (px409Configuration.RSMode == PX409RS485Protocol.RSMode.NonDominant)
+                            {
+                                detectedInfo.IsStandalone = true;
+                            }
+                        }
+                    }
+                }
+            });
+            task.Start();
+            return task;
+        }
+
+        private static string logFilePath =
+            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                            "Peldenor",
+                            "USBH Application",
+                            "rs485_device_wizard.log");
+    }
+}
