@@ -12,6 +12,19 @@ namespace Peldenor.Measurements {
         Vacuum,
         CompoundGauge,
         SealedGauge,
-        VentedGauge
+        VentedGauge,
+        SealedDifferential,
+        PositiveDifferential,
+        NegativeDifferential,
+        CompoundPressure,
+        DifferentialPressure,
+        Atmospheric,
+        BottomPortVacuum,
+        Unknown,
+        BarometricGauge,
+        CalibratedGauge,
+        Barometric,
+        Zero,
+        Weighted
     }
 }

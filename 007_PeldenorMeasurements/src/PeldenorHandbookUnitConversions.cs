@@ -18,7 +18,7 @@ namespace Peldenor.Measurements {
 					conversionList.Add(new UnitConversion(Uom.InchesOfMercuryAt0C, Uom.Pascal, 3386.39));
 					conversionList.Add(new UnitConversion(Uom.InchesOfWaterAt4C, Uom.Pascal, 249.08));
 					conversionList.Add(new UnitConversion(Uom.FeetOfWaterAt4C, Uom.Pascal, 2989));
-					conversionList.Add(new UnitConversion(Uom.MillimetersOfWaterAt4C, Uom.Pascal, 9806.4));
+					conversionList.Add(new UnitConversion(Uom.MillimetersOfWaterAt4C, Uom.Pascal, 9.8064));
 
 					conversionList.AddWithSIPrefixes(new UnitConversion(Uom.Newton));
 					conversionList.AddWithSIPrefixes(new UnitConversion(Uom.GramForce, Uom.Newton, 0.0098067));

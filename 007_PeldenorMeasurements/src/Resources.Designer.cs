@@ -93,11 +93,74 @@ namespace Peldenor.Measurements {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to ATM.
+        /// </summary>
+        internal static string Pressure_Type_Atmospheric_Abbreviation {
+            get {
+                return ResourceManager.GetString("Pressure_Type_Atmospheric_Abbreviation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to BG.
+        /// </summary>
+        internal static string Pressure_Type_BarometricGauge_Abbreviation {
+            get {
+                return ResourceManager.GetString("Pressure_Type_BarometricGauge_Abbreviation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to B.
+        /// </summary>
+        internal static string Pressure_Type_Barometric_Abbreviation {
+            get {
+                return ResourceManager.GetString("Pressure_Type_Barometric_Abbreviation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to BV.
+        /// </summary>
+        internal static string Pressure_Type_BottomPortVacuum_Abbreviation {
+            get {
+                return ResourceManager.GetString("Pressure_Type_BottomPortVacuum_Abbreviation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to CalG.
+        /// </summary>
+        internal static string Pressure_Type_CalibratedGauge_Abbreviation {
+            get {
+                return ResourceManager.GetString("Pressure_Type_CalibratedGauge_Abbreviation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to CG.
         /// </summary>
         internal static string Pressure_Type_CompoundGauge_Abbreviation {
             get {
                 return ResourceManager.GetString("Pressure_Type_CompoundGauge_Abbreviation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to CP.
+        /// </summary>
+        internal static string Pressure_Type_CompoundPressure_Abbreviation {
+            get {
+                return ResourceManager.GetString("Pressure_Type_CompoundPressure_Abbreviation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to DP.
+        /// </summary>
+        internal static string Pressure_Type_DifferentialPressure_Abbreviation {
+            get {
+                return ResourceManager.GetString("Pressure_Type_DifferentialPressure_Abbreviation", resourceCulture);
             }
         }
         
@@ -120,11 +183,47 @@ namespace Peldenor.Measurements {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to ND.
+        /// </summary>
+        internal static string Pressure_Type_NegativeDifferential_Abbreviation {
+            get {
+                return ResourceManager.GetString("Pressure_Type_NegativeDifferential_Abbreviation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to PD.
+        /// </summary>
+        internal static string Pressure_Type_PositiveDifferential_Abbreviation {
+            get {
+                return ResourceManager.GetString("Pressure_Type_PositiveDifferential_Abbreviation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to SD.
+        /// </summary>
+        internal static string Pressure_Type_SealedDifferential_Abbreviation {
+            get {
+                return ResourceManager.GetString("Pressure_Type_SealedDifferential_Abbreviation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to SG.
         /// </summary>
         internal static string Pressure_Type_SealedGauge_Abbreviation {
             get {
                 return ResourceManager.GetString("Pressure_Type_SealedGauge_Abbreviation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to U.
+        /// </summary>
+        internal static string Pressure_Type_Unknown_Abbreviation {
+            get {
+                return ResourceManager.GetString("Pressure_Type_Unknown_Abbreviation", resourceCulture);
             }
         }
         
@@ -143,6 +242,24 @@ namespace Peldenor.Measurements {
         internal static string Pressure_Type_VentedGauge_Abbreviation {
             get {
                 return ResourceManager.GetString("Pressure_Type_VentedGauge_Abbreviation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to W.
+        /// </summary>
+        internal static string Pressure_Type_Weighted_Abbreviation {
+            get {
+                return ResourceManager.GetString("Pressure_Type_Weighted_Abbreviation", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Z.
+        /// </summary>
+        internal static string Pressure_Type_Zero_Abbreviation {
+            get {
+                return ResourceManager.GetString("Pressure_Type_Zero_Abbreviation", resourceCulture);
             }
         }
         

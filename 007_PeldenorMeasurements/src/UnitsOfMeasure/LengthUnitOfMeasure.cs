@@ -292,5 +292,85 @@ namespace Peldenor.Measurements.UnitsOfMeasure
             => InitializeResourceNames("Length", "Meter", "Yocto");
     }
 
+    /// <summary>
+    /// Represents the Yottameter UnitOfMeasure.
+    /// </summary>
+    [DataContract]
+    public class YottameterUnitOfMeasure : UnitOfMeasureBase
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="YottameterUnitOfMeasure"/>.
+        /// </summary>
+        public YottameterUnitOfMeasure() : base("Length", "Meter", "Yotta") { }
+        
+        [OnDeserializing]
+        private void DeserializationInitializer(StreamingContext ctx)
+            => InitializeResourceNames("Length", "Meter", "Yotta");
+    }
+
+    /// <summary>
+    /// Represents the Zeptometer UnitOfMeasure.
+    /// </summary>
+    [DataContract]
+    public class ZeptometerUnitOfMeasure : UnitOfMeasureBase
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ZeptometerUnitOfMeasure"/>.
+        /// </summary>
+        public ZeptometerUnitOfMeasure() : base("Length", "Meter", "Zepto") { }
+        
+        [OnDeserializing]
+        private void DeserializationInitializer(StreamingContext ctx)
+            => InitializeResourceNames("Length", "Meter", "Zepto");
+    }
+
+    /// <summary>
+    /// Represents the Zettameter UnitOfMeasure.
+    /// </summary>
+    [DataContract]
+    public class ZettameterUnitOfMeasure : UnitOfMeasureBase
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ZettameterUnitOfMeasure"/>.
+        /// </summary>
+        public ZettameterUnitOfMeasure() : base("Length", "Meter", "Zetta") { }
+        
+        [OnDeserializing]
+        private void DeserializationInitializer(StreamingContext ctx)
+            => InitializeResourceNames("Length", "Meter", "Zetta");
+    }
+
+    /// <summary>
+    /// Represents the Foot UnitOfMeasure.
+    /// </summary>
+    [DataContract]
+    public class FootUnitOfMeasure : UnitOfMeasureBase
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="FootUnitOfMeasure"/>.
+        /// </summary>
+        public FootUnitOfMeasure() : base("Length", "Foot") { }
+        
+        [OnDeserializing]
+        private void DeserializationInitializer(StreamingContext ctx)
+            => InitializeResourceNames("Length", "Foot");
+    }
+
+    /// <summary>
+    /// Represents the Inch UnitOfMeasure.
+    /// </summary>
+    [DataContract]
+    public class InchUnitOfMeasure : UnitOfMeasureBase
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="InchUnitOfMeasure"/>.
+        /// </summary>
+        public InchUnitOfMeasure() : base("Length", "Inch") { }
+        
+        [OnDeserializing]
+        private void DeserializationInitializer(StreamingContext ctx)
+            => InitializeResourceNames("Length", "Inch");
+    }
+
     #endregion
 }
