@@ -52,7 +52,7 @@ namespace Peldenor.Devices.IO.Ftd2xx
                 if (!Simulate)
                 {
                     FTStatus status = NativeMethods.FT_GetLatencyTimer(handle, out value);
-                    if (status != FTStatus.OK)
+                    if (status != FTStatus.Ok)
                         throw new Ftd2xxException("FTDI Error: " + status);
                 }
                 return value;
@@ -67,7 +67,7 @@ namespace Peldenor.Devices.IO.Ftd2xx
                 if (!Simulate)
                 {
                     FTStatus status = NativeMethods.FT_SetLatencyTimer(handle, value);
-                    if (status != FTStatus.OK)
+                    if (status != FTStatus.Ok)
                         throw new Ftd2xxException("FTDI Error: " + status);
                 }
             }
@@ -102,7 +102,7 @@ namespace Peldenor.Devices.IO.Ftd2xx
                 FTStatus status = NativeMethods.FT_OpenEx(locationId,
                     NativeMethods.FtdiOpenExFlags.FT_OPEN_BY_LOCATION, out handle);
 
-                if (status != FTStatus.OK)
+                if (status != FTStatus.Ok)
                     throw new Ftd2xxException(string.Concat("FTDI Error - Open (", Node.ResourceName, "): ", status));
             }
             else
@@ -111,7 +111,7 @@ namespace Peldenor.Devices.IO.Ftd2xx
                 FTStatus status = NativeMethods.FT_OpenEx(Node.SerialNumber,
                     NativeMethods.FtdiOpenExFlags.FT_OPEN_BY_SERIAL_NUMBER, out handle);
 
-                if (status != FTStatus.OK)
+                if (status != FTStatus.Ok)
                     throw new Ftd2xxException(string.Concat("FTDI Error - Open (", Node.ResourceName, "): ", status));
             }
         }
@@ -126,7 +126,7 @@ namespace Peldenor.Devices.IO.Ftd2xx
                 return "COM99";
             uint portNumber;
             FTStatus status = NativeMethods.FT_GetComPortNumber(handle, out portNumber);
-            if (status != FTStatus.OK)
+            if (status != FTStatus.Ok)
                 throw new Ftd2xxException("FTDI Error: " + status);
             if (portNumber == uint.MaxValue)
                 return null;
@@ -159,7 +159,7 @@ namespace Peldenor.Devices.IO.Ftd2xx
         public void CyclePort()
         {
             FTStatus status = NativeMethods.FT_CyclePort(handle);
-            if (status != FTStatus.OK)
+            if (status != FTStatus.Ok)
                 throw new Ftd2xxException("FTDI Error: " + status);
 
             Close();
@@ -168,7 +168,7 @@ namespace Peldenor.Devices.IO.Ftd2xx
         public void SetBaudRate(int baudRate)
         {
             FTStatus status = NativeMethods.FT_SetBaudRate(handle, unchecked((uint)baudRate));
-            if (status != FTStatus.OK)
+            if (status != FTStatus.Ok)
                 throw new Ftd2xxException("FTDI Error: " + status);
         }
 
@@ -194,7 +194,7 @@ namespace Peldenor.Devices.IO.Ftd2xx
                 throw new ArgumentException("Invalid parity for an FTDI device");
 
             FTStatus status = NativeMethods.FT_SetDataCharacteristics(handle, ftWordLength, ftStopBits, ftParity);
-            if (status != FTStatus.OK)
+            if (status != FTStatus.Ok)
                 throw new Ftd2xxException("FTDI Error: " + status);
         }
 
@@ -222,7 +222,7 @@ namespace Peldenor.Devices.IO.Ftd2xx
             }
 
             FTStatus status = NativeMethods.FT_SetFlowControl(handle, ftFlowControl, 0, 0);
-            if (status != FTStatus.OK)
+            if (status != FTStatus.Ok)
                 throw new Ftd2xxException("FTDI Error: " + status);
         }
 
@@ -234,7 +234,7 @@ namespace Peldenor.Devices.IO.Ftd2xx
                 throw new ArgumentException("Tranfer size must be a multiple of 64", "outTransferSize");
 
             FTStatus status = NativeMethods.FT_SetUSBParameters(handle, unchecked((uint) inTransferSize), unchecked((uint)outTransferSize));
-            if (status != FTStatus.OK)
+            if (status != FTStatus.Ok)
                 throw new Ftd2xxException("FTDI Error: " + status);
         }
 
@@ -242,7 +242,7 @@ namespace Peldenor.Devices.IO.Ftd2xx
         {
             FTStatus status = NativeMethods.FT_SetTimeouts(handle, unchecked((uint) readTimeout),
                                                        unchecked((uint) writeTimeout));
-            if (status != FTStatus.OK)
+            if (status != FTStatus.Ok)
                 throw new Ftd2xxException("FTDI Error: " + status);
         }
 
@@ -251,7 +251,7 @@ namespace Peldenor.Devices.IO.Ftd2xx
             var buffer = new byte[1];
             uint numBytesReturned;
             FTStatus status = NativeMethods.FT_Read(handle, buffer, 1, out numBytesReturned);
-            if (status != FTStatus.OK)
+            if (status != FTStatus.Ok)
                 throw new Ftd2xxException("FTDI Error: " + status);
             if (numBytesReturned == 0)
                 return -1;
@@ -260,9 +260,9 @@ namespace Peldenor.Devices.IO.Ftd2xx
 
         public int ReadBytes(byte[] buffer, int count)
         {
-            ushort bytesAvailable;
+            uint bytesAvailable;
             FTStatus status = NativeMethods.FT_GetQueueStatusEx(handle, out bytesAvailable);
-            if (status != FTStatus.OK)
+            if (status != FTStatus.Ok)
                 throw new Ftd2xxException("FTDI Error: " + status);
 
             uint bytesToRead = unchecked((uint)Math.Min(count, bytesAvailable));
@@ -277,7 +277,7 @@ namespace Peldenor.Devices.IO.Ftd2xx
 
             uint numBytesReturned;
             status = NativeMethods.FT_Read(handle, buffer, bytesToRead, out numBytesReturned);
-            if (status != FTStatus.OK)
+            if (status != FTStatus.Ok)
                 throw new Ftd2xxException("FTDI Error: " + status);
 
             return unchecked((int)numBytesReturned);
@@ -288,7 +288,7 @@ namespace Peldenor.Devices.IO.Ftd2xx
         {
             uint numBytesWritten;
             FTStatus status = NativeMethods.FT_Write(handle, buffer, unchecked((uint)count), out numBytesWritten);
-            if (status != FTStatus.OK)
+            if (status != FTStatus.Ok)
                 throw new Ftd2xxException("FTDI Error: " + status);
 
             return unchecked((int) numBytesWritten);
@@ -320,7 +320,7 @@ namespace Peldenor.Devices.IO.Ftd2xx
                 return;
             uint libraryVersion;
             FTStatus status = NativeMethods.FT_GetLibraryVersion(out libraryVersion);
-            if (status != FTStatus.OK)
+            if (status != FTStatus.Ok)
                 throw new Ftd2xxException("FTDI Error: " + status);
 
             if (libraryVersion < 0x00030000)
@@ -328,7 +328,7 @@ namespace Peldenor.Devices.IO.Ftd2xx
                 NativeMethods.FTProgramData data = eeprom.GetProgramData().ProgramData;
                 Tracing.DeviceSource.TraceInformation("FTDI ({0}) - Writing FT232R EEPROM program data ({1})", TracingId, data.serialNumber);
                 status = NativeMethods.FT_EE_Program(handle, ref data);
-                if (status != FTStatus.OK)
+                if (status != FTStatus.Ok)
                     throw new Ftd2xxException("FTDI Error: " + status);
 
             }
@@ -338,7 +338,7 @@ namespace Peldenor.Devices.IO.Ftd2xx
                 Tracing.DeviceSource.TraceInformation("FTDI ({0}) - Writing FT232R EEPROM ({1})", TracingId, eeprom.SerialNumber);
                 status = NativeMethods.FT_EEPROM_Program(handle, ref ftEeprom232R, unchecked((uint)Marshal.SizeOf(ftEeprom232R)),
                     eeprom.Manufacturer, eeprom.ManufacturerId, eeprom.Description, eeprom.SerialNumber);
-                if (status != FTStatus.OK)
+                if (status != FTStatus.Ok)
                     throw new Ftd2xxException("FTDI Error: " + status);
             }
         }
@@ -354,7 +354,7 @@ namespace Peldenor.Devices.IO.Ftd2xx
 
             TraceVerboseFtdiEvent("FTDI ({0}) - Reading FT232R EEPROM", TracingId);
             FTStatus status = NativeMethods.FT_EEPROM_Read(handle, ref eeprom, unchecked((uint) Marshal.SizeOf(eeprom)), manufacturer, manufacturerId, description, serialNumber);
-            if (status != FTStatus.OK)
+            if (status != FTStatus.Ok)
                 throw new Ftd2xxException("FTDI Error: " + status);
             return new FT232REeprom(eeprom, manufacturer.ToString(), manufacturerId.ToString(), description.ToString(), serialNumber.ToString());
         }

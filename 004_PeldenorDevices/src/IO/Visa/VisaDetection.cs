@@ -24,6 +24,9 @@ namespace Peldenor.Devices.IO.Visa
                 if (!isVisaAvailable.HasValue)
                 {
                     isVisaAvailable = false;
+                    // COM activation exists only under the .NET Framework on Windows; under Mono it aborts the runtime.
+                    if (Environment.OSVersion.Platform != PlatformID.Win32NT || Type.GetType("Mono.Runtime") != null)
+                        return false;
                     try
                     {
                         ResourceManager resourceManager 

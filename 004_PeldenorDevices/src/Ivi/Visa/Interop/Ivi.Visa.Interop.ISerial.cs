@@ -12,5 +12,17 @@ namespace Ivi.Visa.Interop
     {
         [DispId(1610743809)]
         int BaudRate { get; set; }
+
+        short DataBits { get; set; }
+
+        SerialParity Parity { get; set; }
+
+        SerialStopBits StopBits { get; set; }
+
+        SerialFlowControl FlowControl { get; set; }
+
+        int BytesAvailable { get; }
+
+        void Flush(BufferMask mask, bool discard);
     }
 }
