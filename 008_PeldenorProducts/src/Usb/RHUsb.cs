@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;
-using Peldenor.IO;
 
 namespace Peldenor.Products.Usb
 {

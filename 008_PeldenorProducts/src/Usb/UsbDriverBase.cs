@@ -113,7 +113,7 @@ namespace Peldenor.Products.Usb
                         out ftHandle);
                 }
 
-                if (status != NativeMethods.FTStatus.FT_OK)
+                if (status != NativeMethods.FTStatus.Ok)
                 {
                     ts.TraceEvent(
                         TraceEventType.Warning,
@@ -130,7 +130,7 @@ namespace Peldenor.Products.Usb
                 try
                 {
                     status = NativeMethods.FT_GetComPortNumber(ftHandle, out uint portNumber);
-                    if (status == NativeMethods.FTStatus.FT_OK && portNumber != 0)
+                    if (status == NativeMethods.FTStatus.Ok && portNumber != 0)
                     {
                         var filteredDevice =
                             Activator.CreateInstance(typeof(T)) as T;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.IO.Ports;
-using Peldenor.IO;
 
 namespace Peldenor.Products.Usb
 {
