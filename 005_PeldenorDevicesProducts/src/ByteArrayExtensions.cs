@@ -12,7 +12,7 @@ namespace Peldenor.Devices.Products
             for (int i = offset; i < data.Length; i++)
             {
                 found = i;
-                if (pattern.Length < (data.Length - i))
+                if (pattern.Length <= (data.Length - i))
                 {
                     bFound = true;
                     for (int j = 0; j < pattern.Length; j++)

@@ -142,7 +142,7 @@ namespace Peldenor.Devices.Products.Dpg409
                     case DpgTransducerType.Differential:
                         return Peldenor.Measurements.PressureReference.Differential;
                     case DpgTransducerType.Gage:
-                        return Peldenor.Measurements.PressureReference.Gage;
+                        return Peldenor.Measurements.PressureReference.Gauge;
                     case DpgTransducerType.Vacuum:
                         return Peldenor.Measurements.PressureReference.Vacuum;
                     default:

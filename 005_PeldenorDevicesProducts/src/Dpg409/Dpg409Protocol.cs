@@ -1,4 +1,3 @@
-using Peldenor.IO;
 using System;
 using System.Globalization;
 using System.IO;

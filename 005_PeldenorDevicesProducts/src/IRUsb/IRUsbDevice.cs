@@ -106,7 +106,10 @@ namespace Peldenor.Devices.Products.IRUsb
             set
             {
                 base.Simulate = value;
-                this.stateCache.InitializeSimulatedValues();
+                if (value)
+                {
+                    this.stateCache.InitializeSimulatedValues();
+                }
             }
         }
 

@@ -504,10 +504,10 @@ namespace Peldenor.Devices.Products.InlineUsbh
 		/// </remarks>
 		public void SetUomAndPressureReference (IUom uom, PressureReference? pressureReference)
 		{
-			if ((pressureReference == PressureReference.PositiveDifferential) ||
-				(pressureReference == PressureReference.NegativeDifferential) ||
-				(pressureReference == PressureReference.CompoundPressure))
-				pressureReference = PressureReference.DifferentialPressure;
+			if ((pressureReference == Peldenor.Measurements.PressureReference.PositiveDifferential) ||
+				(pressureReference == Peldenor.Measurements.PressureReference.NegativeDifferential) ||
+				(pressureReference == Peldenor.Measurements.PressureReference.CompoundPressure))
+				pressureReference = Peldenor.Measurements.PressureReference.DifferentialPressure;
 			var units = InlineUsbhUom.StringToUnit.Where (kv => (kv.Value.StandardUnit == uom) && (kv.Value.PressureReference == pressureReference)).Select (kv => kv.Key).FirstOrDefault ();
 			if (string.IsNullOrEmpty (units))
 				throw new ArgumentException ("Unsupported pressure unit", "uom");

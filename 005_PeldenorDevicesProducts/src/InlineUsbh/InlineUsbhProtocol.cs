@@ -12,7 +12,7 @@ namespace Peldenor.Devices.Products.InlineUsbh
     using System.Text;
     using System.Threading;
     using Peldenor.Devices.IO.Ftd2xx;
-    using Tracing;
+    using static Tracing;
 
     #endregion
 

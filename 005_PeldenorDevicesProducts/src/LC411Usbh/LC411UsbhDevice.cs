@@ -1,5 +1,4 @@
 using System;
-using Peldenor.Devices.IO.Stream;
 using Peldenor.Devices.IO.Ftd2xx;
 using Peldenor.Measurements;
 

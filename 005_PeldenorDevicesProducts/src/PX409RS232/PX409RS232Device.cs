@@ -1,4 +1,3 @@
-using Peldenor.Devices.IO.Stream;
 using Peldenor.Measurements;
 using System;
 using System.IO.Ports;

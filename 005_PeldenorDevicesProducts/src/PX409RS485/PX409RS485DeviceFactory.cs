@@ -1,5 +1,4 @@
 using System.Timers;
-using Peldenor.Devices.Serial;
 using timer = System.Timers.Timer;
 
 namespace Peldenor.Devices.Products.PX409RS485

@@ -363,7 +363,7 @@ namespace Peldenor.Devices.Products.PX409RS485
                 var words = response.Response.Split(new Char[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
                 var numberString = words[0];
                 var dpIndex = numberString.IndexOf('.');
-                var ndp = (dpIndex == -1) ? 0 : (words[1].Length - (dpIndex + 1));
+                var ndp = (dpIndex == -1) ? 0 : (numberString.Length - (dpIndex + 1));
                 if (numberString.StartsWith("-"))
                 {
                     ndp--;
@@ -926,6 +926,7 @@ namespace Peldenor.Devices.Products.PX409RS485
                 var commandString = BuildAddressedCommand(address, "SHUNT");
                 this.WriteLine(commandString);
                 var response = new AddressedResponse(this.ReadLine(), this.Culture);
+                this.ReadToUserPrompt();
 
                 var words = response.Response.Split(new Char[] { ' ' }, 4);
                 if ((response.Address != address) || (words.Length != 4) || (words[1] != "SHUNT") || (words[2] != "="))
@@ -968,6 +969,7 @@ namespace Peldenor.Devices.Products.PX409RS485
                 var commandString = BuildAddressedCommand(address, String.Format(this.culture, "SHUNT {0}", value ? "1" : "0"));
                 this.WriteLine(commandString);
                 var response = new AddressedResponse(this.ReadLine(), this.Culture);
+                this.ReadToUserPrompt();
 
                 var words = response.Response.Split(new Char[] { ' ' }, 4);
                 if ((response.Address != address) || (words.Length != 4) || (words[1] != "SHUNT") || (words[2] != "="))
@@ -1009,6 +1011,7 @@ namespace Peldenor.Devices.Products.PX409RS485
                 var commandString = BuildAddressedCommand(address, "UADR");
                 this.WriteLine(commandString);
                 var response = new AddressedResponse(this.ReadLine(), this.Culture);
+                this.ReadToUserPrompt();
 
                 var words = response.Response.Split(new Char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
                 if ((response.Address != address) || (words.Length != 3) || (words[0] != "UADR") || (words[1] != "="))

@@ -63,7 +63,10 @@ namespace Peldenor.Devices.Products.RHUsb
 			set
 			{
 			    base.Simulate = value;
-			    this.stateCache.InitializeSimulatedValues();
+			    if (value)
+			    {
+			        this.stateCache.InitializeSimulatedValues();
+			    }
 			}
 		}
 

@@ -135,7 +135,10 @@ namespace Peldenor.Devices.Products.TJUsb
             {
                 base.Simulate = value;
 
-                stateCache.InitializeSimulatedValues();
+                if (value)
+                {
+                    stateCache.InitializeSimulatedValues();
+                }
             }
         }
 

@@ -173,7 +173,10 @@ namespace Peldenor.Devices.Products.UtcUsb
             {
                 base.Simulate = value;
 
-                stateCache.InitializeSimulatedValues();
+                if (value)
+                {
+                    stateCache.InitializeSimulatedValues();
+                }
             }
         }
 

@@ -149,7 +149,7 @@ namespace Peldenor.Devices.Products.UtcUsb
         /// <returns>The value of the cross point between 0 (fast) and 99 (filtered).</returns>
         public int ReadIirFilterValue()
         {
-            WriteLine("IFILTER\r\n");
+            WriteLine("IFILTER");
             var result = ReadLine();
             ReadToUserPrompt();
             var parts = result.Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);

@@ -250,7 +250,7 @@ namespace Peldenor.Devices.Products.UwtcRec1
                                 tempEvent(this, new UniversalWirelessDataReceived(dataPacket));
                             }
 
-                            dataStart = indexOfPacketStart + packetLength;
+                            dataStart = indexOfPacketStart + packetLength + 4;
 
                             // find next header
                             indexOfPacketStart = Array.IndexOf(rawPacketData, (byte)0x7E, dataStart);
