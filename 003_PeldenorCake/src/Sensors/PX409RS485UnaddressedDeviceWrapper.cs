@@ -4,6 +4,7 @@ using System.Linq;
 using Peldenor.Cake.Measures;
 using Peldenor.Devices.Products.PX409RS485;
 using Peldenor.Measurements;
+using Measurement = Peldenor.Cake.Measures.Measurement;
 
 namespace Peldenor.Cake.Sensors
 {
@@ -62,10 +63,10 @@ namespace Peldenor.Cake.Sensors
         private static Dictionary<Peldenor.Measurements.PressureReference, PressureReferenceType> pressureReferenceMap = new Dictionary<Peldenor.Measurements.PressureReference, PressureReferenceType>()
         {
             { Peldenor.Measurements.PressureReference.Absolute, PressureReferenceType.Absolute },
-            { Peldenor.Measurements.PressureReference.Compound, PressureReferenceType.Gauge },
+            { Peldenor.Measurements.PressureReference.CompoundGauge, PressureReferenceType.Gauge },
             { Peldenor.Measurements.PressureReference.Differential, PressureReferenceType.Differential },
             { Peldenor.Measurements.PressureReference.Gauge, PressureReferenceType.Gauge },
-            { Peldenor.Measurements.PressureReference.Sealed, PressureReferenceType.SealedGauge },
+            { Peldenor.Measurements.PressureReference.SealedGauge, PressureReferenceType.SealedGauge },
             { Peldenor.Measurements.PressureReference.Vacuum, PressureReferenceType.Vacuum },
             { Peldenor.Measurements.PressureReference.Weighted, PressureReferenceType.Gauge }
         };
@@ -146,11 +147,11 @@ namespace Peldenor.Cake.Sensors
         {
             get
             {
-                return this.px409.SampleRate;
+                return (PX409HighSpeedSampleRate)this.px409.SampleRate;
             }
             set
             {
-                this.px409.SampleRate = value;
+                this.px409.SampleRate = (PX409RS485Protocol.PX409SampleRate)value;
             }
         }
 

@@ -1,5 +1,4 @@
 using Peldenor.Devices;
-using Peldenor.Devices.Products.Platinum.Sensors;
 using Peldenor.Measurements;
 
 namespace Peldenor.Cake.Sensors

@@ -136,13 +136,13 @@ namespace Peldenor.Cake.Sensors {
 			IsStreaming = true;
 
 			//Set the sample rate used while streaming.
-			var lcSensor = sensor as LC411UsbhDevice;
+			var lcSensor = sensor as Usb.LC411UsbhDeviceWrapper;
 			if(lcSensor != null)
-				lcSensor.SampleRate = LC411UsbhProtocol.LC411SampleRate.Sps640;
+				lcSensor.SampleRate = PX409HighSpeedSampleRate.Sps640;
 
-			var px409Sensor = sensor as PX409UsbhDevice;
+			var px409Sensor = sensor as Usb.PX409UsbhDeviceWrapper;
 			if(px409Sensor != null)
-				px409Sensor.SampleRate = PX409UsbhProtocol.PX409SampleRate.Sps1000;
+				px409Sensor.SampleRate = PX409HighSpeedSampleRate.Sps1000;
 
 			var px51Sensor = sensor as Usb.PX51UsbhDeviceWrapper;
 			if(px51Sensor != null)

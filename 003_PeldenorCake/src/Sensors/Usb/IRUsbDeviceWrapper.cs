@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Peldenor.Measurements;
+
+using Measurement = Peldenor.Cake.Measures.Measurement;
 using Peldenor.Devices.Products.IRUsb;
 using Peldenor.Cake.Measures;
 using Peldenor.Devices.IO.Ftd2xx;

@@ -1,9 +1,10 @@
-using Peldenor.Cake.Configuration;
 using Peldenor.Cake.Measures;
 using Peldenor.Devices;
 using Peldenor.Devices.IO.Ftd2xx;
 using Peldenor.Devices.Products.InlineUsbh;
 using Peldenor.Measurements;
+using Measurement = Peldenor.Cake.Measures.Measurement;
+using PressureMeasurement = Peldenor.Cake.Measures.PressureMeasurement;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -15,7 +16,7 @@ namespace Peldenor.Cake.Sensors.Usb
 	/// Wrapper for a FTD2xx-based connection to an <see cref="Peldenor.Devices.Products.InlineUsbh.InlineUsbhDevice"/>.
 	/// </summary>
 	[UsbDescription("USBINF")]
-	public class InlineUsbhDeviceWrapper : IUsbSensor, ISerializedSensor, IStreamMeasurements, ICalibratedRange
+	public class InlineUsbhDeviceWrapper : IUsbSensor, IFirmwareDescription, ISerializedSensor, IStreamMeasurements, ICalibratedRange
 	{
 		public static readonly int SaturationAlarmCounts = (int)(Math.Floor(7549747.2));
 
@@ -204,8 +205,8 @@ namespace Peldenor.Cake.Sensors.Usb
 
 		public PX409HighSpeedSampleRate SampleRate
 		{
-			get { return inlineUsbh.SampleRate; }
-			set { inlineUsbh.SampleRate = value; }
+			get { return (PX409HighSpeedSampleRate)inlineUsbh.SampleRate; }
+			set { inlineUsbh.SampleRate = (InlineUsbhProtocol.InlineSampleRate)value; }
 		}
 
 		public int MovingAverageFilterValue
@@ -322,7 +323,7 @@ namespace Peldenor.Cake.Sensors.Usb
 		public void Initialize()
 		{
 			inlineUsbh = new InlineUsbhDevice();
-			inlineUsbh.Initialize(ftd2xxInfoNode.ResourceName, throwOnError: false, autoReadEnq: false);
+			inlineUsbh.Initialize(ftd2xxInfoNode.ResourceName, false, false, string.Empty);
 			inlineUsbh.StreamPressureMeasurement += StreamingMeasurementsReceived;
 
 			InlineUsbhDeviceConfiguration.ReadFromSensor(this);
@@ -417,13 +418,13 @@ namespace Peldenor.Cake.Sensors.Usb
 
 		private static Dictionary<PressureReference, PressureReferenceType> pressureReferenceMap = new Dictionary<PressureReference, PressureReferenceType>()
 		{
-			{ PressureReference.Atmospheric, PressureReferenceType.Absolute },
-			{ PressureReference.BottomPortVacuum, PressureReferenceType.Gauge },
-			{ PressureReference.Differential, PressureReferenceType.Differential },
-			{ PressureReference.Gauge, PressureReferenceType.Gauge },
-			{ PressureReference.SealedGauge, PressureReferenceType.SealedGauge },
-			{ PressureReference.Vacuum, PressureReferenceType.Vacuum },
-			{ PressureReference.Unknown, PressureReferenceType.Gauge } /* Default is always gauge */
+			{ Peldenor.Measurements.PressureReference.Atmospheric, PressureReferenceType.Absolute },
+			{ Peldenor.Measurements.PressureReference.BottomPortVacuum, PressureReferenceType.Gauge },
+			{ Peldenor.Measurements.PressureReference.Differential, PressureReferenceType.Differential },
+			{ Peldenor.Measurements.PressureReference.Gauge, PressureReferenceType.Gauge },
+			{ Peldenor.Measurements.PressureReference.SealedGauge, PressureReferenceType.SealedGauge },
+			{ Peldenor.Measurements.PressureReference.Vacuum, PressureReferenceType.Vacuum },
+			{ Peldenor.Measurements.PressureReference.Unknown, PressureReferenceType.Gauge } /* Default is always gauge */
 		};
 	}
 }

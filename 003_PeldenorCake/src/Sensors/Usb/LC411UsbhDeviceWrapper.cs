@@ -6,16 +6,15 @@ namespace Peldenor.Cake.Sensors.Usb
     using Peldenor.Cake.Measures;
     using Peldenor.Devices;
     using Peldenor.Devices.IO.Ftd2xx;
-    using Peldenor.Devices.Products.LC411;
     using Peldenor.Devices.Products.LC411Usbh;
-    using Peldenor.Devices.Products.PX409;
     using Peldenor.Measurements;
+    using Measurement = Peldenor.Cake.Measures.Measurement;
 
     /// <summary>
     /// Provides a wrapper for the Peldenor Devices LC411UsbhDevice so that it provides the requied Sensor interface.
     /// </summary>
     [UsbDescription("USBLC1")]
-    public class LC411UsbhDeviceWrapper : IUsbSensor, IStreamMeasurements, ICalibratedRange
+    public class LC411UsbhDeviceWrapper : IUsbSensor, IFirmwareDescription, ISerializedSensor, IStreamMeasurements, ICalibratedRange
     {
         #region Fields
 
@@ -248,8 +247,8 @@ namespace Peldenor.Cake.Sensors.Usb
 
         public PX409HighSpeedSampleRate SampleRate
         {
-            get { return this.lc411.SampleRate; }
-            set { this.lc411.SampleRate = value; }
+            get { return (PX409HighSpeedSampleRate)this.lc411.SampleRate; }
+            set { this.lc411.SampleRate = (LC411UsbhProtocol.LC411SampleRate)value; }
         }
 
         public ShuntType ShuntType

@@ -4,15 +4,15 @@ namespace Peldenor.Cake.Sensors.Usb
     using Peldenor.Cake.Measures;
     using Peldenor.Devices;
     using Peldenor.Devices.IO.Ftd2xx;
-    using Peldenor.Devices.Products.PX409;
     using Peldenor.Devices.Products.PX409Usb;
     using Peldenor.Measurements;
+    using Measurement = Peldenor.Cake.Measures.Measurement;
 
     /// <summary>
     /// Represents a Pressure sensor being read from a USB port.
     /// </summary>
     [UsbDescription("USB Pressure")]
-    public class PX409UsbDeviceWrapper : IUsbSensor, ICalibratedRange, ICalibratedPressureRange
+    public class PX409UsbDeviceWrapper : IUsbSensor, IFirmwareDescription, ICalibratedRange, ICalibratedPressureRange
     {
         #region Fields
 

@@ -6,11 +6,12 @@ using Peldenor.Cake.Measures;
 using Peldenor.Devices.IO.Ftd2xx;
 using Peldenor.Devices.Products.PX409Usbh;
 using Peldenor.Measurements;
+using Measurement = Peldenor.Cake.Measures.Measurement;
 
 namespace Peldenor.Cake.Sensors.Usb
 {
     [UsbDescription("USBPX2")]
-    public class PX409UsbhDeviceWrapper : IUsbSensor, IStreamMeasurements, ICalibratedRange, ICalibratedPressureRange
+    public class PX409UsbhDeviceWrapper : IUsbSensor, IFirmwareDescription, ISerializedSensor, IStreamMeasurements, ICalibratedRange, ICalibratedPressureRange
     {
         // Warning!!! Must be kept in sync with Peldenor.Devices.Products.PX409Usbh.PX409UsbhUom
         static Dictionary<IUom, EngineeringUnit> unitMap = new Dictionary<IUom, EngineeringUnit>
@@ -30,13 +31,13 @@ namespace Peldenor.Cake.Sensors.Usb
 
         static Dictionary<PressureReference, PressureReferenceType> pressureReferenceMap = new Dictionary<PressureReference, PressureReferenceType>
         {
-            {PressureReference.Absolute, PressureReferenceType.Absolute},
-            {PressureReference.Barometric, PressureReferenceType.Gauge},
-            {PressureReference.Differential, PressureReferenceType.Differential},
-            {PressureReference.Gauge, PressureReferenceType.Gauge},
-            {PressureReference.SealedGauge, PressureReferenceType.SealedGauge},
-            {PressureReference.Vacuum, PressureReferenceType.Vacuum},
-            {PressureReference.Zero, PressureReferenceType.Gauge}
+            {Peldenor.Measurements.PressureReference.Absolute, PressureReferenceType.Absolute},
+            {Peldenor.Measurements.PressureReference.Barometric, PressureReferenceType.Gauge},
+            {Peldenor.Measurements.PressureReference.Differential, PressureReferenceType.Differential},
+            {Peldenor.Measurements.PressureReference.Gauge, PressureReferenceType.Gauge},
+            {Peldenor.Measurements.PressureReference.SealedGauge, PressureReferenceType.SealedGauge},
+            {Peldenor.Measurements.PressureReference.Vacuum, PressureReferenceType.Vacuum},
+            {Peldenor.Measurements.PressureReference.Zero, PressureReferenceType.Gauge}
         };
 
         private PX409UsbhDevice px409;
@@ -68,8 +69,8 @@ namespace Peldenor.Cake.Sensors.Usb
 
         public PX409HighSpeedSampleRate SampleRate
         {
-            get { return px409.SampleRate; }
-            set { px409.SampleRate = value; }
+            get { return (PX409HighSpeedSampleRate)px409.SampleRate; }
+            set { px409.SampleRate = (PX409UsbhProtocol.PX409SampleRate)value; }
         }
         public int MovingAverageFilterValue
         {
@@ -94,7 +95,7 @@ namespace Peldenor.Cake.Sensors.Usb
         public void Initialize()
         {
             px409 = new PX409UsbhDevice();
-            px409.Initialize(ftd2xxInfoNode.ResourceName);
+            px409.Initialize(ftd2xxInfoNode.ResourceName, false, false, string.Empty);
             px409.StreamPressureMeasurement += StreamingMeasurementsReceived;
 
             PX409UsbhDeviceConfiguration.ReadFromSensor(this);

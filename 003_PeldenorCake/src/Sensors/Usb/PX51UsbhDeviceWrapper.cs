@@ -1,9 +1,9 @@
-using Peldenor.Cake.Configuration;
 using Peldenor.Cake.Measures;
 using Peldenor.Devices;
 using Peldenor.Devices.IO.Ftd2xx;
 using Peldenor.Devices.Products.PX51Usbh;
 using Peldenor.Measurements;
+using Measurement = Peldenor.Cake.Measures.Measurement;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -12,7 +12,7 @@ using System.Linq;
 namespace Peldenor.Cake.Sensors.Usb
 {
 	[UsbDescription("USBPX3")]
-	public class PX51UsbhDeviceWrapper : IUsbSensor, ISerializedSensor, IStreamMeasurements, ICalibratedPressureRange
+	public class PX51UsbhDeviceWrapper : IUsbSensor, IFirmwareDescription, ISerializedSensor, IStreamMeasurements, ICalibratedPressureRange
 	{
 		private PX51UsbhDevice px51;
 		private FTDeviceInfoNode ftd2xxInfoNode;
@@ -192,8 +192,8 @@ namespace Peldenor.Cake.Sensors.Usb
 
 		public PX409HighSpeedSampleRate SampleRate
 		{
-			get { return px51.SampleRate; }
-			set { px51.SampleRate = value; }
+			get { return (PX409HighSpeedSampleRate)px51.SampleRate; }
+			set { px51.SampleRate = (PX51UsbhProtocol.PX51SampleRate)value; }
 		}
 
 		public int MovingAverageFilterValue
@@ -218,7 +218,7 @@ namespace Peldenor.Cake.Sensors.Usb
 		public void Initialize()
 		{
 			px51 = new PX51UsbhDevice();
-			px51.Initialize(ftd2xxInfoNode.ResourceName, throwOnError: false, autoReadEnq: false);
+			px51.Initialize(ftd2xxInfoNode.ResourceName, false, false, string.Empty);
 			px51.StreamPressureMeasurement += StreamingMeasurementsReceived;
 
 			PX51UsbhDeviceConfiguration.ReadFromSensor(this);
@@ -298,13 +298,13 @@ namespace Peldenor.Cake.Sensors.Usb
 
 		private static Dictionary<PressureReference, PressureReferenceType> pressureReferenceMap = new Dictionary<PressureReference, PressureReferenceType>()
 		{
-			{ PressureReference.Atmospheric, PressureReferenceType.Absolute },
-			{ PressureReference.BottomPortVacuum, PressureReferenceType.Gauge },
-			{ PressureReference.Differential, PressureReferenceType.Differential },
-			{ PressureReference.Gauge, PressureReferenceType.Gauge },
-			{ PressureReference.SealedGauge, PressureReferenceType.SealedGauge },
-			{ PressureReference.Vacuum, PressureReferenceType.Vacuum },
-			{ PressureReference.Unknown, PressureReferenceType.Gauge } /* Default is always gauge */
+			{ Peldenor.Measurements.PressureReference.Atmospheric, PressureReferenceType.Absolute },
+			{ Peldenor.Measurements.PressureReference.BottomPortVacuum, PressureReferenceType.Gauge },
+			{ Peldenor.Measurements.PressureReference.Differential, PressureReferenceType.Differential },
+			{ Peldenor.Measurements.PressureReference.Gauge, PressureReferenceType.Gauge },
+			{ Peldenor.Measurements.PressureReference.SealedGauge, PressureReferenceType.SealedGauge },
+			{ Peldenor.Measurements.PressureReference.Vacuum, PressureReferenceType.Vacuum },
+			{ Peldenor.Measurements.PressureReference.Unknown, PressureReferenceType.Gauge } /* Default is always gauge */
 		};
 	}
 }

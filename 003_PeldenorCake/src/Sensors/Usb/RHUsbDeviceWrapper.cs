@@ -3,7 +3,7 @@ using Peldenor.Devices;
 using Peldenor.Devices.IO.Ftd2xx;
 using Peldenor.Devices.Products.RHUsb;
 using Peldenor.Measurements;
-using Peldenor.Cake.Configuration;
+using Measurement = Peldenor.Cake.Measures.Measurement;
 
 namespace Peldenor.Cake.Sensors.Usb
 {
@@ -11,7 +11,7 @@ namespace Peldenor.Cake.Sensors.Usb
 	/// Wrapper for a FTD2xx-based connection to an <see cref="Peldenor.Devices.Products.RHUsb.RHUsbDevice"/>.
 	/// </summary>
 	[UsbDescription("RH-USB")]
-	public class RHUsbDeviceWrapper : IUsbSensor
+	public class RHUsbDeviceWrapper : IUsbSensor, IFirmwareDescription
 	{
 		private RHUsbDevice rhUsb;
 		private FTDeviceInfoNode ftd2xxInfoNode;
@@ -113,7 +113,7 @@ namespace Peldenor.Cake.Sensors.Usb
 		public void Initialize()
 		{
 			rhUsb = new RHUsbDevice();
-			rhUsb.Initialize(ftd2xxInfoNode.ResourceName, throwOnError: false, autoReadEnq: false);
+			rhUsb.Initialize(ftd2xxInfoNode.ResourceName, false, false, string.Empty);
 		}
 
 		public void Close()

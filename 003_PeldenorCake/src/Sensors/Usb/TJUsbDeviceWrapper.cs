@@ -4,6 +4,7 @@ using Peldenor.Devices;
 using Peldenor.Devices.IO.Ftd2xx;
 using Peldenor.Devices.Products.TJUsb;
 using Peldenor.Measurements;
+using Measurement = Peldenor.Cake.Measures.Measurement;
 
 namespace Peldenor.Cake.Sensors.Usb
 {
@@ -11,7 +12,7 @@ namespace Peldenor.Cake.Sensors.Usb
     /// Wraps the Peldenor.Devices.TJUsbDevice object with the IUsbSensor interface.
     /// </summary>
     [UsbDescription("Peldenor Eng TJ-USB")]
-    public class TJUsbDeviceWrapper : IUsbSensor
+    public class TJUsbDeviceWrapper : IUsbSensor, IFirmwareDescription, ISerializedSensor
     {
         /// <summary>
         /// The wrapped TJ-USB device.

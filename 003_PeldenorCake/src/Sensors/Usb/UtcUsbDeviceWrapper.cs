@@ -4,6 +4,7 @@ using Peldenor.Devices;
 using Peldenor.Devices.IO.Ftd2xx;
 using Peldenor.Devices.Products.UtcUsb;
 using Peldenor.Measurements;
+using Measurement = Peldenor.Cake.Measures.Measurement;
 
 namespace Peldenor.Cake.Sensors.Usb
 {
@@ -11,7 +12,7 @@ namespace Peldenor.Cake.Sensors.Usb
     /// Wraps the Peldenor.Devices.UtcUsbDevice object with the IUsbSensor interface.
     /// </summary>
     [UsbDescription("USB Thermocouple")]
-    public class UtcUsbDeviceWrapper : IUsbSensor
+    public class UtcUsbDeviceWrapper : IUsbSensor, IFirmwareDescription
     {
         /// <summary>
         /// The wrapped UTC-USB device.
