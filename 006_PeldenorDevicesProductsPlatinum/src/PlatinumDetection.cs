@@ -109,7 +109,7 @@ namespace Peldenor.Devices.Products.Platinum
 					stream.ReadTo("\r", Encoding.ASCII);
 					return new DetectedPlatinumInfo
 					{
-						Protocol = CommunicationProtocol.Peldenor
+						Protocol = CommunicationProtocol.PeldenorProtocol
 					};
 				}
 				catch (TimeoutException)
@@ -155,7 +155,7 @@ namespace Peldenor.Devices.Products.Platinum
 						var responseInfo = ReadRegisterInt32ResponseRtu(stream);
 						results.Add(new DetectedPlatinumInfo
 						{
-							Protocol = CommunicationProtocol.Modbus,
+							Protocol = CommunicationProtocol.ModbusProtocol,
 							ModbusAddress = responseInfo.Item1,
 							DeviceId = responseInfo.Item2,
 							ModbusProtocol = ModbusProtocolFormat.Rtu,
@@ -205,7 +205,7 @@ namespace Peldenor.Devices.Products.Platinum
 						var responseInfo = ReadRegisterInt32ResponseAscii(stream);
 						results.Add(new DetectedPlatinumInfo
 						{
-							Protocol = CommunicationProtocol.Modbus,
+							Protocol = CommunicationProtocol.ModbusProtocol,
 							ModbusAddress = responseInfo.Item1,
 							DeviceId = responseInfo.Item2,
 							ModbusProtocol = ModbusProtocolFormat.Ascii,

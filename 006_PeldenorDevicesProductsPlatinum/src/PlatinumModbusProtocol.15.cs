@@ -678,7 +678,7 @@ namespace Peldenor.Devices.Products.Platinum
             var requestPdu = ModbusHelper.BuildPduReadHoldingRegisters((ushort)Peldenor.Devices.Products.Platinum.PlatinumModbusProtocol.ModbusRegister.DbPoint1Reading9, 2);
             var request = ModbusEncoder.BuildRequest(address, requestPdu);
             this.Stream.Write(request, 0, request.Length);
-            var response = ModbusEncoder.ReadRequestResponse(this.Stream, Peldenor.Devices.Products.Platinum.ModbusHelper.ModbusFunctionCode.ReadHoldingRegisters);
+            var response = ModbusEncoder.ReadRequestResponse(this.Stream, ModbusHelper.ModbusFunctionCode.ReadHoldingRegisters);
             var responseAsRegistersRead = ModbusHelper.IntepretResponseReadHoldingRegsters(response);
 
             var bytes = responseAsRegistersRead.Values;
@@ -719,7 +719,7 @@ namespace Peldenor.Devices.Products.Platinum
             var requestPdu = ModbusHelper.BuildPduReadHoldingRegisters((ushort)Peldenor.Devices.Products.Platinum.PlatinumModbusProtocol.ModbusRegister.DbPoint1Input9, 2);
             var request = ModbusEncoder.BuildRequest(address, requestPdu);
             this.Stream.Write(request, 0, request.Length);
-            var response = ModbusEncoder.ReadRequestResponse(this.Stream, Peldenor.Devices.Products.Platinum.ModbusHelper.ModbusFunctionCode.ReadHoldingRegisters);
+            var response = ModbusEncoder.ReadRequestResponse(this.Stream, ModbusHelper.ModbusFunctionCode.ReadHoldingRegisters);
             var responseAsRegistersRead = ModbusHelper.IntepretResponseReadHoldingRegsters(response);
 
             var bytes = responseAsRegistersRead.Values;
@@ -760,7 +760,7 @@ namespace Peldenor.Devices.Products.Platinum
             var requestPdu = ModbusHelper.BuildPduReadHoldingRegisters((ushort)Peldenor.Devices.Products.Platinum.PlatinumModbusProtocol.ModbusRegister.DbPoint1Reading10, 2);
             var request = ModbusEncoder.BuildRequest(address, requestPdu);
             this.Stream.Write(request, 0, request.Length);
-            var response = ModbusEncoder.ReadRequestResponse(this.Stream, Peldenor.Devices.Products.Platinum.ModbusHelper.ModbusFunctionCode.ReadHoldingRegisters);
+            var response = ModbusEncoder.ReadRequestResponse(this.Stream, ModbusHelper.ModbusFunctionCode.ReadHoldingRegisters);
             var responseAsRegistersRead = ModbusHelper.IntepretResponseReadHoldingRegsters(response);
 
             var bytes = responseAsRegistersRead.Values;
@@ -800,7 +800,7 @@ namespace Peldenor.Devices.Products.Platinum
             var requestPdu = ModbusHelper.BuildPduReadHoldingRegisters((ushort)Peldenor.Devices.Products.Platinum.PlatinumModbusProtocol.ModbusRegister.DbPoint1Input10, 2);
             var request = ModbusEncoder.BuildRequest(address, requestPdu);
             this.Stream.Write(request, 0, request.Length);
-            var response = ModbusEncoder.ReadRequestResponse(this.Stream, Peldenor.Devices.Products.Platinum.ModbusHelper.ModbusFunctionCode.ReadHoldingRegisters);
+            var response = ModbusEncoder.ReadRequestResponse(this.Stream, ModbusHelper.ModbusFunctionCode.ReadHoldingRegisters);
             var responseAsRegistersRead = ModbusHelper.IntepretResponseReadHoldingRegsters(response);
 
             var bytes = responseAsRegistersRead.Values;

@@ -4,7 +4,6 @@ using System.Text;
 using Peldenor.Devices;
 using System.Net.Sockets;
 using System.IO.Ports;
-using Peldenor.Devices.Links.Modbus;
 
 namespace Peldenor.Devices.Products.Platinum
 {

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Net.Sockets;
-using Peldenor.Devices.Modbus;
 
 namespace Peldenor.Devices.Products.Platinum
 {

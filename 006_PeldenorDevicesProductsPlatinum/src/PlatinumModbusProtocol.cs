@@ -7,12 +7,14 @@
  * Stream are the only shared state. Each call writes its request and then reads the next reply
  * from the same Stream, so calls on one instance must run one at a time.
  */
-using Peldenor.Devices.StreamUtils;
-using ModbusHelper;
+using static Peldenor.Devices.ModbusHelper;
 using System;
 
 namespace Peldenor.Devices.Products.Platinum
 {
+    // ModbusHelper.ModbusHelper below names the class Peldenor.Devices.ModbusHelper.
+    using ModbusHelper = Peldenor.Devices;
+
     public partial class PlatinumModbusProtocol : StreamProtocolBase
     {
 

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Net.Sockets;
 using System.IO;
-using Peldenor.Base;
 using Peldenor.Devices;
 
 namespace Peldenor.Devices.Products.Platinum

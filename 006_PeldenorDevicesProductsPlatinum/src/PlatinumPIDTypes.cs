@@ -31,8 +31,8 @@ namespace Peldenor.Devices.Products.Platinum
 
     public enum CommunicationProtocol
     {
-        Peldenor = 0,
-        Modbus = 1
+        PeldenorProtocol = 0,
+        ModbusProtocol = 1
     }
 
     public enum DataMode

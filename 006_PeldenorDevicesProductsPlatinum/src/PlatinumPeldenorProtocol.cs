@@ -71,7 +71,7 @@ namespace Peldenor.Devices.Products.Platinum
 			UsbDataModeConfiguration,
 
 			UsbModbusMode = 0x320 + 0x03,
-			UsbDataFormat = 0x310 + 0x02,
+			UsbDataFormat = 0x320 + 0x02,
 
 			EthernetCommunicationsConfiguration = 0x330,
 			EthernetDataModeConfiguration,

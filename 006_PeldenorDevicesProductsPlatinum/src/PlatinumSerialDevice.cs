@@ -184,7 +184,7 @@ namespace Peldenor.Devices.Products.Platinum
 
                 SerialCommConfig = new PeldenorProtocolSerialCommunicationConfig()
                 {
-                    CommunicationProtocol = CommunicationProtocol.Peldenor,
+                    CommunicationProtocol = CommunicationProtocol.PeldenorProtocol,
                     DataMode = DataMode.Command,
                     IsLineFeedEnabled = false,
                     IsEchoEnabled = true,
@@ -193,7 +193,7 @@ namespace Peldenor.Devices.Products.Platinum
 
                 UsbCommConfig = new PeldenorProtocolSerialCommunicationConfig()
                 {
-                    CommunicationProtocol = CommunicationProtocol.Peldenor,
+                    CommunicationProtocol = CommunicationProtocol.PeldenorProtocol,
                     DataMode = DataMode.Command,
                     IsLineFeedEnabled = false,
                     IsEchoEnabled = true,
