@@ -4,7 +4,7 @@ using System.IO.Ports;
 using System.Linq;
 using GalaSoft.MvvmLight;
 using Peldenor.Devices.Products.Platinum;
-using Peldenor.Devices.ModbusHelper;
+using static Peldenor.Devices.ModbusHelper;
 
 namespace Peldenor.Cake.Sensors {
 	/// <summary>

@@ -7,7 +7,7 @@ using Peldenor.Devices;
 using Peldenor.Devices.Products.Platinum;
 using Peldenor.Cake.Measures;
 using Peldenor.Cake.Properties;
-using Peldenor.Devices.ModbusHelper;
+using static Peldenor.Devices.ModbusHelper;
 using Peldenor.Devices.IO;
 
 namespace Peldenor.Cake.Sensors {
