@@ -29,10 +29,7 @@ namespace Peldenor.RS485DeviceWizard.Services
         {
             Debug.Assert(AddressesInUse != null);
 
-            // clear the address in use since we are detecting again
             // this method is intended to be a forward enumerator and supply results asap.
-            AddressesInUse.Clear();
-
             if (String.IsNullOrEmpty(resourceName))
             {
                 foreach (var portName in SerialPort.GetPortNames())
@@ -46,9 +43,11 @@ namespace Peldenor.RS485DeviceWizard.Services
             }
             else
             {
+                // a fresh set of the addresses in use on this port since we are detecting again
+                AddressesInUse = addressesInUseByPort[resourceName] = new HashSet<int>();
                 using (var bus = new PX409RS485Bus())
                 {
-                    bus.Initialize(resourceName);
+                    bus.Initialize(resourceName, false, false, String.Empty);
 
                     var detectedUnaddressedDevice = bus.DetectUnaddressedDevice();
                     if (detectedUnaddressedDevice != null)
@@ -57,7 +56,7 @@ namespace Peldenor.RS485DeviceWizard.Services
                         byte unitAddress;
                         using (detectedUnaddressedDevice)
                         {
-                            detectedUnaddressedDevice.Initialize();
+                            detectedUnaddressedDevice.Initialize(resourceName, false, false, String.Empty);
                             serialNumber = detectedUnaddressedDevice.SerialNumber;
                             unitAddress = detectedUnaddressedDevice.UnitAddress;
                         }
@@ -77,7 +76,7 @@ namespace Peldenor.RS485DeviceWizard.Services
                             string serialNumber = null;
                             using (detectedDevice)
                             {
-                                detectedDevice.Initialize();
+                                detectedDevice.Initialize(resourceName, false, false, String.Empty);
                                 serialNumber = detectedDevice.SerialNumber;
                             }
                             AddressesInUse.Add(detectedDevice.UnitAddress);
@@ -96,9 +95,16 @@ namespace Peldenor.RS485DeviceWizard.Services
 
         public PX409RS485Configuration ReadConfiguration(DetectedRS485Info detectedInfo)
         {
+            // the addresses in use are those of the selected device's bus
+            ISet<int> addressesInUse;
+            if (addressesInUseByPort.TryGetValue(detectedInfo.PortName, out addressesInUse))
+            {
+                AddressesInUse = addressesInUse;
+            }
+
             using (var bus = new PX409RS485Bus())
             {
-                bus.Initialize(detectedInfo.PortName, driverSetup: "DriverSetup=visa=false");
+                bus.Initialize(detectedInfo.PortName, false, false, "DriverSetup=visa=false");
                 if (detectedInfo.IsStandalone)
                 {
                     using (var device = bus.DetectUnaddressedDevice())
@@ -111,15 +117,15 @@ namespace Peldenor.RS485DeviceWizard.Services
                                     detectedInfo.UnitAddress));
                         }
 
-                        device.Initialize();
+                        device.Initialize(detectedInfo.PortName, false, false, String.Empty);
                         var result = new PX409RS485Configuration
                         {
                             UnitAddress = detectedInfo.UnitAddress,
                             RSMode = device.RSMode,
                             IsAnalogOutputEnabled = device.IsAnalogOutputEnabled
                         };
-                        // switch to dominant mode to read the termination resistor status
-                        device.Protocol.WriteRSMode(PX409RS485Protocol.RSMode.Dominant);
+                        // switch to multi-channel mode to read the termination resistor status
+                        device.Protocol.WriteRSMode(PX409RS485Protocol.RSMode.RS485MultiChannel);
                         result.IsTerminalResistorEnabled = device.Protocol.ReadTerminationResistorStatus((byte)result.UnitAddress);
                         device.Protocol.WriteRSMode((byte)result.UnitAddress, result.RSMode);
                         return result;
@@ -136,7 +142,7 @@ namespace Peldenor.RS485DeviceWizard.Services
                                     detectedInfo.PortName,
                                     detectedInfo.UnitAddress));
                         }
-                        device.Initialize();
+                        device.Initialize(detectedInfo.PortName, false, false, String.Empty);
                         return new PX409RS485Configuration
                         {
                             UnitAddress = detectedInfo.UnitAddress,
@@ -158,7 +164,7 @@ namespace Peldenor.RS485DeviceWizard.Services
                 using (var bus = new PX409RS485Bus())
                 {
                     progressChangedHandler(15, "Initializing serial port.");
-                    bus.Initialize(detectedInfo.PortName);
+                    bus.Initialize(detectedInfo.PortName, false, false, String.Empty);
 
                     if (detectedInfo.IsStandalone)
                     {
@@ -172,7 +178,7 @@ namespace Peldenor.RS485DeviceWizard.Services
                                         detectedInfo.PortName,
                                         detectedInfo.UnitAddress));
                             }
-                            device.Initialize();
+                            device.Initialize(detectedInfo.PortName, false, false, String.Empty);
                             progressChangedHandler(65, "Writing configuration to device.");
                             device.IsAnalogOutputEnabled = px409Configuration.IsAnalogOutputEnabled;
                             progressChangedHandler(85, "Writing address to device.");
@@ -185,11 +191,11 @@ namespace Peldenor.RS485DeviceWizard.Services
                                 AddressesInUse.Add(device.UnitAddress);
                             }
 
-                            if (px409Configuration.RSMode == PX409RS485Protocol.RSMode.Dominant)
+                            if (px409Configuration.RSMode == PX409RS485Protocol.RSMode.RS485MultiChannel)
                             {
                                 progressChangedHandler(95, "Updating RSMode");
                                 device.Protocol.WriteRSMode(px409Configuration.RSMode);
-                                if (px409Configuration.RSMode == PX409RS485Protocol.RSMode.Dominant)
+                                if (px409Configuration.RSMode == PX409RS485Protocol.RSMode.RS485MultiChannel)
                                 {
                                     detectedInfo.IsStandalone = false;
 
@@ -200,7 +206,7 @@ namespace Peldenor.RS485DeviceWizard.Services
                             }
                             else
                             {
-                                device.Protocol.WriteRSMode(PX409RS485Protocol.RSMode.Dominant);
+                                device.Protocol.WriteRSMode(PX409RS485Protocol.RSMode.RS485MultiChannel);
                                 device.Protocol.WriteTerminationResistorStatus(device.UnitAddress,
                                     px409Configuration.IsTerminalResistorEnabled);
                                 device.Protocol.WriteRSMode(device.UnitAddress, px409Configuration.RSMode);
@@ -220,7 +226,7 @@ namespace Peldenor.RS485DeviceWizard.Services
                                         detectedInfo.PortName,
                                         detectedInfo.UnitAddress));
                             }
-                            device.Initialize();
+                            device.Initialize(detectedInfo.PortName, false, false, String.Empty);
                             progressChangedHandler(65, "Writing configuration to device.");
                             device.IsAnalogOutputEnabled = px409Configuration.IsAnalogOutputEnabled;
                             device.IsTerminationResistorEnabled = px409Configuration.IsTerminalResistorEnabled;
@@ -237,7 +243,7 @@ namespace Peldenor.RS485DeviceWizard.Services
 
                             device.Protocol.WriteRSMode(device.UnitAddress, px409Configuration.RSMode);
 
-                            if (px409Configuration.RSMode == PX409RS485Protocol.RSMode.NonDominant)
+                            if (px409Configuration.RSMode == PX409RS485Protocol.RSMode.RS485SingleChannel)
                             {
                                 detectedInfo.IsStandalone = true;
                             }
@@ -248,6 +254,8 @@ namespace Peldenor.RS485DeviceWizard.Services
             task.Start();
             return task;
         }
+
+        private Dictionary<string, ISet<int>> addressesInUseByPort = new Dictionary<string, ISet<int>>();
 
         private static string logFilePath =
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),

@@ -83,13 +83,13 @@ namespace Peldenor.RS485DeviceWizard.ViewModels
         {
             get
             {
-                return DeviceConfiguration.RSMode == PX409RS485Protocol.RSMode.Standalone;
+                return DeviceConfiguration.RSMode == PX409RS485Protocol.RSMode.RS485SingleChannel;
             }
             set
             {
                 DeviceConfiguration.RSMode = value
-                    ? PX409RS485Protocol.RSMode.Standalone
-                    : PX409RS485Protocol.RSMode.Networking;
+                    ? PX409RS485Protocol.RSMode.RS485SingleChannel
+                    : PX409RS485Protocol.RSMode.RS485MultiChannel;
                 RaisePropertyChanged(() => IsInStandaloneMode);
             }
         }

@@ -225,7 +225,7 @@ namespace Peldenor.RS485DeviceWizard.ViewModels
                     if (this.CurrentPage is ProgramDevicePageViewModel)
                     {
                         List<string> message = new List<string>();
-                        message.Add(Strings.OverwriteDeviceSettingsPrompt);
+                        message.Add(string.Format(Strings.OverwriteDeviceSettingsPrompt, oldPage.SelectedDevice.SerialNumber));
 
                         var res = MessageBox.Show(Application.Current.MainWindow,
                            string.Join(Environment.NewLine, message),

@@ -2,7 +2,7 @@ namespace Peldenor.RS485DeviceWizard.ViewModels
 {
     using GalaSoft.MvvmLight;
     using GalaSoft.MvvmLight.Ioc;
-    using Microsoft.Practices.ServiceLocation;
+    using CommonServiceLocator;
     using Peldenor.RS485DeviceWizard.Services;
 
     /// <summary>
