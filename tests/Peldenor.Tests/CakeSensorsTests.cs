@@ -5,6 +5,7 @@ using System.Threading;
 using Peldenor.Cake.Measures;
 using Peldenor.Cake.Sensors;
 using Peldenor.Cake.Sensors.Usb;
+using Peldenor.Devices.IO.Ftd2xx;
 using Peldenor.Devices.Products.Platinum;
 using Xunit;
 
@@ -17,16 +18,27 @@ namespace Peldenor.Tests {
 		[Fact]
 		public void UsbDetectionBuildsTheWrapperOfEachFamily() {
 			Ftd2xxStandIn.SetDevices("IR1|IR-USB|5||", "PX1|USB Pressure|5||", "OT1|USB-Serial|5||");
-			var sensors = UsbSensorDetection.DetectSensors().ToList();
-			Assert.Equal(new[] { typeof(IRUsbDeviceWrapper), typeof(PX409UsbDeviceWrapper) }, sensors.Select(s => s.GetType()));
-			Assert.Equal(new[] { "IR-USB;IR1", "PX409-USB;PX1" }, sensors.Select(s => s.Identifier));
+			// Detection looks through every loaded assembly; the WPF programs that other tests load don't
+			// load under Mono, so it runs in a domain of its own that has not loaded them.
+			var domain = AppDomain.CreateDomain("detection", null, AppDomain.CurrentDomain.SetupInformation);
+			try {
+				domain.DoCallBack(() => AppDomain.CurrentDomain.SetData("sensors",
+					UsbSensorDetection.DetectSensors().Select(s => s.GetType().Name + " " + s.Identifier).ToArray()));
+				Assert.Equal(new[] { "IRUsbDeviceWrapper IR-USB;IR1", "PX409UsbDeviceWrapper PX409-USB;PX1" }, (string[])domain.GetData("sensors"));
+			} finally {
+				AppDomain.Unload(domain);
+			}
+		}
+
+		static T Wrapper<T>(Func<FTDeviceInfoNode, T> create) {
+			return create(Ftd2xxDetection.DetectFtd2xxDevices().Single());
 		}
 
 		[Fact]
 		public void APressureWrapperReadsInTheApplicationUnitAndKeepsItsReference() {
 			using (var device = new StandInDevice(null, px409UsbExchanges)) {
 				Ftd2xxStandIn.SetDevices("PX1|USB Pressure|5||" + device.Link);
-				using (var sensor = (PX409UsbDeviceWrapper)UsbSensorDetection.DetectSensors().Single()) {
+				using (var sensor = Wrapper(n => new PX409UsbDeviceWrapper(n))) {
 					sensor.Initialize();
 					var measurement = sensor.GetMeasurement();
 					Assert.Equal(12.34, measurement.Value);
@@ -40,7 +52,7 @@ namespace Peldenor.Tests {
 		public void AnEditedConfigurationWritesOnlyTheChangedSetting() {
 			using (var device = new StandInDevice(null, px409UsbExchanges)) {
 				Ftd2xxStandIn.SetDevices("PX1|USB Pressure|5||" + device.Link);
-				using (var sensor = (PX409UsbDeviceWrapper)UsbSensorDetection.DetectSensors().Single()) {
+				using (var sensor = Wrapper(n => new PX409UsbDeviceWrapper(n))) {
 					sensor.Initialize();
 					var original = PX409UsbDeviceConfiguration.ReadFromSensor(sensor);
 					var edited = original.Copy();
@@ -58,7 +70,7 @@ namespace Peldenor.Tests {
 				@"ENQ\r\n => USBLC1\r\n1.2\r\n0 to 100 lb\r\n>", @"SNR\r\n => SERIAL NUMBER = 123456\r\n>", @"P\r\n => 12.50 lb\r\n>",
 				@"B\r\n => \xAA\x3B\x00\x00\x48\x41", @"PC\r\n => \xAA\x3B\x00\x00\x50\x41\xAA\x3B\x00\x00\x58\x41")) {
 				Ftd2xxStandIn.SetDevices("LC1|USBLC1|5||" + device.Link);
-				using (var sensor = (LC411UsbhDeviceWrapper)UsbSensorDetection.DetectSensors().Single()) {
+				using (var sensor = Wrapper(n => new LC411UsbhDeviceWrapper(n))) {
 					sensor.Initialize();
 					Assert.Equal(12.5, sensor.GetMeasurement().Value);
 					var readings = new List<Measurement>();
@@ -79,7 +91,7 @@ namespace Peldenor.Tests {
 				@"PA\r\n => 250.1, 72.3\r\n>", @"PA\r\n =>", @"PA\r\n => 251.5, 72.3\r\n>", @"PA\r\n => 251.5, 72.3\r\n>",
 				@"PA\r\n => 251.5, 72.3\r\n>", @"PA\r\n => 251.5, 72.3\r\n>", @"PA\r\n => 251.5, 72.3\r\n>", @"PA\r\n => 251.5, 72.3\r\n>")) {
 				Ftd2xxStandIn.SetDevices("TJ1|Peldenor Eng TJ-USB|5||" + device.Link);
-				var wrapper = UsbSensorDetection.DetectSensors().Single();
+				var wrapper = Wrapper(n => new TJUsbDeviceWrapper(n));
 				using (var sensor = new PollingSensor(wrapper) { PollingInterval = TimeSpan.FromMilliseconds(100) }) {
 					sensor.Initialize();
 					var readings = new List<Measurement>();
