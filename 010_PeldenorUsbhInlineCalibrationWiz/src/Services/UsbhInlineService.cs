@@ -1,4 +1,5 @@
 using Peldenor.Devices;
+using Peldenor.Devices.IO.Ftd2xx;
 using Peldenor.UsbhInlineCalibrationWizard.Resources;
 using System;
 using System.Collections.Generic;
@@ -63,7 +64,7 @@ namespace Peldenor.UsbhInlineCalibrationWizard.Services
             for (uint idx = 0; idx < numDevices; idx++)
             {
                 NativeMethods.DeviceInfoFlags flags;
-                NativeMethods.FTDeviceType type;
+                FTDeviceType type;
                 uint id;
                 uint comPortNumber;
                 uint locationId;
@@ -77,19 +78,19 @@ namespace Peldenor.UsbhInlineCalibrationWizard.Services
                                                               out locationId,
                                                               serialNum,
                                                               description,
-                                                              out ftHandleTemp);
+                                                              out _);
 
-                if (status == FTStatus.FT_OK && (flags & NativeMethods.DeviceInfoFlags.Open) == 0)
+                if (status == FTStatus.Ok && (flags & NativeMethods.DeviceInfoFlags.FT_FLAGS_OPENED) == 0)
                 {
                     status = NativeMethods.FT_OpenEx(locationId, NativeMethods.FtdiOpenExFlags.FT_OPEN_BY_LOCATION, out ftHandleTemp);
-                    if (status == FTStatus.FT_OK)
+                    if (status == FTStatus.Ok)
                     {
                         using (ftHandleTemp)
                         {
                             status = NativeMethods.FT_GetComPortNumber(ftHandleTemp, out comPortNumber);
                         }
 
-                        if (status == FTStatus.FT_OK)
+                        if (status == FTStatus.Ok)
                         {
                             var info = new DetectedSensorInfo { SerialNumber = serialNum.ToString(), Description = description.ToString(), PortName = $"COM{comPortNumber}" };
                             var inlineSensor = false;
@@ -132,12 +133,12 @@ namespace Peldenor.UsbhInlineCalibrationWizard.Services
                 configuration.UserSensorHighOutputCounts = ReadUserSensorFullOutputCounts(serial);
                 configuration.UserSensorLowOutputScaleValue = ReadUserSensorZeroOutputScaleValue(serial);
                 configuration.UserSensorHighOutputScaleValue = ReadUserSensorFullOutputScaleValue(serial);
-                if (configuration.FirmwareDescription.Version.CompareTo(FirmwareVersionSensorAlarmUpdate) > 0)
+                if (new Version(configuration.FirmwareDescription.Version).CompareTo(new Version(FirmwareVersionSensorAlarmUpdate)) > 0)
                 {
                     configuration.SensorOverloadAlarmValue = ReadSensorAlarmValue(serial);
                 }
                 configuration.MaxCommandCharacters = 15;
-                if (configuration.FirmwareDescription.Version.CompareTo(FirmwareVersionCommandSizeUpdate) >= 0)
+                if (new Version(configuration.FirmwareDescription.Version).CompareTo(new Version(FirmwareVersionCommandSizeUpdate)) >= 0)
                 {
                     configuration.MaxCommandCharacters = 16;
                 }
@@ -231,7 +232,7 @@ namespace Peldenor.UsbhInlineCalibrationWizard.Services
                     WriteUserSensorZeroOutputScaleValue(serial, config.UserSensorLowOutputScaleValue, config.MaxCommandCharacters);
                     progressAction?.Invoke(90, Strings.WritingOutputMessage);
                     WriteUserSensorFullOutputScaleValue(serial, config.UserSensorHighOutputScaleValue, config.MaxCommandCharacters);
-                    if (config.FirmwareDescription.Version.CompareTo(FirmwareVersionSensorAlarmUpdate) > 0)
+                    if (new Version(config.FirmwareDescription.Version).CompareTo(new Version(FirmwareVersionSensorAlarmUpdate)) > 0)
                     {
                         progressAction?.Invoke(95, Strings.WritingOutputMessage);
                         config.SensorOverloadAlarmValue = WriteSensorAlarmValue(serial, config.SaturationAlarmValue);

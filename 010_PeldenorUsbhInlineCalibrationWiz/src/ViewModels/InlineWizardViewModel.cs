@@ -3,7 +3,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.Windows;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Peldenor.UsbhInlineCalibrationWizard.Views;
 using Peldenor.UsbhInlineCalibrationWizard.Services;
 

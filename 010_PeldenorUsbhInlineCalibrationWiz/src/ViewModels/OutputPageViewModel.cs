@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Peldenor.Devices;
 using Peldenor.UsbhInlineCalibrationWizard.Resources;
 using Peldenor.UsbhInlineCalibrationWizard.Services;

@@ -185,7 +185,7 @@ namespace Peldenor.UsbhInlineCalibrationWizard.ViewModels
             {
                 if (!string.IsNullOrWhiteSpace(SelectedPressureReference))
                 {
-                    if (this.SelectedUnitOfMeasure == "in-H2O" && this.SelectedPressureReference == "g")
+                    if (this.SelectedUnitOfMeasure == "in-H2O" && this.SelectedPressureReference == "G")
                     {
                         SensorConfiguration.UserSensorScaleUnitOfMeasure = SelectedUnitOfMeasure;
                     }

@@ -1,6 +1,6 @@
 using System.Linq;
 using Peldenor.UsbhInlineCalibrationWizard.Services;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Ioc;
 

@@ -2,6 +2,9 @@ using System;
 using System.Runtime.InteropServices;
 using System.Text;
 
+// The inline calibration wizard (010) calls the driver through these types.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("USBH_Wizard")]
+
 namespace Peldenor.Devices.IO.Ftd2xx
 {
     /// <summary>
