@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Peldenor.RS485DeviceWizard.Properties;
 using Peldenor.RS485DeviceWizard.Resources;
 using Peldenor.RS485DeviceWizard.Services;

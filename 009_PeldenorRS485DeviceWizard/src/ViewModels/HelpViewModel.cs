@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Peldenor.RS485DeviceWizard.Resources;
 using Peldenor.RS485DeviceWizard.Services;
 

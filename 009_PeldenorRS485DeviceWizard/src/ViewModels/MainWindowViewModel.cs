@@ -8,7 +8,7 @@ namespace Peldenor.RS485DeviceWizard.ViewModels
     using System.Linq;
     using System.Windows;
     using GalaSoft.MvvmLight;
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
     using System.Collections.Generic;
 
     /// <summary>

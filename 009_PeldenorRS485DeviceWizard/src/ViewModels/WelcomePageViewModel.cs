@@ -10,7 +10,7 @@ namespace Peldenor.RS485DeviceWizard.ViewModels
     using System.Windows.Input;
     using System.Linq;
     using System.IO.Ports;
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
 
     /// <summary>
     /// Represents the view model for the welcome page.
