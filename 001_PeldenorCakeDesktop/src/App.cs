@@ -3,9 +3,10 @@
  * goes on, and any later one brings the running window forward and exits with code 99. The winning
  * process truncates the trace file and points one file listener at the general, sensor and device
  * trace sources. It then logs version and WMI hardware details, copies the older data folder,
- * upgrades settings, loads channel setups and prunes data logs, in that order. Application_Exit
- * saves state unless the exit code is 99. An AppDomain handler logs any unhandled exception and
- * shows a crash dialog on the UI thread.
+ * upgrades settings, shows the first-run window when there is no channels.json, loads channel
+ * setups and prunes data logs, in that order. Application_Exit saves state unless the exit code
+ * is 99. An AppDomain handler logs any unhandled exception and shows a crash dialog on the UI
+ * thread.
  */
 using System;
 using System.Collections.Generic;
@@ -21,7 +22,7 @@ using Peldenor.Cake.Desktop.ViewModels;
 using Peldenor.Cake.Desktop.Views;
 using Peldenor.Cake.Sensors;
 using Peldenor.Devices.IO.Ftd2xx;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 
 namespace Peldenor.Cake.Desktop
 {
@@ -310,6 +311,10 @@ namespace Peldenor.Cake.Desktop
 					Trace.TraceError("Error upgrading settings from previous version: {0}", ex);
 				}
 			}
+
+			// Without channels.json the user is first asked to connect the USB sensors.
+			if (IsFirstRun())
+				DisplayFirstRunMessage();
 
             // Instantiate ViewModelLocator
             VMLocator.GetType();

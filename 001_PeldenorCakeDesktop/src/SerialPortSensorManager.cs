@@ -89,14 +89,14 @@ namespace Peldenor.Cake.Desktop
                                 int deviceId = PlatinumSerialDeviceWrapper.ReadDeviceId(sensorInfo, true);
 
                                 // This step is to enable the wrapper to discover the platform type of the sensor
-                                using (PlatinumSerialDeviceWrapper wrapper = new PlatinumSerialDeviceWrapper(resource, deviceId, false))
+                                using (PlatinumSerialDeviceWrapper wrapper = new PlatinumSerialDeviceWrapper(resource, deviceId, true))
                                 {
                                     wrapper.Initialize();
 
                                     string firmware = wrapper.FirmwareVersion;
                                 }
 
-                                var usbSensor = new PlatinumSerialDeviceWrapper(resource, deviceId, false);
+                                var usbSensor = new PlatinumSerialDeviceWrapper(resource, deviceId, true);
                                 idsDetected.Add(usbSensor.Identifier);
                                 AddSensor(usbSensor);
                             }

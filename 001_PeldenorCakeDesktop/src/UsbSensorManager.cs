@@ -148,7 +148,7 @@ namespace Peldenor.Cake.Desktop
         {
             if (e.DeviceId.StartsWith("USB\\VID_0403&PID_6001\\"))    // This indicates a type cake device
             {
-                if (e.IsCreation)
+                if (e.IsConnected)
                 {
                     deviceIdsToAdd.Add(e.DeviceId);
                 }

@@ -65,6 +65,36 @@ namespace Peldenor.Tests {
 		}
 	}
 
+	/// <summary>Runs the stand-in update server (stubs/ftp/ftpserver.py) on 127.0.0.1 over a temporary folder.</summary>
+	sealed class StandInUpdateServer : IDisposable {
+		readonly Process process;
+
+		public StandInUpdateServer() {
+			Folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "standin-ftp-" + Guid.NewGuid().ToString("N"))).FullName;
+			// Debian's python3-pyftpdlib is installed for the system's python3.
+			process = Process.Start(new ProcessStartInfo(File.Exists("/usr/bin/python3") ? "/usr/bin/python3" : "python3") {
+				Arguments = string.Format("\"{0}\" \"{1}\"", Path.Combine(StandInDevice.Repository, "stubs", "ftp", "ftpserver.py"), Folder),
+				UseShellExecute = false,
+				RedirectStandardOutput = true
+			});
+			Address = "ftp://127.0.0.1:" + process.StandardOutput.ReadLine().Trim() + "/";
+		}
+
+		/// <summary>The folder served, whose files the listing shows.</summary>
+		public string Folder { get; private set; }
+
+		/// <summary>The server's address, ending with a slash.</summary>
+		public string Address { get; private set; }
+
+		public void Dispose() {
+			if (!process.HasExited) {
+				process.Kill();
+				process.WaitForExit();
+			}
+			Directory.Delete(Folder, true);
+		}
+	}
+
 	/// <summary>The device list of the D2XX stand-in (stubs/ftd2xx), one line a device.</summary>
 	static class Ftd2xxStandIn {
 		static readonly string devicesFile = Path.Combine(Path.GetTempPath(), "ftd2xx-standin-" + Process.GetCurrentProcess().Id + ".txt");

@@ -17,10 +17,10 @@ namespace Peldenor.Cake.Desktop.Design
          sensorsReadOnly = new ReadOnlyObservableCollection<ISensor>(sensors);
 
          sensors.Add(new StableSensor(new Measurement(-0.0001, Peldenor.Cake.Measures.EngineeringUnit.Inch2o103_82mm2oAv)));
-         sensors.Add(new StableSensor(new Measurement(77, Peldenor.Cake.Measures.EngineeringUnit.DegreeF)));
-         sensors.Add(new StableSensor(new Measurement(20, Peldenor.Cake.Measures.EngineeringUnit.DegreeC)));
+         sensors.Add(new StableSensor(new Measurement(77, Peldenor.Cake.Measures.EngineeringUnit.DegreeFahrenheit)));
+         sensors.Add(new StableSensor(new Measurement(20, Peldenor.Cake.Measures.EngineeringUnit.DegreeCelsius)));
 
-         sensors.Add(new StableSensor(new PressureMeasurement(14.3, Peldenor.Cake.Measures.EngineeringUnit.Psi, PressureReferenceType.Gage)));
+         sensors.Add(new StableSensor(new PressureMeasurement(14.3, Peldenor.Cake.Measures.EngineeringUnit.Psi, PressureReferenceType.Gauge)));
          sensors.Add(new StableSensor(new PressureMeasurement(0.0001, Peldenor.Cake.Measures.EngineeringUnit.Psi, PressureReferenceType.Absolute)));
       }
 

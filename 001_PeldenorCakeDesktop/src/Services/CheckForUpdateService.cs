@@ -20,7 +20,7 @@ namespace Peldenor.Cake.Desktop.Services
       
       public static ApplicationDownloadInformation LatestApplicationDownloadFileName()
       {
-         const string ftpLocationBase = @"ftp://ftp.updates.example/public/DASGroup/products/USBH/";
+         string ftpLocationBase = Properties.Settings.Default.UpdateServerAddress;
 
          ApplicationDownloadInformation downloadInfo = null;
 

@@ -1,13 +1,13 @@
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using Peldenor.Cake.Channels;
 using Peldenor.Cake.Measures;
 using OxyPlot;
 using OxyPlot.Annotations;
 using OxyPlot.Axes;
+using OxyPlot.Legends;
 using OxyPlot.Series;
-using OxyPlot.Wpf;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -162,7 +162,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
 
             private object dataLock = new object();
             #endregion
-            public class MeasurementDataPoint : IDataPoint
+            public class MeasurementDataPoint : IDataPointProvider
             {
                 private readonly Measurement measurement;
                 private readonly double timeValue;
@@ -182,14 +182,13 @@ namespace Peldenor.Cake.Desktop.ViewModels
                 }
 
                 public Measurement Measurement { get { return measurement; } }
-                double IDataPoint.X { get { return timeValue; } set { } }
-                double IDataPoint.Y { get { return value; } set { } }
+                public DataPoint GetDataPoint() { return new DataPoint(timeValue, value); }
 
             }
             public ChannelChartItemViewModel(Cake.Channels.Channel channel)
             {
                 this.channel = channel;
-                DataPoints = new List<IDataPoint>();
+                DataPoints = new List<IDataPointProvider>();
 
                 SelectLineColorCommand = new RelayCommand(SelectLineColorCommand_Executed);
             }
@@ -303,7 +302,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                 }
             }
 
-            public IEnumerable<IDataPoint> RealtimeDataPoints
+            public IEnumerable<IDataPointProvider> RealtimeDataPoints
             {
                 get
                 {
@@ -317,7 +316,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                     }
                 }
             }
-            public List<IDataPoint> DataPoints { get; private set; }
+            public List<IDataPointProvider> DataPoints { get; private set; }
             public bool IncludeInChart
             {
                 get
@@ -368,7 +367,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                 // taken from the last measurement of the channel.
                 if(!DataPoints.Any())
                 {
-                    AddDataPoints(new List<IDataPoint>{new MeasurementDataPoint(ChartChannel.LastMeasurement)});
+                    AddDataPoints(new List<IDataPointProvider>{new MeasurementDataPoint(ChartChannel.LastMeasurement)});
                 }
 
                 lock (dataLock)
@@ -388,20 +387,20 @@ namespace Peldenor.Cake.Desktop.ViewModels
                     if(!sensorChannel.Configuration.PollingRate.HasValue)
                     {
                         // Reopen the last 'connection' for the sensor
-                        int lastIndex = DataPoints.FindLastIndex(d => Double.IsNaN(d.X));
+                        int lastIndex = DataPoints.FindLastIndex(d => Double.IsNaN(d.GetDataPoint().X));
                         int startIndex = lastIndex + 1;
 
                         if (startIndex < DataPoints.Count)
                         {
                             int sizeInterp = DataPoints.Count - startIndex;
 
-                            DateTime sampleTime = DateTimeAxis.ToDateTime(DataPoints[startIndex].X);
-                            TimeSpan span = DateTimeAxis.ToDateTime(DataPoints.Last().X).Subtract(sampleTime);
+                            DateTime sampleTime = DateTimeAxis.ToDateTime(DataPoints[startIndex].GetDataPoint().X);
+                            TimeSpan span = DateTimeAxis.ToDateTime(DataPoints.Last().GetDataPoint().X).Subtract(sampleTime);
                             TimeSpan delta = TimeSpan.FromTicks(span.Ticks / sizeInterp);
 
                             while (startIndex < DataPoints.Count)
                             {
-                                DataPoints[startIndex] = new MeasurementDataPoint(DateTimeAxis.ToDouble(sampleTime), DataPoints[startIndex].Y);
+                                DataPoints[startIndex] = new MeasurementDataPoint(DateTimeAxis.ToDouble(sampleTime), DataPoints[startIndex].GetDataPoint().Y);
                                 sampleTime += delta;
                                 ++startIndex;
                             }
@@ -410,7 +409,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                 }
 
                 // Add a NaN tracking point so the recorded runs remain separate lines
-                AddDataPoints(new List<IDataPoint> { new MeasurementDataPoint(null) });
+                AddDataPoints(new List<IDataPointProvider> { new MeasurementDataPoint(null) });
 
                 LineSeries.ItemsSource = DataPoints;
                 
@@ -424,10 +423,10 @@ namespace Peldenor.Cake.Desktop.ViewModels
 
             private void ChartChannel_MeasurementsAvailable(object sender, MeasurementsAvailableEventArgs e)
             {
-                var points = e.Measurements.Select(m => new MeasurementDataPoint(m)).Cast<IDataPoint>().ToList();
+                var points = e.Measurements.Select(m => new MeasurementDataPoint(m)).Cast<IDataPointProvider>().ToList();
                 AddDataPoints(points);
             }
-            public void AddDataPoints(List<IDataPoint> data)
+            public void AddDataPoints(List<IDataPointProvider> data)
             {
                 lock (dataLock)
                 {
@@ -701,9 +700,10 @@ namespace Peldenor.Cake.Desktop.ViewModels
             if (PlotModel == null)
             {
                 PlotModel = new PlotModel();
+                PlotModel.Legends.Add(new Legend());
                 PlotModel.IsLegendVisible = false;
 
-                xAxis = new OxyPlot.Axes.DateTimeAxis(OxyPlot.Axes.AxisPosition.Bottom, null, null, OxyPlot.Axes.DateTimeIntervalType.Auto);
+                xAxis = new OxyPlot.Axes.DateTimeAxis { Position = OxyPlot.Axes.AxisPosition.Bottom, IntervalType = OxyPlot.Axes.DateTimeIntervalType.Auto };
                 xAxis.AxisChanged += (s, e) =>
                 {
                     xAxisChanged = e.ChangeType == AxisChangeTypes.Pan || e.ChangeType == AxisChangeTypes.Zoom;
@@ -726,7 +726,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                   
                     if (yAxis == null)
                     {
-                        yAxis = new LinearAxis(left ? AxisPosition.Right : AxisPosition.Left, yTitle);
+                        yAxis = new LinearAxis { Position = left ? AxisPosition.Right : AxisPosition.Left, Title = yTitle };
                         yAxis.Key = yTitle;
                         yAxis.PositionTier = tierCounter;
 
@@ -744,7 +744,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                         if (colorIndex >= defaultColors.Length) colorIndex = 0;
                         item.LineColor = defaultColors[colorIndex++];
                     }
-                    item.LineSeries = new LineSeries(OxyColor.FromArgb(item.LineColor.A, item.LineColor.R, item.LineColor.G, item.LineColor.B), 1, null);
+                    item.LineSeries = new LineSeries { Color = OxyColor.FromArgb(item.LineColor.A, item.LineColor.R, item.LineColor.G, item.LineColor.B), StrokeThickness = 1 };
 
                     string fmt = "0." + new string('0', Math.Max(0, item.Channel.Configuration.NumberOfDecimalPlaces));
 
@@ -791,11 +791,11 @@ namespace Peldenor.Cake.Desktop.ViewModels
             try
             {
                 // Temporarily enable the legend for the exported image
-                double legendFontSize = PlotModel.LegendFontSize;
+                double legendFontSize = PlotModel.Legends[0].LegendFontSize;
                 PlotModel.IsLegendVisible = true;
                 PlotModel.Title = String.Format("USBH Application - {0:F} to {1:F}", ChartWindowStart, ChartWindowEnd);
                 // Increase the font size so it's more legible
-                PlotModel.LegendFontSize = 18;
+                PlotModel.Legends[0].LegendFontSize = 18;
                 PlotModel.Axes.ToList().ForEach(a => a.FontSize = 15);
 
                 foreach (ChannelChartItemViewModel item in IncludedChannels)
@@ -805,21 +805,22 @@ namespace Peldenor.Cake.Desktop.ViewModels
                 }
                 using (FileStream fs = File.Create(tempImagePath))
                 {
-                    BitmapSource bitmap = OxyPlot.Wpf.PngExporter.ExportToBitmap(PlotModel, 1920, 1080, OxyColors.White, 96);
+                    PlotModel.Background = OxyColors.White;
+                    BitmapSource bitmap = new OxyPlot.Wpf.PngExporter { Width = 1920, Height = 1080, Resolution = 96 }.ExportToBitmap(PlotModel);
                     PngBitmapEncoder encoder = new PngBitmapEncoder();
                     encoder.Frames.Add(BitmapFrame.Create(bitmap));
                     encoder.Save(fs);
                 }
 
                     // Restore the font size
-                    PlotModel.LegendFontSize = legendFontSize;
+                    PlotModel.Legends[0].LegendFontSize = legendFontSize;
                     PlotModel.Axes.ToList().ForEach(a => a.FontSize = 12);
                 
                 using(FileStream fs = File.Create(tempSVGPath))
                 {
                     // We do not want to render onto screen so a native render context must
                     // be used, which can operate on IRenderContexts
-                    var renderContext = new OxyPlot.Wpf.ShapesRenderContext(null);
+                    var renderContext = new OxyPlot.Wpf.CanvasRenderContext(null);
                     renderContext.RendersToScreen = false;
                     
                     // Export the PlotModel onto the stream using the native render context (Scalable Vector Graphic)
@@ -898,7 +899,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                 {
                     foreach(var item in IncludedChannels)
                     {
-                        item.AddDataPoints(new List<IDataPoint> { new ChannelChartItemViewModel.MeasurementDataPoint(item.ChartChannel.LastMeasurement) });
+                        item.AddDataPoints(new List<IDataPointProvider> { new ChannelChartItemViewModel.MeasurementDataPoint(item.ChartChannel.LastMeasurement) });
                     }
                 }
 
@@ -915,7 +916,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                 {
                     PlotModel.Series.Clear();
                     PlotModel.Axes.Clear();
-                    PlotModel.PlotControl.RefreshPlot(true);
+                    PlotModel.PlotView.InvalidatePlot(true);
                     PlotModel = null;
                 }
                 YAxes.Clear();
@@ -933,7 +934,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
         {
             if (IsCharting)
             {
-                if (PlotModel.PlotControl != null)
+                if (PlotModel.PlotView != null)
                 {
                     UpdateChartWindow();
                 }
@@ -958,11 +959,11 @@ namespace Peldenor.Cake.Desktop.ViewModels
                                 double value;
                                 if (ch.DataPoints.Count > 1) // More than just the tracking NaN point
                                 {
-                                    value = ch.LineSeries.ItemsSource.Cast<IDataPoint>().Last().X;
+                                    value = ch.LineSeries.ItemsSource.Cast<IDataPointProvider>().Last().GetDataPoint().X;
                                 }
                                 else if (ch.DataPoints.Count == 1) // Just one point at the start, offset the center of window by half the chart window size
                                 {
-                                    value = ch.LineSeries.ItemsSource.Cast<IDataPoint>().Last().X + ChartWindowSize.TotalDays/2.0;
+                                    value = ch.LineSeries.ItemsSource.Cast<IDataPointProvider>().Last().GetDataPoint().X + ChartWindowSize.TotalDays/2.0;
                                 }
                                 else  // No points plotted at all, position with respect to current time
                                 {
@@ -973,7 +974,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                                 if(Double.IsNaN(value) && ch.DataPoints.Count> 1)
                                 {
                                     // Skip the trailing NaN point
-                                    value = ch.LineSeries.ItemsSource.Cast<IDataPoint>().Reverse().Skip(1).First().X;
+                                    value = ch.LineSeries.ItemsSource.Cast<IDataPointProvider>().Reverse().Skip(1).First().GetDataPoint().X;
                                 }
                                 return value;
                             }).Max();
@@ -998,7 +999,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
             {
                 if (PlotModel != null)
                 {
-                    PlotModel.RefreshPlot(true);
+                    PlotModel.InvalidatePlot(true);
                 }
                 alreadyEnqueued = false;
             }

@@ -15,7 +15,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Peldenor.Cake.Channels;
 using Peldenor.Cake.Desktop.Properties;
 using Peldenor.Cake.Measures;
@@ -119,7 +119,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                             // The sensor's list holds label as Key and rate as Value; it is
                             // reversed and the pair swapped, so the rate becomes the dictionary
                             // key that ChannelRate is set to and the label becomes the text shown.
-                            foreach (var validRate in lc411UsbhHandler.Configuration.ValidSampleRateValues.Reverse())
+                            foreach (var validRate in lc411UsbhHandler.Configuration.ValidSampleRateValues.AsEnumerable().Reverse())
                             {
                                 validRates.Add(validRate.Value, validRate.Key);
                             }
@@ -149,7 +149,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                         if (px409UsbhHandler != null)
                         {
                             var validRates = new Dictionary<object, string>();
-                            foreach (var validRate in px409UsbhHandler.Configuration.ValidSampleRateValues.Reverse())
+                            foreach (var validRate in px409UsbhHandler.Configuration.ValidSampleRateValues.AsEnumerable().Reverse())
                             {
                                 validRates.Add(validRate.Value, validRate.Key);
                             }
@@ -173,7 +173,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                         if (px51UsbhHandler != null)
                         {
                             var validRates = new Dictionary<object, string>();
-                            foreach (var validRate in px51UsbhHandler.Configuration.ValidSampleRateValues.Reverse())
+                            foreach (var validRate in px51UsbhHandler.Configuration.ValidSampleRateValues.AsEnumerable().Reverse())
                             {
                                 validRates.Add(validRate.Value, validRate.Key);
                             }
@@ -197,7 +197,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                         if (px409RSUnaddressedHandler != null)
                         {
                             var validRates = new Dictionary<object, string>();
-                            foreach (var validRate in px409RSUnaddressedHandler.Configuration.ValidSampleRateValues.Reverse())
+                            foreach (var validRate in px409RSUnaddressedHandler.Configuration.ValidSampleRateValues.AsEnumerable().Reverse())
                             {
                                 validRates.Add(validRate.Value, validRate.Key);
                             }
@@ -222,7 +222,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                         if (inlineUsbhHandler != null)
                         {
                             var validRates = new Dictionary<object, string>();
-                            foreach (var validRate in inlineUsbhHandler.Configuration.ValidSampleRateValues.Reverse())
+                            foreach (var validRate in inlineUsbhHandler.Configuration.ValidSampleRateValues.AsEnumerable().Reverse())
                             {
                                 validRates.Add(validRate.Value, validRate.Key);
                             }
@@ -444,13 +444,13 @@ namespace Peldenor.Cake.Desktop.ViewModels
                                 }
 
                                 // Same sequence for the RS485 view model, except that its reset
-                                // value is FiveHundredHz rather than 0.
+                                // value is Sps320, the rate its wrapper's Initialize sets, not 0.
                                 var px409RSUnaddressedHandler = SensorConfigurationVM as PX409RS485UnaddressedDeviceConfigurationViewModel;
                                 if (px409RSUnaddressedHandler != null)
                                 {
                                     var currentSampleRate = px409RSUnaddressedHandler.Configuration.SampleRate;
 
-                                    px409RSUnaddressedHandler.Configuration.SampleRate = PX409HighSpeedSampleRate.FiveHundredHz;
+                                    px409RSUnaddressedHandler.Configuration.SampleRate = PX409HighSpeedSampleRate.Sps320;
                                     px409RSUnaddressedHandler.ApplySensorSettingsCommand.Execute(null);
                                     if (px409RSUnaddressedHandler.ApplySensorSettingsCommand.CanExecute(null))
                                     {

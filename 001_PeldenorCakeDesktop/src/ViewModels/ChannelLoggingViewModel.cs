@@ -6,7 +6,7 @@ using System.ComponentModel;
 using GalaSoft.MvvmLight;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using System.IO;
 using System.Diagnostics;
 using System.Windows;

@@ -2,10 +2,10 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Peldenor.Cake.Sensors;
 using Peldenor.Cake.Sensors.Usb;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System;
 
 namespace Peldenor.Cake.Desktop.ViewModels
@@ -24,7 +24,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
         public DetectedSensorsViewModel(ISensorManager usbSensorManager)
         {
             this.usbSensorManager = usbSensorManager;
-            this.usbSensorManager.Sensors.CollectionChanged += DetectedSensors_CollectionChanged;
+            ((INotifyCollectionChanged)this.usbSensorManager.Sensors).CollectionChanged += DetectedSensors_CollectionChanged;
 
             // Create collection of view models to cover all the sensors already in the manager
             foreach (var sensor in this.usbSensorManager.Sensors)
@@ -49,7 +49,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
 
         public override void Cleanup()
         {
-            usbSensorManager.Sensors.CollectionChanged -= DetectedSensors_CollectionChanged;
+            ((INotifyCollectionChanged)usbSensorManager.Sensors).CollectionChanged -= DetectedSensors_CollectionChanged;
             base.Cleanup();
         }
 

@@ -15,7 +15,7 @@ using System.Windows.Input;
 using System.Diagnostics;
 using System.Collections.ObjectModel;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Peldenor.Cake.Sensors;
 using Peldenor.Cake.Sensors.Usb;
 using Peldenor.Devices.IO;

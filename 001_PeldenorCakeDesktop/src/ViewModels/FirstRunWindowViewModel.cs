@@ -5,7 +5,7 @@ using GalaSoft.MvvmLight;
 using Peldenor.Cake.Sensors;
 using System.Collections.ObjectModel;
 using System.Threading;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using System.Collections.Specialized;
 
 namespace Peldenor.Cake.Desktop.ViewModels
@@ -23,7 +23,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
             : base()
         {
             this.usbSensorManager = usbSensorManager;
-            this.usbSensorManager.Sensors.CollectionChanged += DetectedSensors_CollectionChanged;
+            ((INotifyCollectionChanged)this.usbSensorManager.Sensors).CollectionChanged += DetectedSensors_CollectionChanged;
 
             foreach (ISensor s in this.usbSensorManager.Sensors)
             {
@@ -48,7 +48,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
 
         public override void Cleanup()
         {
-            this.usbSensorManager.Sensors.CollectionChanged -= DetectedSensors_CollectionChanged;
+            ((INotifyCollectionChanged)this.usbSensorManager.Sensors).CollectionChanged -= DetectedSensors_CollectionChanged;
 
             detectTimer.Dispose();
 

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Peldenor.Cake.Channels;
 using Peldenor.Cake.Sensors;
 using System.Reflection;
@@ -15,8 +15,6 @@ using System.Windows;
 using System.Diagnostics;
 using Peldenor.Cake.Desktop.Views;
 using Peldenor.Cake.Sensors.Usb;
-using Peldenor.Cake.Channels.Editors;
-using Peldenor.Cake.Sensors.Editors;
 
 namespace Peldenor.Cake.Desktop.ViewModels
 {

@@ -2,11 +2,11 @@ using System;
 using System.Linq;
 using GalaSoft.MvvmLight;
 using Peldenor.Cake.Sensors.Usb;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using System.Windows.Input;
 using System.Diagnostics;
 using System.Windows;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Peldenor.Cake.Channels;
 
 namespace Peldenor.Cake.Desktop.ViewModels

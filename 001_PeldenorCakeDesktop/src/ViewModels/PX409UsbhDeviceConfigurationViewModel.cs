@@ -1,9 +1,9 @@
 using System;
 using GalaSoft.MvvmLight;
 using Peldenor.Cake.Sensors.Usb;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using System.Windows.Input;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Diagnostics;
 using System.Linq;
 using System.Windows;

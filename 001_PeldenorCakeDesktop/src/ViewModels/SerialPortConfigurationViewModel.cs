@@ -6,7 +6,7 @@ using System.Linq;
 using System.Diagnostics;
 using Peldenor.Devices.Products.PX409RS485;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Peldenor.Devices.Products.Platinum;
 
 namespace Peldenor.Cake.Desktop.ViewModels

@@ -1,5 +1,5 @@
-using GalaSoft.MvvmLight.Command;
-using Microsoft.Practices.ServiceLocation;
+using GalaSoft.MvvmLight.CommandWpf;
+using CommonServiceLocator;
 using Peldenor.Cake.Channels;
 using Peldenor.Cake.Sensors.Usb;
 using System;

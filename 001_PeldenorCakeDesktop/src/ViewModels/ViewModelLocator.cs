@@ -1,9 +1,7 @@
 using GalaSoft.MvvmLight.Ioc;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Peldenor.Cake.Desktop.Design;
 using Peldenor.Cake.Sensors;
-using Peldenor.Cake.Sensors.Piezometers.P3x7;
-using Peldenor.Cake.Sensors.Piezometers.Px2xx;
 using Peldenor.Cake.Sensors.Usb;
 using System.Runtime.CompilerServices;
 
