@@ -156,8 +156,9 @@ namespace Peldenor.Cake.Channels
     /// <summary>
     /// Fields are written directly rather than through the setters, so the AlarmUnit setter's own
     /// conversion does not also run; all notifications are raised together at the end. The deadband
-    /// is only ever multiplied by factors, never shifted by offsets. When only an offset is set,
-    /// just the offset of the final conversion is added to the trigger.
+    /// is only ever multiplied by factors, never shifted by offsets. The trigger goes back to the
+    /// unscaled value, through the unit conversion, then forward with the same factor and the
+    /// offset scaled by the conversion factor, as ChannelConfiguration scales its offset.
     /// </summary>
     public void UpdateUnitWithProcessValues(EngineeringUnit goalUnit, double? processFactor, double? processOffset)
     {
@@ -165,37 +166,25 @@ namespace Peldenor.Cake.Channels
       var processConv = 
         new UnitConversion(alarmUnit, alarmUnit, processFactor ?? 1, processOffset ?? 0).Reverse();
       
-      //conversion from new process units to old units
-      var undoProcessConv = processConv.Reverse();
-
       //apply the process value on the intermediate value
       triggerValue = processConv.Convert(triggerValue);
       deadbandValue *= processConv.Factor;
 
-      //add in a conversion to the goal unit if necessary
+      //add in a conversion to the goal unit if necessary; the channel scales its offset the same way
+      double goalOffset = processOffset ?? 0;
       UnitConversion unitConv;
       if (UnitConversionGraph.Default.TryFindConversion(alarmUnit, goalUnit, out unitConv))
       {
         triggerValue = unitConv.Convert(triggerValue);
         deadbandValue *= unitConv.Factor;
-
-        //undoProcessConv is now the conversion from new process in new units to old units
-        undoProcessConv = undoProcessConv.Chain(unitConv);
+        goalOffset *= unitConv.Factor;
       }
 
       alarmUnit = goalUnit;
 
-      //Undo the conversion's effects on the alarm settings to preserve behavior
-      if (undoProcessConv != null)
-      {
-        if(processFactor.HasValue)
-        {
-          triggerValue = undoProcessConv.Convert(TriggerValue);
-          deadbandValue *= undoProcessConv.Factor;
-        }
-        else
-          triggerValue += undoProcessConv.Offset;
-      }
+      //Redo the process value in the goal unit: the factor stays, the offset is converted
+      triggerValue = triggerValue * (processFactor ?? 1) + goalOffset;
+      deadbandValue *= processFactor ?? 1;
       RaisePropertyChanged(() => AlarmUnit);
       RaisePropertyChanged(() => TriggerValue);
       RaisePropertyChanged(() => DeadbandValue);

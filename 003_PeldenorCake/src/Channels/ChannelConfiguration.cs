@@ -56,17 +56,12 @@ namespace Peldenor.Cake.Channels
             {
               if (ProcessOffset != null)
               {
-                // Process values are scaled by the conversion factor only, so an offset of 3 under
-                // a factor of 2 becomes 6. The fields are written directly so the setters do not
-                // run UpdateAlarmValues, which would adjust the alarms a second time.
+                // The offset is in channel units, so it is scaled by the conversion factor: an
+                // offset of 3 under a conversion factor of 2 becomes 6. The factor is a ratio and
+                // stays as it is. The field is written directly so the setter does not run
+                // UpdateAlarmValues, which would adjust the alarms a second time.
                 processOffset = ProcessOffset * conversion.Factor;
                 RaisePropertyChanged(() => ProcessOffset);
-              }
-
-              if (ProcessFactor != null)
-              {
-                processFactor = ProcessFactor * conversion.Factor;
-                RaisePropertyChanged(() => ProcessFactor);
               }
             }
           }
@@ -167,7 +162,7 @@ namespace Peldenor.Cake.Channels
       try
       {
         var jReader = new JsonTextReader(reader);
-        var serializer = new JsonSerializer {TypeNameHandling = TypeNameHandling.None, Formatting = Formatting.Indented};
+        var serializer = new JsonSerializer {TypeNameHandling = TypeNameHandling.All, Formatting = Formatting.Indented};
         serializer.Converters.Add(new StringEnumConverter());
         return serializer.Deserialize<List<ChannelConfiguration>>(jReader);
       }

@@ -55,21 +55,8 @@ namespace Peldenor.Cake.Channels
 
                 foreach (var channel in this.Channels)
                 {
+                    // The abbreviation already carries a process unit name or asterisk.
                     string unit = channel.ChannelUnitAbbreviation;
-
-                    var configuration = channel.Configuration;
-                    
-                    if (configuration != null)
-                    {
-                        if (configuration.ProcessOffset.HasValue || 
-                            configuration.ProcessFactor.HasValue)
-                        {
-                            // A custom offset or factor changes the unit. ProcessUnitName is used
-                            // when it is set; otherwise the raw abbreviation gets an asterisk, so
-                            // "V" becomes "V*".
-                            unit = string.IsNullOrEmpty(configuration.ProcessUnitName) ? unit + "*" : configuration.ProcessUnitName;
-                        }
-                    }
 
                     line.AppendFormat("Units:{0}{1}{0}", Delimiter, unit);
                 }
@@ -116,14 +103,14 @@ namespace Peldenor.Cake.Channels
 
                 foreach (var channel in this.Channels)
                 {
-                    line.AppendFormat("Start:{0}{1:yyyy-MM-dd hh:mm:ss.fff}{0}", Delimiter, channel.StartTime);
+                    line.AppendFormat("Start:{0}{1:yyyy-MM-dd HH:mm:ss.fff}{0}", Delimiter, channel.StartTime);
                 }
 
                 this.RemoveTrailingDelimiterWriteLineAndClearBuilder(line, writer);
 
                 foreach (var channel in this.Channels)
                 {
-                    line.AppendFormat("End:{0}{1:yyyy-MM-dd hh:mm:ss.fff}{0}", Delimiter, channel.EndTime);
+                    line.AppendFormat("End:{0}{1:yyyy-MM-dd HH:mm:ss.fff}{0}", Delimiter, channel.EndTime);
                 }
 
                 this.RemoveTrailingDelimiterWriteLineAndClearBuilder(line, writer);

@@ -77,20 +77,8 @@ namespace Peldenor.Cake.Channels
 
                 foreach (var channel in this.Channels)
                 {
+                    // The abbreviation already carries a process unit name or asterisk.
                     string unit = channel.ChannelUnitAbbreviation;
-
-                    var configuration = channel.Configuration;
-
-                    if (configuration != null)
-                    {
-                        if (configuration.ProcessOffset.HasValue ||
-                            configuration.ProcessFactor.HasValue)
-                        {
-                            // A custom offset or factor replaces the unit with ProcessUnitName, or
-                            // marks the raw abbreviation with an asterisk when no name is set.
-                            unit = string.IsNullOrEmpty(configuration.ProcessUnitName) ? unit + "*" : configuration.ProcessUnitName;
-                        }
-                    }
 
                     worksheet.Cells[row, col++].Value = "Units:";
 
@@ -288,6 +276,8 @@ namespace Peldenor.Cake.Channels
             // FileInfo.MoveTo fails if the target exists, so any earlier file is deleted first.
             // File.Delete does nothing when no file is there.
             File.Delete(this.FilePath);
+            // The package wrote the file after tempSaveFile last looked (Mono checks that state).
+            tempSaveFile.Refresh();
             tempSaveFile.MoveTo(this.FilePath);
 
             if (hasCountDataPointExceededLimit)

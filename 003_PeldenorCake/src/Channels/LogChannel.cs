@@ -88,6 +88,7 @@ namespace Peldenor.Cake.Channels
 			Configuration.ProcessFactor = this.channel.Configuration.ProcessFactor;
 			Configuration.ProcessOffset = this.channel.Configuration.ProcessOffset;
 			Configuration.ProcessUnitName = this.channel.Configuration.ProcessUnitName;
+			this.channel.PropertyChanged += Channel_PropertyChanged;
     	}
 
     	public Channel Channel { get { return this.channel; } }
@@ -398,14 +399,13 @@ namespace Peldenor.Cake.Channels
 			var toLog = measurements.Select(m => ConvertChannelMeasurement(m)).ToList();
 			toLog.ForEach(m => this.measurementsToLog.Enqueue(m));
 
-			// Writes the backing field directly, without going through Set, so StartTime comes
-			// from the first converted reading of the first batch.
+			// StartTime comes from the first converted reading of the first batch.
 			if (!this.startTime.HasValue)
 			{
 				var first = toLog.FirstOrDefault();
 				if (first != null)
 				{
-					this.startTime = first.TimeTaken;
+					this.StartTime = first.TimeTaken;
 				}
 			}
 
@@ -480,9 +480,8 @@ namespace Peldenor.Cake.Channels
 				if (lastMeasurement != null)
 				{
 					this.LastMeasurement = lastMeasurement;
-					// EndTime becomes the timestamp of the last reading written, set on the
-					// backing field without going through Set.
-					this.endTime = this.LastMeasurement.TimeTaken;
+					// EndTime becomes the timestamp of the last reading written.
+					this.EndTime = this.LastMeasurement.TimeTaken;
 				}
 
 				if (this.logWriter != null)
