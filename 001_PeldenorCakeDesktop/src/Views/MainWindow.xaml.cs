@@ -29,8 +29,10 @@ namespace Peldenor.Cake.Desktop.Views
             InfoBarBorder.Visibility = System.Windows.Visibility.Collapsed;
 
             // Listen for events on the sensor manager, to hide "No Sensors Found" notification
+            // and to give each newly detected or plugged-in sensor its channel
             ((INotifyCollectionChanged)(Application.Current as App).SensorManager.Sensors).CollectionChanged += (s, e) =>
             {
+                (Application.Current as App).ChannelManager.CheckForNewSensors((Application.Current as App).SensorManager.Sensors);
                 var hasSensors = (Application.Current as App).SensorManager.Sensors.Any();
 
                 if (hasSensors)
