@@ -36,11 +36,24 @@ namespace Peldenor.Cake
     public ObservableCollection<SensorChannel> Channels { get; private set; }
 
     /// <summary>
-    /// Makes a listening channel for each sensor that has none yet.
+    /// Makes a listening channel for each sensor that has none yet. The channel of a sensor that is
+    /// gone is dropped and its configuration kept for the sensor's return.
     /// </summary>
     public void CheckForNewSensors(IEnumerable<ISensor> sensors)
     {
-      foreach (var sensor in sensors.ToList())
+      var current = sensors.ToList();
+      foreach (var channel in Channels.Where(c => !current.Contains(c.Sensor)).ToList())
+      {
+        channel.StopListening();
+        lock (savedConfigurations)
+          savedConfigurations[channel.Configuration.SensorIdentifier] = channel.Configuration;
+        if (context != null)
+          context.Send(c => Channels.Remove((SensorChannel)c), channel);
+        else
+          Channels.Remove(channel);
+      }
+
+      foreach (var sensor in current)
       {
         if (Channels.Any(c => c.Sensor == sensor))
           continue;

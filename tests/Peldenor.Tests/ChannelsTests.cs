@@ -26,17 +26,24 @@ namespace Peldenor.Tests {
 			return sensor;
 		}
 
-		// Listens as the program does, polled fast, and collects what the channel hands on.
-		static SensorChannel Listen(ChannelManager manager, PX409UsbDeviceWrapper sensor, List<Measurement> readings) {
-			manager.CheckForNewSensors(new[] { sensor });
-			var channel = manager.Channels.Single(c => c.Sensor == sensor);
-			channel.MeasurementsAvailable += (s, e) => { lock (readings) readings.AddRange(e.Measurements); };
-			channel.PollingRate = TimeSpan.FromMilliseconds(100);
-			return channel;
+		// Listens as the program does, polled fast, and collects what the channels hand on.
+		static List<SensorChannel> Listen(ChannelManager manager, List<Measurement> readings, params PX409UsbDeviceWrapper[] sensors) {
+			manager.CheckForNewSensors(sensors);
+			foreach (var channel in manager.Channels) {
+				channel.MeasurementsAvailable += (s, e) => { lock (readings) readings.AddRange(e.Measurements); };
+				channel.PollingRate = TimeSpan.FromMilliseconds(100);
+			}
+			return manager.Channels.ToList();
 		}
 
 		static void WaitFor(List<Measurement> readings, int count) {
 			Assert.True(SpinWait.SpinUntil(() => { lock (readings) return readings.Count >= count; }, 10000));
+		}
+
+		// A poll that began as listening stopped still ends.
+		static void Stop(SensorChannel channel) {
+			channel.StopListening();
+			Thread.Sleep(300);
 		}
 
 		[Fact]
@@ -45,11 +52,11 @@ namespace Peldenor.Tests {
 			using (var sensor = Sensor(device)) {
 				var manager = new ChannelManager();
 				var readings = new List<Measurement>();
-				var channel = Listen(manager, sensor, readings);
+				var channel = Listen(manager, readings, sensor).Single();
 				manager.CheckForNewSensors(new[] { sensor });
 				Assert.Single(manager.Channels);
 				WaitFor(readings, 4);
-				channel.StopListening();
+				Stop(channel);
 				Assert.Equal(EngineeringUnit.Psi, channel.Configuration.ChannelUnit);
 				Assert.Equal(90.0, channel.LowestMeasurement.Value);
 				Assert.Equal(120.0, channel.HighestMeasurement.Value);
@@ -67,7 +74,7 @@ namespace Peldenor.Tests {
 			using (var sensor = Sensor(device)) {
 				var manager = new ChannelManager();
 				var readings = new List<Measurement>();
-				var channel = Listen(manager, sensor, readings);
+				var channel = Listen(manager, readings, sensor).Single();
 				WaitFor(readings, 1);
 				channel.Configuration.ProcessFactor = 2;
 				channel.Configuration.ProcessOffset = 3;
@@ -76,12 +83,15 @@ namespace Peldenor.Tests {
 				channel.Configuration.ChannelUnit = EngineeringUnit.Bar;
 				lock (readings) readings.Clear();
 				WaitFor(readings, 1);
-				channel.StopListening();
+				Stop(channel);
 				// 100 psi scaled to 203 psi* is 13.996 bar*; the alarm at 150 psi* is 10.342 bar*
 				Assert.Equal(13.996, readings[0].Value, 3);
 				Assert.Equal(10.342, alarm.TriggerValue, 3);
 				Assert.True(alarm.IsTriggered);
 				Assert.Equal("bar*", channel.ChannelUnitAbbreviation);
+				// the sensor is gone: its channel goes, its configuration is still saved
+				manager.CheckForNewSensors(new PX409UsbDeviceWrapper[0]);
+				Assert.Empty(manager.Channels);
 				manager.SaveConfigurations();
 			}
 			var loaded = new ChannelManager();
@@ -90,7 +100,7 @@ namespace Peldenor.Tests {
 			using (var sensor = Sensor(device)) {
 				loaded.CheckForNewSensors(new[] { sensor });
 				var configuration = loaded.Channels.Single().Configuration;
-				loaded.Channels.Single().StopListening();
+				Stop(loaded.Channels.Single());
 				Assert.Equal(EngineeringUnit.Bar, configuration.ChannelUnit);
 				Assert.Equal(2, configuration.ProcessFactor);
 				Assert.Equal(TimeSpan.FromMilliseconds(100), configuration.PollingRate);
@@ -113,7 +123,7 @@ namespace Peldenor.Tests {
 				channel.MeasurementsAvailable += (s, e) => { lock (readings) { readings.AddRange(e.Measurements); states.Add(alarm.IsTriggered); } };
 				channel.PollingRate = TimeSpan.FromMilliseconds(100);
 				WaitFor(readings, 6);
-				channel.StopListening();
+				Stop(channel);
 				var firstHigh = readings.FindIndex(m => m.Value == 101);
 				Assert.Equal(new[] { true, true, false }, states.Skip(firstHigh).Take(3));
 				Assert.True(alarm.IsLatched);
@@ -129,7 +139,7 @@ namespace Peldenor.Tests {
 			using (var secondSensor = Sensor(second, "PX2")) {
 				var manager = new ChannelManager();
 				var readings = new List<Measurement>();
-				var channels = new[] { firstSensor, secondSensor }.Select(s => Listen(manager, s, readings)).ToList();
+				var channels = Listen(manager, readings, firstSensor, secondSensor);
 				channels[0].Configuration.ProcessOffset = 1;
 				var logs = channels.Select(c => new LogChannel(c)).ToList();
 				var changed = new List<string>();
@@ -137,7 +147,7 @@ namespace Peldenor.Tests {
 				logs.ForEach(l => l.StartLogging(folder));
 				Assert.True(SpinWait.SpinUntil(() => logs.All(l => l.LoggedMeasurementsCount >= 3), 10000));
 				logs.ForEach(l => l.StopLogging());
-				channels.ForEach(c => c.StopListening());
+				channels.ForEach(Stop);
 				Assert.True(logs.All(l => File.Exists(l.LogFilePath) && l.StartTime.HasValue && l.EndTime.HasValue));
 				Assert.Contains("StartTime", changed);
 				Assert.Contains("EndTime", changed);
@@ -173,7 +183,7 @@ namespace Peldenor.Tests {
 			using (var sensor = Sensor(device)) {
 				var manager = new ChannelManager();
 				var readings = new List<Measurement>();
-				var channel = Listen(manager, sensor, readings);
+				var channel = Listen(manager, readings, sensor).Single();
 				WaitFor(readings, 1);
 				var chart = new ChartChannel(channel);
 				chart.Configuration.ChannelUnit = EngineeringUnit.Bar;
@@ -182,7 +192,7 @@ namespace Peldenor.Tests {
 				chart.StartCharting();
 				WaitFor(charted, 1);
 				chart.StopCharting();
-				channel.StopListening();
+				Stop(channel);
 				Assert.Equal(EngineeringUnit.Bar, charted[0].UnitOfMeasure);
 				Assert.Equal(6.895, charted[0].Value, 3);
 			}

@@ -22,6 +22,9 @@ namespace Peldenor.Cake.Channels
       configuration.SensorIdentifier = sensor.Identifier;
       if (string.IsNullOrEmpty(configuration.Title))
         configuration.Title = sensor.Identifier;
+      // A new channel takes the unit of the sensor's reading.
+      if (configuration.ChannelUnit == EngineeringUnit.None)
+        configuration.ChannelUnit = sensor.GetMeasurement().UnitOfMeasure;
       Configuration = configuration;
     }
 
@@ -122,14 +125,8 @@ namespace Peldenor.Cake.Channels
       OnMeasurementsAvailable(new MeasurementsAvailableEventArgs(measurements));
     }
 
-    /// <summary>
-    /// A channel with no unit yet takes the sensor's unit.
-    /// </summary>
     private Measurement ConvertSensorMeasurement(Measurement measurement)
     {
-      if (Configuration.ChannelUnit == EngineeringUnit.None)
-        Configuration.ChannelUnit = measurement.UnitOfMeasure;
-
       Measurement converted;
       if (measurement.UnitOfMeasure != Configuration.ChannelUnit && measurement.TryConvert(Configuration.ChannelUnit, out converted))
         measurement = converted;
