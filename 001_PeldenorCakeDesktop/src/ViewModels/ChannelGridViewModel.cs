@@ -1,5 +1,7 @@
+using System;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows.Input;
 using GalaSoft.MvvmLight;
@@ -19,10 +21,12 @@ namespace Peldenor.Cake.Desktop.ViewModels
         public class ChannelGridItemViewModel : ViewModelBase
         {
             private Channel channel;
+            private DateTime lastDisplayUpdate;
 
             public ChannelGridItemViewModel(Channel channel)
             {
                 this.channel = channel;
+                this.channel.PropertyChanged += Channel_PropertyChanged;
 
                 // A click sets the tare and holding the button clears it, so each command runs
                 // only in its own state of the channel's one toggle.
@@ -35,11 +39,34 @@ namespace Peldenor.Cake.Desktop.ViewModels
 
             public Channel Channel { get { return channel; } }
 
+            /// <summary>
+            /// The last reading less the tare, updated at most at the channel's display rate.
+            /// </summary>
+            public double? Value
+            {
+                get
+                {
+                    var last = Channel.LastMeasurement;
+                    var tare = Channel.TareMeasurement;
+                    return last == null ? (double?)null : last.Value - (tare == null ? 0 : tare.Value);
+                }
+            }
+
             public ICommand SetTareCommand { get; private set; }
             public ICommand ClearTareCommand { get; private set; }
             public ICommand ClearHighLowCommand { get; private set; }
             public ICommand ClearAlarmsCommand { get; private set; }
             public ICommand ClearOverloadAlarmsCommand { get; private set; }
+
+            private void Channel_PropertyChanged(object sender, PropertyChangedEventArgs e)
+            {
+                if (e.PropertyName == "TareMeasurement" ||
+                    (e.PropertyName == "LastMeasurement" && DateTime.Now - lastDisplayUpdate >= Channel.Configuration.MaxDisplayUpdateRate))
+                {
+                    lastDisplayUpdate = DateTime.Now;
+                    RaisePropertyChanged(() => Value);
+                }
+            }
 
             private void ClearAlarmsCommand_Executed()
             {
