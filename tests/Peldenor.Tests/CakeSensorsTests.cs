@@ -76,6 +76,7 @@ namespace Peldenor.Tests {
 					var readings = new List<Measurement>();
 					sensor.MeasurementsAvailable += (s, e) => { lock (readings) readings.AddRange(e.Measurements); };
 					sensor.StartStreaming();
+					Assert.True(sensor.IsStreaming);
 					Assert.True(SpinWait.SpinUntil(() => { lock (readings) return readings.Count >= 2; }, 5000));
 					sensor.StopStreaming();
 					Assert.Equal(new[] { 13.0, 13.5 }, readings.Select(m => m.Value));
@@ -86,10 +87,11 @@ namespace Peldenor.Tests {
 
 		[Fact]
 		public void APollingSensorRaisesTimedReadingsAndSurvivesAFailedRead() {
-			// the second reading gets an answer the device can't parse: the failed read is traced and polling goes on
+			// the second reading gets an answer the device can't parse: the failed read is traced and polling goes on;
+			// the third gets none: the read times out, the sensor is opened again and polling goes on
 			using (var device = new StandInDevice(null, @"MFILTER\r\n => M = 1\r\n>", @"IFILTER\r\n => I = 1\r\n>",
-				@"PA\r\n => 250.1, 72.3\r\n>", @"PA\r\n => ERR\r\n>", @"PA\r\n => 251.5, 72.3\r\n>", @"PA\r\n => 251.5, 72.3\r\n>",
-				@"PA\r\n => 251.5, 72.3\r\n>", @"PA\r\n => 251.5, 72.3\r\n>", @"PA\r\n => 251.5, 72.3\r\n>", @"PA\r\n => 251.5, 72.3\r\n>")) {
+				@"PA\r\n => 250.1, 72.3\r\n>", @"PA\r\n => ERR\r\n>", @"PA\r\n => 251.5, 72.3\r\n>", @"PA\r\n =>", @"PA\r\n => 252.5, 72.3\r\n>",
+				@"PA\r\n => 252.5, 72.3\r\n>", @"PA\r\n => 252.5, 72.3\r\n>", @"PA\r\n => 252.5, 72.3\r\n>", @"PA\r\n => 252.5, 72.3\r\n>", @"PA\r\n => 252.5, 72.3\r\n>")) {
 				Ftd2xxStandIn.SetDevices("TJ1|Peldenor Eng TJ-USB|5||" + device.Link);
 				var wrapper = Wrapper(n => new TJUsbDeviceWrapper(n));
 				using (var sensor = new PollingSensor(wrapper) { PollingInterval = TimeSpan.FromMilliseconds(100) }) {
@@ -97,10 +99,11 @@ namespace Peldenor.Tests {
 					var readings = new List<Measurement>();
 					sensor.MeasurementsAvailable += (s, e) => { lock (readings) readings.AddRange(e.Measurements); };
 					sensor.StartStreaming();
-					Assert.True(SpinWait.SpinUntil(() => { lock (readings) return readings.Count >= 2; }, 5000));
+					Assert.True(SpinWait.SpinUntil(() => { lock (readings) return readings.Any(m => m.Value == 252.5); }, 15000));
 					sensor.StopStreaming();
-					Assert.Equal(new[] { 250.1, 251.5 }, readings.Take(2).Select(m => m.Value));
+					Assert.Equal(new[] { 250.1, 251.5, 252.5 }, readings.Take(3).Select(m => m.Value));
 					Assert.True(readings[1].TimeTaken > readings[0].TimeTaken);
+					Assert.Equal(2, device.Requests.Count(r => r.EndsWith("MFILTER\\x0D\\x0A")));
 				}
 			}
 		}

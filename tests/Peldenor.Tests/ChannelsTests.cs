@@ -40,12 +40,6 @@ namespace Peldenor.Tests {
 			Assert.True(SpinWait.SpinUntil(() => { lock (readings) return readings.Count >= count; }, 10000));
 		}
 
-		// A poll that began as listening stopped still ends.
-		static void Stop(SensorChannel channel) {
-			channel.StopListening();
-			Thread.Sleep(300);
-		}
-
 		[Fact]
 		public void ANewSensorBecomesAListeningChannelWhoseReadingsLowHighAndTareFollowIt() {
 			using (var device = new StandInDevice(null, Pressure("100.00", "120.00", "90.00")))
@@ -56,7 +50,7 @@ namespace Peldenor.Tests {
 				manager.CheckForNewSensors(new[] { sensor });
 				Assert.Single(manager.Channels);
 				WaitFor(readings, 4);
-				Stop(channel);
+				channel.StopListening();
 				Assert.Equal(EngineeringUnit.Psi, channel.Configuration.ChannelUnit);
 				Assert.Equal(90.0, channel.LowestMeasurement.Value);
 				Assert.Equal(120.0, channel.HighestMeasurement.Value);
@@ -64,6 +58,36 @@ namespace Peldenor.Tests {
 				channel.ToggleTare();
 				Assert.Same(channel.LastMeasurement, channel.TareMeasurement);
 				Assert.Equal("PX409-USB;PX1", channel.Configuration.Title);
+			}
+		}
+
+		[Fact]
+		public void AChannelHandsOnItsReadingsOneAtATimeInTheOrderTheyWereRead() {
+			var order = new[] { 120.0, 119.5, 119.0, 118.5, 118.0 };
+			using (var device = new StandInDevice(null, Pressure("120.00", "119.50", "119.00", "118.50", "118.00")))
+			using (var sensor = Sensor(device)) {
+				var manager = new ChannelManager();
+				manager.CheckForNewSensors(new[] { sensor });
+				var channel = manager.Channels.Single();
+				var readings = new List<Measurement>();
+				int handing = 0, mostAtOnce = 0;
+				// each hand-on takes longer than the rate, and the new rate restarts the poller while its first tick is due
+				channel.MeasurementsAvailable += (s, e) => {
+					lock (readings) mostAtOnce = Math.Max(mostAtOnce, Interlocked.Increment(ref handing));
+					Thread.Sleep(50);
+					lock (readings) readings.AddRange(e.Measurements);
+					Interlocked.Decrement(ref handing);
+				};
+				channel.PollingRate = TimeSpan.FromMilliseconds(10);
+				// the channel took the first 120 for its unit: the next 120 ends a round
+				Assert.True(SpinWait.SpinUntil(() => { lock (readings) return readings.Any(m => m.Value == 120); }, 10000));
+				channel.StopListening();
+				Assert.Equal(1, mostAtOnce);
+				for (int i = 1; i < readings.Count; i++)
+					Assert.Equal(order[(Array.IndexOf(order, readings[i - 1].Value) + 1) % order.Length], readings[i].Value);
+				Assert.Equal(readings.Last().Value, channel.LastMeasurement.Value);
+				Assert.Equal(118.0, channel.LowestMeasurement.Value);
+				Assert.Equal(120.0, channel.HighestMeasurement.Value);
 			}
 		}
 
@@ -83,7 +107,7 @@ namespace Peldenor.Tests {
 				channel.Configuration.ChannelUnit = EngineeringUnit.Bar;
 				lock (readings) readings.Clear();
 				WaitFor(readings, 1);
-				Stop(channel);
+				channel.StopListening();
 				// 100 psi scaled to 203 psi* is 13.996 bar*; the alarm at 150 psi* is 10.342 bar*
 				Assert.Equal(13.996, readings[0].Value, 3);
 				Assert.Equal(10.342, alarm.TriggerValue, 3);
@@ -100,7 +124,7 @@ namespace Peldenor.Tests {
 			using (var sensor = Sensor(device)) {
 				loaded.CheckForNewSensors(new[] { sensor });
 				var configuration = loaded.Channels.Single().Configuration;
-				Stop(loaded.Channels.Single());
+				loaded.Channels.Single().StopListening();
 				Assert.Equal(EngineeringUnit.Bar, configuration.ChannelUnit);
 				Assert.Equal(2, configuration.ProcessFactor);
 				Assert.Equal(TimeSpan.FromMilliseconds(100), configuration.PollingRate);
@@ -123,7 +147,7 @@ namespace Peldenor.Tests {
 				channel.MeasurementsAvailable += (s, e) => { lock (readings) { readings.AddRange(e.Measurements); states.Add(alarm.IsTriggered); } };
 				channel.PollingRate = TimeSpan.FromMilliseconds(100);
 				WaitFor(readings, 6);
-				Stop(channel);
+				channel.StopListening();
 				var firstHigh = readings.FindIndex(m => m.Value == 101);
 				Assert.Equal(new[] { true, true, false }, states.Skip(firstHigh).Take(3));
 				Assert.True(alarm.IsLatched);
@@ -141,13 +165,15 @@ namespace Peldenor.Tests {
 				var readings = new List<Measurement>();
 				var channels = Listen(manager, readings, firstSensor, secondSensor);
 				channels[0].Configuration.ProcessOffset = 1;
+				// log from the first reading that carries the offset on
+				Assert.True(SpinWait.SpinUntil(() => { lock (readings) return readings.Any(m => m.Value == 11 || m.Value == 13); }, 10000));
 				var logs = channels.Select(c => new LogChannel(c)).ToList();
 				var changed = new List<string>();
 				logs[0].PropertyChanged += (s, e) => { lock (changed) changed.Add(e.PropertyName); };
 				logs.ForEach(l => l.StartLogging(folder));
 				Assert.True(SpinWait.SpinUntil(() => logs.All(l => l.LoggedMeasurementsCount >= 3), 10000));
 				logs.ForEach(l => l.StopLogging());
-				channels.ForEach(Stop);
+				channels.ForEach(c => c.StopListening());
 				Assert.True(logs.All(l => File.Exists(l.LogFilePath) && l.StartTime.HasValue && l.EndTime.HasValue));
 				Assert.Contains("StartTime", changed);
 				Assert.Contains("EndTime", changed);
@@ -192,7 +218,7 @@ namespace Peldenor.Tests {
 				chart.StartCharting();
 				WaitFor(charted, 1);
 				chart.StopCharting();
-				Stop(channel);
+				channel.StopListening();
 				Assert.Equal(EngineeringUnit.Bar, charted[0].UnitOfMeasure);
 				Assert.Equal(6.895, charted[0].Value, 3);
 			}

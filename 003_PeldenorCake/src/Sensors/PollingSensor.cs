@@ -200,7 +200,8 @@ namespace Peldenor.Cake.Sensors {
 		/// <param name="state">Not used.</param>
 		void PollingTimer_Callback(object state) {
 			//Only trigger an event, and read, if something is interested in getting the data.
-			if(IsStreaming) {
+			//One poll, with its recovery, runs at a time and hands on its reading; a tick that comes meanwhile is skipped.
+			if(IsStreaming && Monitor.TryEnter(sensorLock)) {
 				try {
 					donePollingEvent.Reset();
 
@@ -274,6 +275,7 @@ namespace Peldenor.Cake.Sensors {
 					}
 				} finally {
 					donePollingEvent.Set();
+					Monitor.Exit(sensorLock);
 				}
 			}
 		}

@@ -864,6 +864,7 @@ namespace Peldenor.Devices.Products.InlineUsbh
             this.streamingThread = new Thread(threadStart);
             this.streamingThread.IsBackground = true;
             this.streamingThread.Name = "IN-USBH Streaming";
+            this.StoppedStreamingEvent.Reset();
             this.streamingThread.Start();
         }
 

@@ -565,6 +565,7 @@ namespace Peldenor.Devices.Products.LC411Usbh
             this.streamingThread = new Thread(threadStart);
             this.streamingThread.IsBackground = true;
             this.streamingThread.Name = "LC411-USBH Streaming";
+            this.StoppedStreamingEvent.Reset();
 
             this.streamingThread.Start();
         }

@@ -441,6 +441,7 @@ namespace Peldenor.Devices.Products.PX409RS232
 			streamingThread = new Thread(threadStart);
 			streamingThread.IsBackground = true;
 			streamingThread.Name = "PX409-RS232 Streaming";
+			stoppedStreamingEvent.Reset();
 			streamingThread.Start();
 		}
 

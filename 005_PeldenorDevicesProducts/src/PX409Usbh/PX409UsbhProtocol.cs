@@ -482,6 +482,7 @@ namespace Peldenor.Devices.Products.PX409Usbh
             streamingThread = new Thread(threadStart);
             streamingThread.IsBackground = true;
             streamingThread.Name = "PX409-USBH Streaming";
+            StoppedStreamingEvent.Reset();
             streamingThread.Start();            
         }
 

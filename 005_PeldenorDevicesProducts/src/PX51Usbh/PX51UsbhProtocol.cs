@@ -507,6 +507,7 @@ namespace Peldenor.Devices.Products.PX51Usbh
             this.streamingThread = new Thread(threadStart);
             this.streamingThread.IsBackground = true;
             this.streamingThread.Name = "PX51-USBH Streaming";
+            this.StoppedStreamingEvent.Reset();
             this.streamingThread.Start();
         }
 
