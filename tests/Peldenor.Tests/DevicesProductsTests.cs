@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading;
 using Peldenor.Devices.IO.Ftd2xx;
 using Peldenor.Devices.Products.Dpg409;
+using Peldenor.Devices.Products.InlineUsbh;
 using Peldenor.Devices.Products.IRUsb;
 using Peldenor.Devices.Products.LC411Usbh;
 using Peldenor.Devices.Products.PX409RS485;
@@ -118,7 +119,7 @@ namespace Peldenor.Tests {
 			using (var line = new StandInDevice(null, @"\x23*\r => @command unsupported\r\n>", @"\x23P\r => @12.345 PSI G\r\n>",
 				@"\x23SNR\r => @SNR = 654321\r\n>", @"\x23UADR\r => @UADR = 0\r\n>", @"\x23B\r => @\x00\x00\x48\x41\r\n>",
 				@"\x23005SNR\r => @005SNR = 123456\r\n>", @"\x23005SHUNT\r => @005 SHUNT = 1\r\n>", @"\x23005SHUNT 0\r => @005 SHUNT = 0\r\n>",
-				@"\x23005P\r => @00512.345 PSI G\r\n>", @"\x23005B\r => @005\x00\x00\x20\x40\r\n>"))
+				@"\x23005P\r => @005-3.500 bar D\r\n>", @"\x23005B\r => @005\x00\x00\x20\x40\r\n>"))
 			using (var bus = new PX409RS485Bus()) {
 				bus.Initialize(line.Link, false, false, string.Empty);
 				using (var device = bus.DetectUnaddressedDevice()) {
@@ -134,10 +135,19 @@ namespace Peldenor.Tests {
 					// Each addressed reply ends with its prompt, which the next command must not read.
 					Assert.True(device.IsShuntEnabled);
 					device.IsShuntEnabled = false;
+					// the places of a negative reading are those after its point
 					Assert.Equal(3, device.DecimalPlaces);
 					Assert.Equal(2.5, device.ReadPressure().Magnitude);
 				}
 				Assert.Null(bus.DetectAddressedDevice(6));
+			}
+		}
+
+		[Fact]
+		public void AnInlineSensorTakesADifferentialUnitForAPositiveDifferentialReference() {
+			using (var device = new InlineUsbhDevice { Simulate = true }) {
+				device.SetUomAndPressureReference(Uom.Bar, PressureReference.PositiveDifferential);
+				Assert.Equal("bar D", device.Units);
 			}
 		}
 

@@ -16,8 +16,8 @@ namespace Peldenor.Tests {
 				@"IFILTER\r\n => IFILTER = 4\r\n>",
 				@"MFILTER\r\n => MFILTER = 2\r\n>",
 				@"P\r\n => 12.5 PSI\r\n>")) {
-				// Skipped: a device that does not open, one without a COM port, another product.
-				Ftd2xxStandIn.SetDevices("FT2|USB Pressure|5|8|/nonexistent/tty", "FT3|USB Pressure|5|0|",
+				// Skipped: a device that does not open, one without a COM port (the driver gives -1), another product.
+				Ftd2xxStandIn.SetDevices("FT2|USB Pressure|5|8|/nonexistent/tty", "FT3|USB Pressure|5||",
 					"FT4|RH-USB|5|9|", "FT1|USB Pressure|5|7|" + device.Link);
 				using (var sensor = PX409Usb.DetectDevices().Single()) {
 					Assert.Equal("COM7", sensor.Port.PortName);

@@ -507,7 +507,7 @@ namespace Peldenor.Devices.Products.InlineUsbh
 			if ((pressureReference == Peldenor.Measurements.PressureReference.PositiveDifferential) ||
 				(pressureReference == Peldenor.Measurements.PressureReference.NegativeDifferential) ||
 				(pressureReference == Peldenor.Measurements.PressureReference.CompoundPressure))
-				pressureReference = Peldenor.Measurements.PressureReference.DifferentialPressure;
+				pressureReference = Peldenor.Measurements.PressureReference.Differential;
 			var units = InlineUsbhUom.StringToUnit.Where (kv => (kv.Value.StandardUnit == uom) && (kv.Value.PressureReference == pressureReference)).Select (kv => kv.Key).FirstOrDefault ();
 			if (string.IsNullOrEmpty (units))
 				throw new ArgumentException ("Unsupported pressure unit", "uom");

@@ -364,10 +364,6 @@ namespace Peldenor.Devices.Products.PX409RS485
                 var numberString = words[0];
                 var dpIndex = numberString.IndexOf('.');
                 var ndp = (dpIndex == -1) ? 0 : (numberString.Length - (dpIndex + 1));
-                if (numberString.StartsWith("-"))
-                {
-                    ndp--;
-                }
                 return ndp;
             }
         }

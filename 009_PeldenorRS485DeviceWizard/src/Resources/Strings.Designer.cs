@@ -330,7 +330,7 @@ namespace Peldenor.RS485DeviceWizard.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Detected Sensors.
+        ///   Looks up a localized string similar to {0} Sensors detected.
         /// </summary>
         public static string WelcomePageDetectedSensorsFormat {
             get {

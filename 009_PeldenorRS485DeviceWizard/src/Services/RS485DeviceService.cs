@@ -161,6 +161,13 @@ namespace Peldenor.RS485DeviceWizard.Services
         {
             var task = new Task(() =>
             {
+                if (writeToLog)
+                {
+                    // Read the original configuration as a separate connection if we are logging
+                    WriteConfigurationToLog(ReadConfiguration(detectedInfo),
+                                            $"Original Configuration for {detectedInfo.SerialNumber} on {detectedInfo.PortName}");
+                }
+
                 using (var bus = new PX409RS485Bus())
                 {
                     progressChangedHandler(15, "Initializing serial port.");
@@ -201,7 +208,6 @@ namespace Peldenor.RS485DeviceWizard.Services
 
                                     device.Protocol.WriteTerminationResistorStatus(device.UnitAddress,
                                         px409Configuration.IsTerminalResistorEnabled);
-                                    return;
                                 }
                             }
                             else
@@ -250,9 +256,31 @@ namespace Peldenor.RS485DeviceWizard.Services
                         }
                     }
                 }
+
+                if (writeToLog)
+                {
+                    WriteConfigurationToLog(px409Configuration,
+                                            $"New Configuration for {detectedInfo.SerialNumber} on {detectedInfo.PortName}");
+                }
             });
             task.Start();
             return task;
+        }
+
+        private static void WriteConfigurationToLog(PX409RS485Configuration config, string message)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(logFilePath));
+            using (var logger = new StreamWriter(logFilePath, true))
+            {
+                logger.WriteLine(message);
+                logger.WriteLine("Software version {0}", FileVersionInfo.GetVersionInfo(typeof(RS485DeviceService).Assembly.Location).ProductVersion);
+                logger.WriteLine("Logged on {0}", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
+                logger.WriteLine("    {0}:{1}", "Address     ", config.UnitAddress);
+                logger.WriteLine("    {0}:{1}", "RS Mode     ", config.RSMode);
+                logger.WriteLine("    {0}:{1}", "Analog Out  ", config.IsAnalogOutputEnabled);
+                logger.WriteLine("    {0}:{1}", "Termination ", config.IsTerminalResistorEnabled);
+                logger.WriteLine();
+            }
         }
 
         private Dictionary<string, ISet<int>> addressesInUseByPort = new Dictionary<string, ISet<int>>();
