@@ -9,11 +9,6 @@ namespace Peldenor.Measurements {
 	[DataContract]
 	public abstract class MeasurementBase : IMeasurement {
 
-		static readonly Type[] measurementTypes = {
-			typeof(Temperature), typeof(Force), typeof(Torque), typeof(RelativeHumidity),
-			typeof(ElectricalCurrentDC), typeof(ElectricalVoltageDC), typeof(ElectricalResistance), typeof(Length)
-		};
-
 		protected MeasurementBase(double magnitude, IUom uom) {
 			if (uom == null) {
 				throw new ArgumentNullException("uom");
@@ -36,22 +31,6 @@ namespace Peldenor.Measurements {
 			} catch (TargetInvocationException ex) {
 				throw new FormatException("The unit does not fit the measurement type", ex.InnerException);
 			}
-		}
-
-		public static MeasurementBase Parse(string s) {
-			return Parse(s, null);
-		}
-
-		public static MeasurementBase Parse(string s, IFormatProvider provider) {
-			double magnitude;
-			var uom = ParseParts(s, provider ?? Thread.CurrentThread.CurrentCulture, out magnitude);
-			foreach (var type in measurementTypes) {
-				try {
-					return (MeasurementBase)Activator.CreateInstance(type, magnitude, uom);
-				} catch (TargetInvocationException) {
-				}
-			}
-			throw new FormatException("No measurement type takes the unit " + uom.Abbreviation);
 		}
 
 		static IUom ParseParts(string s, IFormatProvider provider, out double magnitude) {

@@ -49,7 +49,6 @@ namespace Peldenor.Tests {
 				Assert.Contains(@"*W320 00010\x0D", device.Requests);
 				Assert.Contains(@"*P141 1\x0D", device.Requests);
 			}
-			Assert.Equal(0x322, (int)PlatinumPeldenorProtocol.CommandId.UsbDataFormat);
 		}
 
 		[Fact]

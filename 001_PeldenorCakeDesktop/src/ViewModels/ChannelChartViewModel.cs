@@ -805,8 +805,11 @@ namespace Peldenor.Cake.Desktop.ViewModels
                 }
                 using (FileStream fs = File.Create(tempImagePath))
                 {
+                    // Whiten only the exported image
+                    OxyColor background = PlotModel.Background;
                     PlotModel.Background = OxyColors.White;
                     BitmapSource bitmap = new OxyPlot.Wpf.PngExporter { Width = 1920, Height = 1080, Resolution = 96 }.ExportToBitmap(PlotModel);
+                    PlotModel.Background = background;
                     PngBitmapEncoder encoder = new PngBitmapEncoder();
                     encoder.Frames.Add(BitmapFrame.Create(bitmap));
                     encoder.Save(fs);

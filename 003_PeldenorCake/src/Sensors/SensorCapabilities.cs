@@ -47,6 +47,5 @@ namespace Peldenor.Cake.Sensors
     /// </summary>
     public interface ISerialPortSensor
     {
-        string PortName { get; }
     }
 }

@@ -8,8 +8,5 @@ namespace Peldenor.Cake.Sensors
     [Serializable]
     public class SensorException : Exception
     {
-        public SensorException(string message) : base(message) { }
-
-        public SensorException(string message, Exception inner) : base(message, inner) { }
     }
 }

@@ -13,7 +13,7 @@ namespace Peldenor.RS485DeviceWizard.Services
         string LogFilePath { get; }
 
         /// <summary>
-        /// List of addressed currently in use on the system.
+        /// The addresses in use on the bus of the device last detected or read.
         /// </summary>
         ISet<int> AddressesInUse { get; }
 

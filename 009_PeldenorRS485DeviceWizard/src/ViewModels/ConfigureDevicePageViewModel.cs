@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
-using Peldenor.RS485DeviceWizard.Properties;
 using Peldenor.RS485DeviceWizard.Resources;
 using Peldenor.RS485DeviceWizard.Services;
 using Peldenor.Devices.Products.PX409RS485;

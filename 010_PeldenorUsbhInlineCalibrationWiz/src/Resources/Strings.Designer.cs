@@ -249,7 +249,7 @@ namespace Peldenor.UsbhInlineCalibrationWizard.Resources {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to An error occurred while attempting to program the device: {0}.
+        ///   Looks up a localized string similar to An error occurred while attempting to program the device.
         /// </summary>
         public static string ProgrammingErrorMessage {
             get {

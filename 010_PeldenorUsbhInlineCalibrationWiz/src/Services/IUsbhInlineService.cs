@@ -23,8 +23,6 @@ namespace Peldenor.UsbhInlineCalibrationWizard.Services
         /// </summary>
         int ReadCounts(DetectedSensorInfo sensorInfo);
 
-        int ReadGainApplied(DetectedSensorInfo sensorInfo);
-
         void WriteGainApplied(DetectedSensorInfo sensorInfo, int value);
 
         /// <summary>

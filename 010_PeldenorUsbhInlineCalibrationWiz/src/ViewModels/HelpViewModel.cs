@@ -17,15 +17,6 @@ namespace Peldenor.UsbhInlineCalibrationWizard.ViewModels
         private string viewLogFileText;
         private RelayCommand showLogFileCommand;
 
-        internal HelpViewModel()
-            : this(null)
-        {
-            if (!IsInDesignMode)
-            {
-                throw new InvalidOperationException("Must be in design mode to call this constructor.");
-            }
-        }
-
         public HelpViewModel(IUsbhInlineService inlineService)
         {
             this.inlineService = inlineService;

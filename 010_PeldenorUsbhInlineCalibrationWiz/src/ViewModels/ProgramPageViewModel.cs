@@ -146,7 +146,7 @@ namespace Peldenor.UsbhInlineCalibrationWizard.ViewModels
 
                                                                                            if (t.Exception != null)
                                                                                            {
-                                                                                               ProgressMessage = string.Format(Strings.ProgrammingErrorMessage, t.Exception.InnerException.Message);
+                                                                                               ProgressMessage = Strings.ProgrammingErrorMessage + ": " + t.Exception.InnerException.Message;
                                                                                            }
                                                                                            else
                                                                                            {
