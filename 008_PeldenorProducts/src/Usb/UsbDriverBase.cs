@@ -130,7 +130,7 @@ namespace Peldenor.Products.Usb
                 try
                 {
                     status = NativeMethods.FT_GetComPortNumber(ftHandle, out uint portNumber);
-                    if (status == NativeMethods.FTStatus.Ok && (int)portNumber > 0)
+                    if (status == NativeMethods.FTStatus.Ok && portNumber != 0 && portNumber != uint.MaxValue)
                     {
                         var filteredDevice =
                             Activator.CreateInstance(typeof(T)) as T;
