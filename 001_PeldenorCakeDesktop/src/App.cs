@@ -336,8 +336,8 @@ namespace Peldenor.Cake.Desktop
 				Desktop.Properties.Settings.Default.Save();
 			}
 
-			// Disposal happens on both exit paths, whether or not state was saved.
-			if (SensorManager is IDisposable) ((IDisposable)SensorManager).Dispose();
+			// Only the instance that created the locator has a sensor manager to dispose.
+			if (e.ApplicationExitCode != 99 && SensorManager is IDisposable) ((IDisposable)SensorManager).Dispose();
 
 			applicationMutex.Dispose();
 		}
@@ -461,7 +461,9 @@ namespace Peldenor.Cake.Desktop
                         var destPath = Path.Combine(LocalUserAppDataPath, Path.GetFileName(srcPath));
                         // Existing files in the new folder win and are never overwritten by older
                         // copies.
-                        if(!File.Exists(destPath))
+                        if (Directory.Exists(srcPath))
+                            CopyDirectory(srcPath, destPath);
+                        else if(!File.Exists(destPath))
                             File.Copy(srcPath, destPath);
                     }
 
@@ -473,6 +475,19 @@ namespace Peldenor.Cake.Desktop
                 {
                     Trace.TraceInformation("Error migrating user data: {0}", ex);
                 }
+            }
+        }
+
+        static void CopyDirectory(string srcDir, string destDir)
+        {
+            Directory.CreateDirectory(destDir);
+            foreach (var srcPath in Directory.EnumerateFileSystemEntries(srcDir))
+            {
+                var destPath = Path.Combine(destDir, Path.GetFileName(srcPath));
+                if (Directory.Exists(srcPath))
+                    CopyDirectory(srcPath, destPath);
+                else if (!File.Exists(destPath))
+                    File.Copy(srcPath, destPath);
             }
         }
         #endregion
