@@ -54,7 +54,7 @@ namespace Peldenor.Cake.Desktop.Converters
                 return null;
 
             double val;
-            if ( !double.TryParse( txtVal, out val ) )
+            if ( !double.TryParse( txtVal, NumberStyles.Float | NumberStyles.AllowThousands, culture, out val ) )
                 return DependencyProperty.UnsetValue;
 
             if ( targetType == typeof ( float? ) )
