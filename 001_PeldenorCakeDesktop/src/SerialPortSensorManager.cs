@@ -157,6 +157,7 @@ namespace Peldenor.Cake.Desktop
                     if (ex is SensorException || ex is DeviceException || ex is TimeoutException)
                     {
                         Trace.TraceError("Error initializing sensor ({0}): {1}", sensor.Identifier, ex);
+                        sensor.Dispose();
                     }
                     else
                     {
