@@ -14,6 +14,7 @@ namespace Peldenor.Tests {
 			using (var server = new StandInUpdateServer()) {
 				Settings.Default.UpdateServerAddress = server.Address;
 				File.WriteAllText(Path.Combine(server.Folder, "readme.txt"), "notes");
+				Directory.CreateDirectory(Path.Combine(server.Folder, "archive"));
 				Assert.Null(CheckForUpdateService.LatestApplicationDownloadFileName());
 
 				var newer = string.Format("Peldenor_Digital_Transducer_Application_{0}.0.0.zip", own.Major + 1);

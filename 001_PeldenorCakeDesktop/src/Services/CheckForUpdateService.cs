@@ -27,10 +27,15 @@ namespace Peldenor.Cake.Desktop.Services
          var fileRegex = new Regex("Peldenor_(USBH_Application|Digital_Transducer_Application)_(?'version'\\d+\\.\\d+\\.\\d+).(zip|exe)");
          foreach (var file in GetFtpDirectoryFiles(ftpLocationBase))
          {
+            if (file == null)
+            {
+               continue;
+            }
             var regex = fileRegex.Match(file.FileName);
             Version foundTempVersion = null;
             if (regex.Success && 
-                Version.TryParse(regex.Groups["version"].Value, out foundTempVersion))
+                Version.TryParse(regex.Groups["version"].Value, out foundTempVersion) &&
+                (downloadInfo == null || foundTempVersion > downloadInfo.Version))
             {
                downloadInfo = new ApplicationDownloadInformation
                {
@@ -40,7 +45,6 @@ namespace Peldenor.Cake.Desktop.Services
                   LastModified = file.LastModified,
                   Version = foundTempVersion
                };
-               break;
             }
          }
 
@@ -107,7 +111,8 @@ namespace Peldenor.Cake.Desktop.Services
          {
             string[] chunk = line.Split(new char[] { '\t', ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
 
-            if (chunk.Length != 4)
+            long length;
+            if (chunk.Length != 4 || !long.TryParse(chunk[2], out length))
             {
                return null;
             }
@@ -115,7 +120,7 @@ namespace Peldenor.Cake.Desktop.Services
             return new FtpFileInfo
             {
                LastModified = DateTime.ParseExact(chunk[0] + " " + chunk[1], "MM-dd-yy hh:mmtt", CultureInfo.InvariantCulture),
-               Length = long.Parse(chunk[2]),
+               Length = length,
                FileName = chunk[3]
             };
          }
