@@ -373,6 +373,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                                     if (lc411UsbhHandler.ApplySensorSettingsCommand.CanExecute(null))
                                     {
                                         lc411UsbhHandler.Configuration.SampleRate = currentSampleRate;
+                                        if (sensorChannel != null) { sensorChannel.PollingRate = null; }
                                         channelRate = oldValue; // needs to be updated to trigger UI update
                                         // Posted through the dispatcher so the notification is
                                         // raised after the current binding write has finished,
@@ -397,6 +398,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                                     if (px409UsbhHandler.ApplySensorSettingsCommand.CanExecute(null))
                                     {
                                         px409UsbhHandler.Configuration.SampleRate = currentSampleRate;
+                                        if (sensorChannel != null) { sensorChannel.PollingRate = null; }
                                         channelRate = oldValue; // needs to be updated to trigger UI update
                                         Application.Current.Dispatcher.BeginInvoke(
                                             new Action(
@@ -416,6 +418,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                                     if (px51UsbhHandler.ApplySensorSettingsCommand.CanExecute(null))
                                     {
                                         px51UsbhHandler.Configuration.SampleRate = currentSampleRate;
+                                        if (sensorChannel != null) { sensorChannel.PollingRate = null; }
                                         channelRate = oldValue; // needs to be updated to trigger UI update
                                         Application.Current.Dispatcher.BeginInvoke(
                                             new Action(
@@ -435,6 +438,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                                     if (inlineUsbhHandler.ApplySensorSettingsCommand.CanExecute(null))
                                     {
                                         inlineUsbhHandler.Configuration.SampleRate = currentSampleRate;
+                                        if (sensorChannel != null) { sensorChannel.PollingRate = null; }
                                         channelRate = oldValue; // needs to be updated to trigger UI update
                                         Application.Current.Dispatcher.BeginInvoke(
                                             new Action(
@@ -455,6 +459,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                                     if (px409RSUnaddressedHandler.ApplySensorSettingsCommand.CanExecute(null))
                                     {
                                         px409RSUnaddressedHandler.Configuration.SampleRate = currentSampleRate;
+                                        if (sensorChannel != null) { sensorChannel.PollingRate = null; }
                                         channelRate = oldValue; // needs to be updated to trigger UI update
                                         Application.Current.Dispatcher.BeginInvoke(
                                             new Action(
@@ -489,6 +494,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                                 if (lc411UsbhHandler.ApplySensorSettingsCommand.CanExecute(null))
                                 {
                                     lc411UsbhHandler.Configuration.SampleRate = currentSampleRate;
+                                    if (sensorChannel != null) { sensorChannel.PollingRate = oldValue as TimeSpan?; }
                                     channelRate = oldValue; // needs to be updated to trigger UI update
                                     Application.Current.Dispatcher.BeginInvoke(
                                         new Action(
@@ -508,6 +514,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                                 if (px409UsbhHandler.ApplySensorSettingsCommand.CanExecute(null))
                                 {
                                     px409UsbhHandler.Configuration.SampleRate = currentSampleRate;
+                                    if (sensorChannel != null) { sensorChannel.PollingRate = oldValue as TimeSpan?; }
                                     channelRate = oldValue; // needs to be updated to trigger UI update
                                     Application.Current.Dispatcher.BeginInvoke(
                                         new Action(
@@ -527,6 +534,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                                 if (px51UsbhHandler.ApplySensorSettingsCommand.CanExecute(null))
                                 {
                                     px51UsbhHandler.Configuration.SampleRate = currentSampleRate;
+                                    if (sensorChannel != null) { sensorChannel.PollingRate = oldValue as TimeSpan?; }
                                     channelRate = oldValue; // needs to be updated to trigger UI update
                                     Application.Current.Dispatcher.BeginInvoke(
                                         new Action(
@@ -546,6 +554,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                                 if (inlineUsbhHandler.ApplySensorSettingsCommand.CanExecute(null))
                                 {
                                     inlineUsbhHandler.Configuration.SampleRate = currentSampleRate;
+                                    if (sensorChannel != null) { sensorChannel.PollingRate = oldValue as TimeSpan?; }
                                     channelRate = oldValue; // needs to be updated to trigger UI update
                                     Application.Current.Dispatcher.BeginInvoke(
                                         new Action(
@@ -565,6 +574,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                                 if (px409RSUnaddressedHandler.ApplySensorSettingsCommand.CanExecute(null))
                                 {
                                     px409RSUnaddressedHandler.Configuration.SampleRate = currentSampleRate;
+                                    if (sensorChannel != null) { sensorChannel.PollingRate = oldValue as TimeSpan?; }
                                     channelRate = oldValue; // needs to be updated to trigger UI update
                                     Application.Current.Dispatcher.BeginInvoke(
                                         new Action(
