@@ -109,6 +109,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                         vm.PropertyChanged -= ItemVM_PropertyChanged;
                         Channels.Remove(vm);
                         IncludedChannels.Remove(vm);
+                        vm.IncludeInLog = false;
                     }); ;
                 }
             }
@@ -257,17 +258,31 @@ namespace Peldenor.Cake.Desktop.ViewModels
             DelimitedLogExport export = new DelimitedLogExport(dialog.FileName, seperator);
             foreach (ChannelLoggingItemViewModel vm in IncludedChannels)
                 export.Channels.Add(vm.LogChannel);
-            export.Export();
 
-            using (StreamWriter w = File.AppendText(System.IO.Path.Combine(LogFileDirectory, "exported_logs.txt")))
+            try
             {
-                foreach (LogChannel ch in export.Channels)
-                {
-                    w.WriteLine(ch.LogFilePath);
-                }
-            }
+                export.Export();
 
-            hasUnsavedData = false;
+                using (StreamWriter w = File.AppendText(System.IO.Path.Combine(LogFileDirectory, "exported_logs.txt")))
+                {
+                    foreach (LogChannel ch in export.Channels)
+                    {
+                        w.WriteLine(ch.LogFilePath);
+                    }
+                }
+
+                hasUnsavedData = false;
+            }
+            catch (IOException)
+            {
+                System.Windows.MessageBox.Show("There was an error saving the CSV file. Please make sure you " +
+                    "can write to the selected file location", "File Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+            }
+            catch (UnauthorizedAccessException)
+            {
+                System.Windows.MessageBox.Show("There was an error saving the CSV file. Please make sure you " +
+                    "can write to the selected file location", "File Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+            }
         }
 
         public bool ExportToCsvCommand_CanExecute()
@@ -308,11 +323,13 @@ namespace Peldenor.Cake.Desktop.ViewModels
             {
                 System.Windows.MessageBox.Show("There was an error saving the excel file. Please make sure you " +
                     "can write to the selected file location", "File Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                return;
             }
             catch (UnauthorizedAccessException)
             {
                 System.Windows.MessageBox.Show("There was an error saving the excel file. Please make sure you " +
                     "can write to the selected file location", "File Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                return;
             }
             catch (InvalidOperationException ex)
             {
@@ -357,11 +374,11 @@ namespace Peldenor.Cake.Desktop.ViewModels
 
         private string GenerateDefaultLogFileName()
         {
-            string name = string.Format("USBH Log {0:yyyy-MM-dd hhmmss}", LogStartTime ?? DateTime.Now);
+            string name = string.Format("USBH Log {0:yyyy-MM-dd HHmmss}", LogStartTime ?? DateTime.Now);
             if (IncludedChannels.Count == 1)
             {
                 var channel = IncludedChannels[0];
-                name = string.Format("{0} {1:yyyy-MM-dd hhmmss}", Path.GetFileNameWithoutExtension(channel.LogChannel.LogFilePath), channel.LogStartTime ?? DateTime.Now);
+                name = string.Format("{0} {1:yyyy-MM-dd HHmmss}", Path.GetFileNameWithoutExtension(channel.LogChannel.LogFilePath), channel.LogStartTime ?? DateTime.Now);
             }
 
             return name;
