@@ -127,6 +127,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
             }
         }
 
+        private readonly object programmerOutputLock = new object();
         private string programmerOutput;
         public string ProgrammerOutput
         {
@@ -421,6 +422,18 @@ namespace Peldenor.Cake.Desktop.ViewModels
                 {
                     MessageBox.Show("There was an error reading information from the device.\r\n" +
                         "Please try again.", "Read Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                    programmerProcess = null;
+                    if (!CanQuit)
+                    {
+                        if (SelectedSensor.UsbSensor != null)
+                        {
+                            Task.Factory.StartNew(new Action<Object>(AddSensorAfterDelay), SelectedSensor.UsbSensor);
+                        }
+                        else
+                        {
+                            Task.Factory.StartNew(new Action<Object>(RefreshRs485SensorsAfterDelay), rs485Bus);
+                        }
+                    }
                     return;
                 }
 
@@ -492,7 +505,28 @@ namespace Peldenor.Cake.Desktop.ViewModels
                                 programmerProcess.StartInfo.Arguments = string.Format(@"{0}!d 38400 I ""{1}""", localPort, firmwareFilePath);
                                 // For port COM5 and file fw.s19, the arguments become: COM5!d
                                 // 38400 I "fw.s19".
-                                programmerProcess.Start();
+                                try
+                                {
+                                    programmerProcess.Start();
+                                }
+                                catch (Exception ex)
+                                {
+                                    ProgressPercentage = 100;
+                                    ProgrammingSuccessful = false;
+                                    ProgrammerStatus = "Unable to start the firmware programmer.";
+                                    Trace.TraceError("Error starting firmware programmer: {0}", new object[] { ex });
+                                    programmerProcess = null;
+                                    sensorManager.StartMonitoring();
+                                    if (SelectedSensor.UsbSensor != null)
+                                    {
+                                        Task.Factory.StartNew(new Action<Object>(ReAddSensorAfterDelay), SelectedSensor.UsbSensor);
+                                    }
+                                    else if (localBus != null)
+                                    {
+                                        Task.Factory.StartNew(new Action<Object>(RedetectRs485SensorsAfterDelay), localBus);
+                                    }
+                                    return;
+                                }
                                 // Asynchronous reads must start after Start; from now on progress
                                 // comes from Process_OutputDataReceived.
                                 programmerProcess.BeginOutputReadLine();
@@ -528,7 +562,10 @@ namespace Peldenor.Cake.Desktop.ViewModels
         {
             if (!string.IsNullOrWhiteSpace(e.Data))
             {
-                ProgrammerOutput += Environment.NewLine + e.Data;
+                lock (programmerOutputLock)
+                {
+                    ProgrammerOutput += Environment.NewLine + e.Data;
+                }
 
                 // get the status and the progress percent
                 if (e.Data.EndsWith(@"%"))
@@ -564,7 +601,10 @@ namespace Peldenor.Cake.Desktop.ViewModels
         {
             if (!string.IsNullOrWhiteSpace(e.Data))
             {
-                ProgrammerOutput += Environment.NewLine + "ERR: " + e.Data;
+                lock (programmerOutputLock)
+                {
+                    ProgrammerOutput += Environment.NewLine + "ERR: " + e.Data;
+                }
             }
         }
 
@@ -579,8 +619,8 @@ namespace Peldenor.Cake.Desktop.ViewModels
             ProgrammingSuccessful = programmerProcess.ExitCode == 0;
             this.sensorManager.StartMonitoring();
 
-            // On a non-zero exit code only progress, the result and monitoring are updated; the
-            // sensor is not re-added here.
+            // On a non-zero exit code the sensor is handed back through the delayed helpers
+            // instead.
             if (ProgrammingSuccessful == true)
             {
                 if (SelectedSensor.UsbSensor != null)
@@ -619,6 +659,17 @@ namespace Peldenor.Cake.Desktop.ViewModels
                 }
 
                 ProgrammerStatus = "Programming successful!";
+            }
+            else
+            {
+                if (SelectedSensor.UsbSensor != null)
+                {
+                    Task.Factory.StartNew(new Action<Object>(ReAddSensorAfterDelay), SelectedSensor.UsbSensor);
+                }
+                else
+                {
+                    Task.Factory.StartNew(new Action<Object>(RedetectRs485SensorsAfterDelay), null);
+                }
             }
 
             // Clearing the marker lets the program command run again.
@@ -697,6 +748,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
                 {
                     // A second exchange of the same byte confirms the bootloader is answering
                     // before the programmer is launched; any other reply is an IOException.
+                    port.ReadTimeout = (int)totalBootCommandSentTime.TotalMilliseconds;
                     port.Write(new byte[] { 0xfc }, 0, 1);
                     receivedByte = port.ReadByte();
                     if (receivedByte != 0xFC)
