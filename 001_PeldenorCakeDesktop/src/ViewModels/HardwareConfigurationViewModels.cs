@@ -108,7 +108,8 @@ namespace Peldenor.Cake.Desktop.ViewModels
 						MessageBox.Show(Application.Current.MainWindow, "There was an error applying the settings to the device.\r\n" +
 							"Attempting to reconnect to the device.", "Device Error", MessageBoxButton.OK, MessageBoxImage.Error);
 
-						channel.ReconnectToOfflineSensor();
+						if (channel != null)
+							channel.ReconnectToOfflineSensor();
 					}
 				}
 			}
@@ -153,20 +154,30 @@ namespace Peldenor.Cake.Desktop.ViewModels
 						FileName = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "RS485DeviceWizard.exe"),
 						Arguments = string.Format("{0} {1}", busResourceName, sensor.SerialNumber)
 					};
-					var proc = new Process() {};
-					proc.EnableRaisingEvents = true;
-					proc.StartInfo = info;
-
-					if (proc.Start())
+					using (var proc = new Process() {})
 					{
-						isRunningRS485Wizard = true;
-						shouldReloadAfterWizard.Set();
-						proc.WaitForExit();
+						proc.EnableRaisingEvents = true;
+						proc.StartInfo = info;
+
+						if (proc.Start())
+						{
+							isRunningRS485Wizard = true;
+							shouldReloadAfterWizard.Set();
+							proc.WaitForExit();
+						}
 					}
 				}).ContinueWith(tt =>
 				{
 					isRunningRS485Wizard = false;
 					CommandManager.InvalidateRequerySuggested();
+
+					if (tt.IsFaulted)
+					{
+						Trace.TraceError("Error running RS485 device wizard: {0}", tt.Exception);
+						MessageBox.Show(Application.Current.MainWindow, "There was an error running the RS485 device wizard.",
+							"Device Error", MessageBoxButton.OK, MessageBoxImage.Error);
+						shouldReloadAfterWizard.Set();
+					}
 
 					if (rs485Channels.Any() && shouldReloadAfterWizard.WaitOne(0))
 	                {
@@ -273,7 +284,8 @@ namespace Peldenor.Cake.Desktop.ViewModels
 						MessageBox.Show(Application.Current.MainWindow, "There was an error applying the settings to the device.\r\n" +
 							"Attempting to reconnect to the device.", "Device Error", MessageBoxButton.OK, MessageBoxImage.Error);
 
-						channel.ReconnectToOfflineSensor();
+						if (channel != null)
+							channel.ReconnectToOfflineSensor();
 					}
 				}
 			}
@@ -462,7 +474,8 @@ namespace Peldenor.Cake.Desktop.ViewModels
 						MessageBox.Show(Application.Current.MainWindow, "There was an error applying the settings to the device.\r\n" +
 							"Attempting to reconnect to the device.", "Device Error", MessageBoxButton.OK, MessageBoxImage.Error);
 
-						channel.ReconnectToOfflineSensor();
+						if (channel != null)
+							channel.ReconnectToOfflineSensor();
 					}
 				}
 			}
@@ -508,15 +521,17 @@ namespace Peldenor.Cake.Desktop.ViewModels
 						FileName = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "USBH_Wizard.exe"),
 						Arguments = sensor.UsbSerialNumber
 					};
-					var proc = new Process() {};
-					proc.EnableRaisingEvents = true;
-					proc.StartInfo = info;
-
-					if (proc.Start())
+					using (var proc = new Process() {})
 					{
-						isRunningUsbhWizard = true;
-						shouldReloadAfterWizard.Set();
-						proc.WaitForExit();
+						proc.EnableRaisingEvents = true;
+						proc.StartInfo = info;
+
+						if (proc.Start())
+						{
+							isRunningUsbhWizard = true;
+							shouldReloadAfterWizard.Set();
+							proc.WaitForExit();
+						}
 					}
 				}).ContinueWith(tt =>
 				{
