@@ -157,21 +157,29 @@ namespace Peldenor.Cake.Desktop.ViewModels
                         FileName = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "RS485DeviceWizard.exe"),
                         Arguments = string.Format("{0} {1}", busResourceName, sensor.SerialNumber)
                     };
-                    var p = new Process {EnableRaisingEvents = true, StartInfo = si};
-
-                    if (p.Start())
+                    using (var p = new Process {EnableRaisingEvents = true, StartInfo = si})
                     {
-                        isRunningRS485Wizard = true;
-                        shouldReloadAfterWizard.Set();
+                        if (p.Start())
+                        {
+                            isRunningRS485Wizard = true;
+                            shouldReloadAfterWizard.Set();
 
-                        p.WaitForExit();
+                            p.WaitForExit();
+                        }
                     }
                 }).ContinueWith(tt =>
                 {
                     isRunningRS485Wizard = false;
                     CommandManager.InvalidateRequerySuggested();
 
-                    if (rs485Channels.Any() && shouldReloadAfterWizard.WaitOne(0))
+                    if (tt.IsFaulted)
+                    {
+                        Trace.TraceError("Error running RS485 wizard on {0}: {1}", busResourceName, tt.Exception);
+                        MessageBox.Show(Application.Current.MainWindow, "There was an error running the RS485 configuration wizard.",
+                            "Wizard Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                    }
+
+                    if (rs485Channels.Any() && (shouldReloadAfterWizard.WaitOne(0) || tt.IsFaulted))
                     {
                         foreach (var channel in rs485Channels.ToList())
                         {
