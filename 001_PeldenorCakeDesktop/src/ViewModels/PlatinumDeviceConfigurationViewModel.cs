@@ -176,12 +176,13 @@ namespace Peldenor.Cake.Desktop.ViewModels
 
                 Task.Factory.StartNew(() =>
                 {
+                    shouldReloadAfterConfigurator.Set();
+
                     var si = new ProcessStartInfo
                     {
                         FileName = PlatinumShortcutPath
                     };
-                    var p = new Process { EnableRaisingEvents = true, StartInfo = si };
-
+                    using (var p = new Process { EnableRaisingEvents = true, StartInfo = si })
                     if (p.Start())
                     {
                         isRunningConfigurator = true;
@@ -197,10 +198,14 @@ namespace Peldenor.Cake.Desktop.ViewModels
                         {
                             cp.EnableRaisingEvents = true;
                             cp.WaitForExit();
+                            cp.Dispose();
                         }
                     }
                 }).ContinueWith(tt =>
                 {
+                    if (tt.Exception != null)
+                        Trace.TraceError("Error running configurator for sensor {0}: {1}", sensor.Identifier, tt.Exception);
+
                     isRunningConfigurator = false;
                     CommandManager.InvalidateRequerySuggested();
 
