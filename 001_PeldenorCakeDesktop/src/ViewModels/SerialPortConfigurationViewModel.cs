@@ -121,6 +121,8 @@ namespace Peldenor.Cake.Desktop.ViewModels
                                 Trace.TraceError("Error detecting {0} on port {1}: {2}", SelectedDeviceType.DeviceTypeName, port, ex.Message);
                             }
                         }
+
+                        RefreshAvailablePortNamesCommand.Execute(null);
                     },
 
                     () =>
