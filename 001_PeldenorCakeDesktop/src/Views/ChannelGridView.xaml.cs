@@ -43,8 +43,13 @@ namespace Peldenor.Cake.Desktop.Views
         {
             // start a timer to check if the button is held for the hold time
             // and if so, clear the tare
+            Timer old;
+            if (tareButtonTimers.TryGetValue(sender, out old))
+            {
+                old.Dispose();
+            }
             Timer t = new Timer(TareButtonTimer_Callback, sender, clearTareHoldTime, TimeSpan.FromMilliseconds(-1));
-            tareButtonTimers.Add(sender, t);
+            tareButtonTimers[sender] = t;
         }
 
         private void TareButton_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
