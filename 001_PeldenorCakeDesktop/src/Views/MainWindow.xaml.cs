@@ -250,6 +250,10 @@ namespace Peldenor.Cake.Desktop.Views
 					}
 					Settings.Default.Save();
 				}
+				else
+				{
+					throw new InvalidOperationException("Unable to retrieve update information.");
+				}
 
 			}).ContinueWith((t) =>
 			{
