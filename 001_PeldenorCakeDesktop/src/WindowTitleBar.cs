@@ -31,6 +31,7 @@ namespace Peldenor.Cake.Desktop
                 {
                     hook = new WindowHook(window);
                     associations.Add(window, hook);
+                    window.Closed += Window_Closed;
                 }
                 if ((e.NewValue != null) && ((bool)e.NewValue))
                 {
@@ -40,6 +41,18 @@ namespace Peldenor.Cake.Desktop
                 {
                     hook.DisableClose();
                 }
+            }
+        }
+
+        static void Window_Closed(object sender, EventArgs e)
+        {
+            Window window = (Window)sender;
+            window.Closed -= Window_Closed;
+            WindowHook hook;
+            if (associations.TryGetValue(window, out hook))
+            {
+                associations.Remove(window);
+                hook.Cleanup();
             }
         }
 
@@ -57,6 +70,24 @@ namespace Peldenor.Cake.Desktop
                 if (hwndSource != null)
                 {
                     hwndSource.AddHook(HWndSource_Hook);
+                }
+                else
+                {
+                    window.SourceInitialized += Window_SourceInitialized;
+                }
+            }
+
+            private void Window_SourceInitialized(object sender, EventArgs e)
+            {
+                window.SourceInitialized -= Window_SourceInitialized;
+                hwndSource = PresentationSource.FromVisual(window) as HwndSource;
+                if (hwndSource != null)
+                {
+                    hwndSource.AddHook(HWndSource_Hook);
+                    if (!WindowTitleBar.GetCanCloseWindow(window))
+                    {
+                        DisableClose();
+                    }
                 }
             }
 
