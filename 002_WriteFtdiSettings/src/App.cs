@@ -76,8 +76,8 @@ namespace WriteFtdiSettings
             }
 
             // Tell the user that we found, and updated, the devices.
-            string foundMessageFormat = "{0} PX409 device was found. {1} required updating.";
-            string foundMessageFormatPlural = "{0} PX409 devices were found. {1} required updating.";
+            string foundMessageFormat = "{0} PX409 device was found. {1} required updating.\r\n\r\n{2}";
+            string foundMessageFormatPlural = "{0} PX409 devices were found. {1} required updating.\r\n\r\n{2}";
             string messageFormat = px409Devices.Count == 1 ? foundMessageFormat : foundMessageFormatPlural;
             string fullMessage = string.Format(
                 messageFormat,
