@@ -213,6 +213,7 @@ namespace Peldenor.Tests {
 				WaitFor(readings, 1);
 				var chart = new ChartChannel(channel);
 				chart.Configuration.ChannelUnit = EngineeringUnit.Bar;
+				Assert.Equal(EngineeringUnit.Bar, chart.LastMeasurement.UnitOfMeasure);
 				var charted = new List<Measurement>();
 				chart.MeasurementsAvailable += (s, e) => { lock (charted) charted.AddRange(e.Measurements); };
 				chart.StartCharting();

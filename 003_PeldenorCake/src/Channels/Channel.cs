@@ -21,6 +21,11 @@ namespace Peldenor.Cake.Channels
   {
     public event EventHandler<MeasurementsAvailableEventArgs> MeasurementsAvailable;
 
+    public Channel()
+    {
+      configuration.PropertyChanged += Configuration_PropertyChanged;
+    }
+
     public ChannelConfiguration Configuration
     {
       get { return configuration; }
