@@ -201,6 +201,9 @@ namespace Peldenor.Cake.Channels
 					// used below include every batch written so far.
 					lock (this.logLock)
 					{
+						// Readings already queued are written before the file is closed.
+						WriteToLog();
+
 						SensorChannel sensorChannel = this.Channel as SensorChannel;
 						if (this.LoggedMeasurementsCount > 0 && sensorChannel != null && sensorChannel.Sensor is IStreamMeasurements)
 						{
