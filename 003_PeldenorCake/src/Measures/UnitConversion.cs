@@ -79,7 +79,7 @@ namespace Peldenor.Cake.Measures {
                 newOffset = (this.offset - other.offset) / other.factor;
                 newStartUnit = this.StartUnit;
                 newGoalUnit = other.StartUnit;
-            } else if (this.StartUnit == other.GoalUnit) {
+            } else if (this.StartUnit == other.GoalUnit || this.StartUnit == other.StartUnit) {
                 return this.Reverse().Chain(other);
             } else throw new System.ArgumentException("other must share units with the current conversion", "other");
             return new UnitConversion(newStartUnit, newGoalUnit, newFactor, newOffset);
