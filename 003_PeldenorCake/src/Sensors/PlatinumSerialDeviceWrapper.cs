@@ -124,11 +124,12 @@ namespace Peldenor.Cake.Sensors {
 					serialPort.WriteTimeout = 2000;
 					serialPort.Open();
 
-					var protocol = new PlatinumModbusProtocol(new SerialPortStreamWrapper(serialPort), frameEncoder);
-					if(serial)
-						protocol.WriteSerialProtocol(detectedPlatInfo.ModbusAddress, CommunicationProtocol.PeldenorProtocol);
-					else
-						protocol.WriteUsbProtocol(detectedPlatInfo.ModbusAddress, CommunicationProtocol.PeldenorProtocol);
+					using(var protocol = new PlatinumModbusProtocol(new SerialPortStreamWrapper(serialPort), frameEncoder)) {
+						if(serial)
+							protocol.WriteSerialProtocol(detectedPlatInfo.ModbusAddress, CommunicationProtocol.PeldenorProtocol);
+						else
+							protocol.WriteUsbProtocol(detectedPlatInfo.ModbusAddress, CommunicationProtocol.PeldenorProtocol);
+					}
 				}
 			}
 		}
