@@ -173,7 +173,9 @@ namespace Peldenor.Cake.Sensors {
 
 			pollingTimer.Dispose();
 
-			Sensor.Dispose();
+			lock(sensorLock) {
+				Sensor.Dispose();
+			}
 		}
 
 		#endregion
