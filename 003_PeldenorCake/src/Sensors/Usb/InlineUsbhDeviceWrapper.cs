@@ -301,7 +301,7 @@ namespace Peldenor.Cake.Sensors.Usb
 			{
 				double outputCount = UserZeroScaleOutputCounts - FactoryZeroScaleRaw;
 				double ADCrange = FactoryFullScaleRaw - FactoryZeroScaleRaw;
-				double temp = (ADCrange / FactoryFullScaleVoltage) * (AmplifierGain / 128.0);
+				double temp = (ADCrange / FactoryFullScaleVoltage) * (inlineUsbh.GainAmplification / 128.0);
 				double millivolts = outputCount / temp / 4.096;
 				return millivolts;
 			}
@@ -313,7 +313,7 @@ namespace Peldenor.Cake.Sensors.Usb
 			{
 				double outputCount = UserFullScaleOutputCounts - FactoryZeroScaleRaw;
 				double ADCrange = FactoryFullScaleRaw - FactoryZeroScaleRaw;
-				double temp = (ADCrange / FactoryFullScaleVoltage) * (AmplifierGain / 128.0);
+				double temp = (ADCrange / FactoryFullScaleVoltage) * (inlineUsbh.GainAmplification / 128.0);
 				double millivolts = outputCount / temp / 4.096;
 				return millivolts;
 			}
