@@ -108,7 +108,7 @@ namespace Peldenor.Cake.Sensors.Usb
         /// </summary>
         public bool IsInitialized
         {
-            get { return this.lc411.Initialized; }
+            get { return this.lc411 != null && this.lc411.Initialized; }
         }
 
         /// <summary>
