@@ -115,7 +115,7 @@ namespace Peldenor.Cake.Sensors.Usb
         /// </summary>
         public bool IsInitialized
         {
-            get { return this.px409.Initialized; }
+            get { return this.px409 != null && this.px409.Initialized; }
         }
 
         /// <summary>
