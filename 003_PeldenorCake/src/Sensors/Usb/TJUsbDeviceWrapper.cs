@@ -84,7 +84,7 @@ namespace Peldenor.Cake.Sensors.Usb
         {
             get
             {
-                return this.tjUsb.Initialized;
+                return this.tjUsb != null && this.tjUsb.Initialized;
             }
         }
 
