@@ -84,7 +84,7 @@ namespace Peldenor.Cake.Sensors.Usb
         {
             get
             {
-                return this.utcUsb.Initialized;
+                return this.utcUsb != null && this.utcUsb.Initialized;
             }
         }
 
