@@ -41,7 +41,15 @@ namespace Peldenor.Devices.IO.Ftd2xx
             this.writeTimeout = writeTimeout;
             this.usbInTransferSize = inTransferSize;
             this.usbOutTransferSize = outTransferSize;
-            InitializeDevice();
+            try
+            {
+                InitializeDevice();
+            }
+            catch
+            {
+                this.device.Dispose();
+                throw;
+            }
         }
 
         /// <summary>
@@ -388,7 +396,10 @@ namespace Peldenor.Devices.IO.Ftd2xx
         {
             if (disposing)
             {
-                device.Dispose();
+                if (device != null)
+                {
+                    device.Dispose();
+                }
                 device = null;
                 Disposed = true;
             }
