@@ -255,7 +255,7 @@ namespace Peldenor.Devices.IO.Visa
                         if (bytesToRead > 0)
                         {
                             buffer[offset] = this.msgSession.Read(1)[0];
-                            return this.Read(buffer, offset + 1, count - 1) + 1;
+                            return 1;
                         }
                     }
 
