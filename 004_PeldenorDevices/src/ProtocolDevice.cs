@@ -50,6 +50,8 @@ namespace Peldenor.Devices
                 if (Protocol != null)
                 {
                     Protocol.Dispose();
+                    Protocol = default(T);
+                    Initialized = false;
                 }
 
                 try
