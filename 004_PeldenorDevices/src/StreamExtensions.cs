@@ -33,7 +33,12 @@ namespace Peldenor.Devices
         public static string ReadString(this Stream stream, int byteCount, Encoding encoding)
         {
             byte[] bytes = new byte[byteCount];
-            int bytesRead = stream.Read(bytes, 0, byteCount);
+            int bytesRead = 0;
+            int read;
+            while (bytesRead < byteCount && (read = stream.Read(bytes, bytesRead, byteCount - bytesRead)) > 0)
+            {
+                bytesRead += read;
+            }
             
             return encoding.GetString(bytes, 0, bytesRead);
         }
@@ -64,6 +69,11 @@ namespace Peldenor.Devices
                 }
 
                 int intByte = stream.ReadByte();
+                if (intByte == -1)
+                {
+                    throw new EndOfStreamException();
+                }
+
                 if (intByte != -1)
                 {
                     list.Add((byte)intByte);
