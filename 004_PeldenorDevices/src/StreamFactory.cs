@@ -148,7 +148,7 @@ namespace Peldenor.Devices
                 serialConfig.StopBits,
                 serialConfig.Handshake);
 
-            byte latency = (byte)serialConfig.LatencyTimer;
+            var latency = serialConfig.LatencyTimer;
             stream.LatencyTimer = (byte)(latency <= 1 ? 1 : (latency >= 255 ? 255 : latency));
             stream.ReadTimeout = serialConfig.ReadTimeout;
             stream.WriteTimeout = serialConfig.WriteTimeout;
