@@ -719,6 +719,7 @@ namespace Peldenor.Devices.Products.Dpg409
                 this.DisplayUnitOfMeasure = DpgDisplayUnit.Psi;
                 this.AlarmLow = -10;
                 this.AlarmHigh = 110;
+                this.AlarmDeadband = 0;
                 this.AlarmStatus = false;
                 this.AlarmDisplayStatus = false;
                 this.ScaleLow = 0;
