@@ -110,6 +110,7 @@ namespace Peldenor.Devices.Products.Dpg409
         /// <exception cref="InvalidDataException">Unable to enter command mode.</exception>
         public void WriteWirelessAddress(int address)
         {
+            Thread.Sleep(1000);
             WriteString("+++");
             if (ReadTo("\r") == "OK")
             {
@@ -121,6 +122,7 @@ namespace Peldenor.Devices.Products.Dpg409
                 if (ReadTo("\r").Equals("ERROR"))
                 {
                     WriteString("ATCN\r");
+                    ReadTo("\r");
                 }
             }
             else
