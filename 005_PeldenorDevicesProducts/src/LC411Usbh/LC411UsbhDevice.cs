@@ -294,6 +294,8 @@ namespace Peldenor.Devices.Products.LC411Usbh
                 SampleRate = LC411UsbhProtocol.LC411SampleRate.Sps160;
                 RangeLow = 0.0;
                 RangeHigh = 100.0;
+                AlarmValue = 0.0;
+                ShuntStatus = false;
             }
         }
 
