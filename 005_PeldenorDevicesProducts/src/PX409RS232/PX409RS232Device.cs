@@ -208,10 +208,15 @@ namespace Peldenor.Devices.Products.PX409RS232
             }
             set
             {
+                bool wasSimulating = base.Simulate;
                 base.Simulate = value;
                 if (value)
                 {
                     this.stateCache.InitializeSimulatedValues();
+                }
+                else if (wasSimulating)
+                {
+                    this.stateCache = new StateCache();
                 }
             }
         }
