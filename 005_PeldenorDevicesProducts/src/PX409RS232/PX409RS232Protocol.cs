@@ -441,13 +441,12 @@ namespace Peldenor.Devices.Products.PX409RS232
 			streamingThread = new Thread(threadStart);
 			streamingThread.IsBackground = true;
 			streamingThread.Name = "PX409-RS232 Streaming";
-			stoppedStreamingEvent.Reset();
 			streamingThread.Start();
 		}
 
 		protected void StopStreamingThread()
 		{
-			if (streamingThread != null)
+			if (streamingThread != null && streamingThread != Thread.CurrentThread)
 			{
 				stopStreamingRequestEvent.Set();
 				streamingThread.Join(5000);
@@ -552,8 +551,22 @@ namespace Peldenor.Devices.Products.PX409RS232
 			}
 			finally
 			{
-				stoppedStreamingEvent.Set();
-				GetToUserPrompt();
+				try
+				{
+					GetToUserPrompt();
+				}
+				catch (Exception promptEx)
+				{
+					Trace.TraceError("Error returning to user prompt: " + promptEx);
+				}
+
+				try
+				{
+					stoppedStreamingEvent.Set();
+				}
+				catch (ObjectDisposedException)
+				{
+				}
 			}
 		}
 
