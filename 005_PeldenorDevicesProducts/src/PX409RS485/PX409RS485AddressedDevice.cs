@@ -24,7 +24,18 @@ namespace Peldenor.Devices.Products.PX409RS485
         public byte UnitAddress
         {
             get { return unitAddress; }
-            set { unitAddress = Protocol.WriteUnitAddress(unitAddress, value); }
+            set
+            {
+                if (!Simulate)
+                {
+                    if (!Initialized)
+                        throw MustBeInitializedException();
+
+                    unitAddress = Protocol.WriteUnitAddress(unitAddress, value);
+                }
+                else
+                    unitAddress = value;
+            }
         }
 
         public int IirFilter
