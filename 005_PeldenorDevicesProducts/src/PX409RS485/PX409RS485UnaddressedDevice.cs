@@ -383,10 +383,13 @@ namespace Peldenor.Devices.Products.PX409RS485
             }
             set
             {
+                bool wasSimulating = base.Simulate;
                 base.Simulate = value;
 
                 if (value)
                     stateCache.InitializeSimulatedValues();
+                else if (wasSimulating)
+                    stateCache = new StateCache();
             }
         }
 
