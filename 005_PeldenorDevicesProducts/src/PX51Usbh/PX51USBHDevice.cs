@@ -266,7 +266,7 @@ namespace Peldenor.Devices.Products.PX51Usbh
                         this.stateCache.AlarmValue = this.Protocol.ReadAlarmValue();
                     }
                 }
-                return this.stateCache.AlarmValue.Value;
+                return this.stateCache.AlarmValue.GetValueOrDefault();
             }
         }
 
