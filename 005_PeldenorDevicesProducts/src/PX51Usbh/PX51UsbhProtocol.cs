@@ -513,7 +513,7 @@ namespace Peldenor.Devices.Products.PX51Usbh
 
         protected void StopStreamingThread()
         {
-            if (this.streamingThread != null)
+            if (this.streamingThread != null && this.streamingThread != Thread.CurrentThread)
             {
                 this.stopStreamingRequestEvent.Set();
                 this.streamingThread.Join(TimeSpan.FromSeconds(5.0));
@@ -634,15 +634,21 @@ namespace Peldenor.Devices.Products.PX51Usbh
             }
             finally
             {
-                this.StoppedStreamingEvent.Set();
-
                 try
                 {
                     this.GetToUserPrompt();
                 }
-                catch (IOException ex)
+                catch (Exception ex)
                 {
                     Tracing.DeviceSource.TraceEvent(TraceEventType.Error, 0, "PX51-USBH: Error getting to user prompt after streaming: " + ex);
+                }
+
+                try
+                {
+                    this.StoppedStreamingEvent.Set();
+                }
+                catch (ObjectDisposedException)
+                {
                 }
             }
         }
