@@ -172,6 +172,19 @@ namespace Peldenor.Devices
             return acc;
         }
 
+        private static byte[] ReadFully(Stream stream, int count)
+        {
+            var buffer = new byte[count];
+            int read = 0;
+            while (read < count)
+            {
+                int n = stream.Read(buffer, read, count - read);
+                if (n <= 0) { throw new DeviceException("Stream ended before the response was complete."); }
+                read += n;
+            }
+            return buffer;
+        }
+
         public static ReadRegistersResponse IntepretResponseReadHoldingRegsters(byte[] response)
         {
             var addr = response[0];
@@ -346,9 +359,9 @@ namespace Peldenor.Devices
                 {
                     switch ((ModbusFunctionCode)(byte)code)
                     {
-                        case ModbusFunctionCode.ReadExceptionStatus: break;
-                        case ModbusFunctionCode.Diagnostic: break;
-                        case ModbusFunctionCode.GetComEventCounter: break;
+                        case ModbusFunctionCode.ReadExceptionStatus: frame.AddRange(ReadFully(stream, 1)); break;
+                        case ModbusFunctionCode.Diagnostic: frame.AddRange(ReadFully(stream, 4)); break;
+                        case ModbusFunctionCode.GetComEventCounter: frame.AddRange(ReadFully(stream, 4)); break;
 
                         case ModbusFunctionCode.ReadHoldingRegisters:
                             {
@@ -362,7 +375,9 @@ namespace Peldenor.Devices
                                 int read = stream.Read(one, 0, one.Length);
                                 while (read < byteCount)
                                 {
-                                    read += stream.Read(one, read, one.Length - read);
+                                    var n = stream.Read(one, read, one.Length - read);
+                                    if (n <= 0) { throw new DeviceException("Stream ended before the response was complete."); }
+                                    read += n;
                                 }
                                 frame.AddRange(one);
                             }
@@ -454,9 +469,8 @@ namespace Peldenor.Devices
                 bytes[0] = (byte)stream.ReadByte();
                 bytes[1] = (byte)stream.ReadByte();
                 bytes[0] = (byte)stream.ReadByte();
-                frame.Add(bytes[0]);
                 bytes[1] = (byte)stream.ReadByte();
-                frame.Add(bytes[1]);
+                var length = (bytes[0] << 8) | bytes[1];
                 var addr = stream.ReadByte();
                 frame.Add((byte)addr);
                 var code = stream.ReadByte();
@@ -470,9 +484,9 @@ namespace Peldenor.Devices
                 {
                     switch ((ModbusFunctionCode)(byte)code)
                     {
-                        case ModbusFunctionCode.ReadExceptionStatus: break;
-                        case ModbusFunctionCode.Diagnostic: break;
-                        case ModbusFunctionCode.GetComEventCounter: break;
+                        case ModbusFunctionCode.ReadExceptionStatus: frame.AddRange(ReadFully(stream, length - 2)); break;
+                        case ModbusFunctionCode.Diagnostic: frame.AddRange(ReadFully(stream, length - 2)); break;
+                        case ModbusFunctionCode.GetComEventCounter: frame.AddRange(ReadFully(stream, length - 2)); break;
 
                         case ModbusFunctionCode.ReadHoldingRegisters:
                             {
@@ -486,7 +500,9 @@ namespace Peldenor.Devices
                                 int read = stream.Read(one, 0, one.Length);
                                 while (read < byteCount)
                                 {
-                                    read += stream.Read(one, read, one.Length - read);
+                                    var n = stream.Read(one, read, one.Length - read);
+                                    if (n <= 0) { throw new DeviceException("Stream ended before the response was complete."); }
+                                    read += n;
                                 }
                                 frame.AddRange(one);
                             }
