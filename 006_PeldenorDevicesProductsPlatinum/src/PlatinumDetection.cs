@@ -36,7 +36,7 @@ namespace Peldenor.Devices.Products.Platinum
 					var manufacturer = itemObject["Manufacturer"] as string;
 					var name = itemObject["Name"] as string;
 
-					if (manufacturer.Trim() != "Peldenor Engineering")
+					if (manufacturer == null || manufacturer.Trim() != "Peldenor Engineering")
 						continue;
 
 					var match = Regex.Match(name, @"USB COM Port \((COM\d+)\)");
@@ -239,6 +239,8 @@ namespace Peldenor.Devices.Products.Platinum
 			if (function == 0x81 + 0x02)
 			{
 				var err = stream.ReadByte();
+				stream.ReadByte();
+				stream.ReadByte();
 				throw new DeviceException(string.Format("Error reading holding register: Err {0}", err));
 			}
 
