@@ -129,6 +129,8 @@ namespace Peldenor.Devices.Products.Platinum
 
         public double GetProcessReading()
         {
+            if (Simulate)
+                return default(double);
             return Protocol.ReadProcessMeasurement();
         }
 
