@@ -98,7 +98,7 @@ namespace Peldenor.Products
                 if (buffer[i] == 0xAA)
                 {
                     i++;
-                    if (buffer[i] != 0xAA)
+                    if (i >= offset + count || buffer[i] != 0xAA)
                     {
                         return false;
                     }
@@ -1167,9 +1167,16 @@ namespace Peldenor.Products.Usb
             Port.ReadLine();
             int timeout = Port.ReadTimeout;
             Port.ReadTimeout = 8000;
-            string response = Port.ReadLine();
-            Port.ReadTo(UserPrompt);
-            Port.ReadTimeout = timeout;
+            string response;
+            try
+            {
+                response = Port.ReadLine();
+                Port.ReadTo(UserPrompt);
+            }
+            finally
+            {
+                Port.ReadTimeout = timeout;
+            }
             sampleRate = ParseSampleRateReponse(response);
         }
 
@@ -1200,6 +1207,10 @@ namespace Peldenor.Products.Usb
             // arrived so far.
             while (!buffer.TryParseUsbh3BPacket(0, count, out result, out useful))
             {
+                if (count >= 10)
+                {
+                    throw SerialDeviceBase.UnexpectedResponseException("B", String.Join(", ", buffer.Select(b => b.ToString("X2")).ToArray()));
+                }
                 count += Port.Read(buffer, count, 10 - count);
             }
             return result;
@@ -1258,7 +1269,11 @@ namespace Peldenor.Products.Usb
                         // parsed as a whole.
                         byte[] dataRead = new byte[bytesToRead + dataLength];
                         Buffer.BlockCopy(buffer, dataOffset, dataRead, 0, dataLength);
-                        Port.Read(dataRead, dataLength, bytesToRead);
+                        int bytesRead = Port.Read(dataRead, dataLength, bytesToRead);
+                        if (bytesRead < bytesToRead)
+                        {
+                            Array.Resize(ref dataRead, dataLength + bytesRead);
+                        }
                         nonResponsiveIterations = 0;
                         int index = 0;
                         List<double> measurements = new List<double>();
