@@ -697,6 +697,7 @@ namespace Peldenor.Products.RS485
                 int timeout = this.Port.ReadTimeout;
                 try
                 {
+                    this.Port.ReadTimeout = 7000;
                     string command = string.Format(formatInfo, "{0}{1:000}RATE {2}", SOFString, unitAddress, newValue);
                     Port.Write(command + WriteNewline);
                     string resp = Port.ReadTo(EndOfResponse);
@@ -1280,7 +1281,7 @@ namespace Peldenor.Products.RS485
 
         protected static ArgumentOutOfRangeException InvalidUnitAddressException(string paramName)
         {
-            return new ArgumentOutOfRangeException("The given unit address is out of the allowable range, 1 to 127 inclusive.", paramName);
+            return new ArgumentOutOfRangeException(paramName, "The given unit address is out of the allowable range, 1 to 127 inclusive.");
         }
 
         protected static InvalidOperationException MustNotBeStreamingException()
