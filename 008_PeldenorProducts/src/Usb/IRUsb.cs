@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO.Ports;
 
 namespace Peldenor.Products.Usb
@@ -59,7 +60,7 @@ namespace Peldenor.Products.Usb
             Port.ReadTo(UserPrompt);
 
             double result;
-            if (!double.TryParse(response, out result))
+            if (!double.TryParse(response, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
             {
                 throw UnexpectedResponseException("F", response);
             }
@@ -78,7 +79,7 @@ namespace Peldenor.Products.Usb
             Port.ReadTo(UserPrompt);
 
             double result;
-            if (!double.TryParse(response, out result))
+            if (!double.TryParse(response, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
             {
                 throw UnexpectedResponseException("C", response);
             }
@@ -98,7 +99,7 @@ namespace Peldenor.Products.Usb
 
             double result;
             string[] bits = response.Split(new char[] { ' ', ',' }, 2);
-            if (bits.Length != 2 || !double.TryParse(bits[1], out result))
+            if (bits.Length != 2 || !double.TryParse(bits[1], NumberStyles.Float, CultureInfo.InvariantCulture, out result))
             {
                 throw UnexpectedResponseException("PA", response);
             }
@@ -159,7 +160,7 @@ namespace Peldenor.Products.Usb
             string[] bits = line.Split(new char[] { ' ' }, 3);
 
             double result;
-            if (bits.Length != 3 || !double.TryParse(bits[2], out result))
+            if (bits.Length != 3 || !double.TryParse(bits[2], NumberStyles.Float, CultureInfo.InvariantCulture, out result))
                 throw UnexpectedResponseException("E", line);
 
             return result;
@@ -235,7 +236,7 @@ namespace Peldenor.Products.Usb
             if (!IsInitialized)
                 throw MustBeInitializedException();
 
-            Port.WriteLine("E " + value.ToString("0.00"));
+            Port.WriteLine("E " + value.ToString("0.00", CultureInfo.InvariantCulture));
 
             string response = Port.ReadLine();
             Port.ReadTo(UserPrompt);
