@@ -39,6 +39,8 @@ namespace Peldenor.Tests {
 				@"SNR\r\n => Serial Number = 4711\r\n>",
 				@"IFILTER\r\n => IFILTER = 4\r\n>",
 				@"MFILTER\r\n => MFILTER = 2\r\n>",
+				@"AVG\r\n => AVG = 4\r\n>",
+				@"RATE\r\n => RATE = 2\r\n>",
 				@"B\r\n => \xAA\x3B\x00\x00\xAA\xAA\x42",
 				@"B\r\n => ERR\r\n>"))
 			using (var sensor = new LC411Usbh()) {
@@ -46,6 +48,8 @@ namespace Peldenor.Tests {
 				sensor.Initialize("COM8");
 				Assert.Equal("4711", sensor.SerialNumber);
 				Assert.Equal("LBS", sensor.Units);
+				Assert.Equal(4, sensor.BoxcarFilter);
+				Assert.Equal(LC411Usbh.Rate.Sps20, sensor.SampleRate);
 				Assert.Equal(85f, sensor.ReadLoadFullPrecision());
 				Assert.Throws<ProtocolException>(() => sensor.ReadLoadFullPrecision());
 			}

@@ -222,6 +222,12 @@ namespace Peldenor.Products.Usb
 
             // Read moving average filter
             movingAverageFilter = ReadMovingAverageFilter();
+
+            // Read boxcar filter
+            boxcarFilter = ReadBoxcarFilter();
+
+            // Read sample rate
+            sampleRate = ReadSampleRate();
         }
 
         /// <summary>
