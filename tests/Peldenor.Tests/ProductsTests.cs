@@ -27,7 +27,14 @@ namespace Peldenor.Tests {
 					Assert.Equal("PSI", sensor.Units);
 					Assert.Equal(4, sensor.IirFilter);
 					Assert.Equal(2, sensor.MovingAverageFilter);
-					Assert.Equal(12.5, sensor.ReadPressure());
+					// The device's dot decimal reads the same under a comma-decimal culture.
+					var culture = Thread.CurrentThread.CurrentCulture;
+					Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+					try {
+						Assert.Equal(12.5, sensor.ReadPressure());
+					} finally {
+						Thread.CurrentThread.CurrentCulture = culture;
+					}
 				}
 			}
 		}
