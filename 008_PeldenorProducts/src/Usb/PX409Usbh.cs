@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 
@@ -132,7 +133,7 @@ namespace Peldenor.Products.Usb
             this.Port.ReadTo(UserPrompt);
 
             double reading;
-            if (!Double.TryParse(reply.Split(new[] { ' ' }, 2)[0], out reading))
+            if (!Double.TryParse(reply.Split(new[] { ' ' }, 2)[0], NumberStyles.Float, CultureInfo.InvariantCulture, out reading))
                 throw UnexpectedResponseException("P", reply);
 
             return reading;
@@ -219,6 +220,8 @@ namespace Peldenor.Products.Usb
 
             this.iirFilter = this.ReadIirFilter();
             this.movingAverageFilter = this.ReadMovingAverageFilter();
+            this.boxcarFilter = this.ReadBoxcarFilter();
+            this.sampleRate = this.ReadSampleRate();
         }
 
         protected virtual void OnReadingsReceived(ReadingsReceivedEventArgs args)
@@ -442,9 +445,16 @@ namespace Peldenor.Products.Usb
 
             var prevTimeout = this.Port.ReadTimeout;
             this.Port.ReadTimeout = 8000;
-            string reply = this.Port.ReadLine();
-            this.Port.ReadTo(UserPrompt);
-            this.Port.ReadTimeout = prevTimeout;
+            string reply;
+            try
+            {
+                reply = this.Port.ReadLine();
+                this.Port.ReadTo(UserPrompt);
+            }
+            finally
+            {
+                this.Port.ReadTimeout = prevTimeout;
+            }
 
             this.sampleRate = ParseSampleRateReponse(reply);
         }
@@ -523,6 +533,8 @@ namespace Peldenor.Products.Usb
                         Buffer.BlockCopy(remainder, remainderOffset, buf, 0, remainderLength);
 
                         int cBytes = this.Port.Read(buf, remainderLength, bytesToRead);
+                        if (cBytes < bytesToRead)
+                            Array.Resize(ref buf, remainderLength + cBytes);
                         timeoutCount = 0;
 
                         // Parse out all readings for this buffer.
