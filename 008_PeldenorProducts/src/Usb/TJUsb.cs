@@ -129,6 +129,7 @@ namespace Peldenor.Products.Usb
 
             // <firmware rev>\r\n
             firmwareVersion = Port.ReadLine();
+            Port.ReadTo(UserPrompt);
 
             iirFilter = ReadIirFilter();
             movingAverageFilter = ReadMovingAverageFilter();
