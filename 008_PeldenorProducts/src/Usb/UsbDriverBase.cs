@@ -141,6 +141,8 @@ namespace Peldenor.Products.Usb
                         var portName = string.Format("COM{0}", portNumber);
                         filteredDevice.Port.PortName = portName;
 
+                        detectedDev.Dispose();
+                        detectedDev = null;
                         yield return filteredDevice;
                     }
                     else
