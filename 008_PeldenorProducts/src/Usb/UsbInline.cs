@@ -203,6 +203,8 @@ namespace Peldenor.Products.Usb
 
             iirFilter = ReadIirFilter();
             movingAverageFilter = ReadMovingAverageFilter();
+            boxcarFilter = ReadBoxcarFilter();
+            sampleRate = ReadSampleRate();
         }
 
         protected virtual void OnReadingsReceived(ReadingsReceivedEventArgs args)
@@ -429,11 +431,17 @@ namespace Peldenor.Products.Usb
             int originalReadTimeout = Port.ReadTimeout;
             Port.ReadTimeout = 8000;
 
-            string response = Port.ReadLine();
-            Port.ReadTo(UserPrompt);
-
-            // Restore normal read timeout
-            Port.ReadTimeout = originalReadTimeout;
+            string response;
+            try
+            {
+                response = Port.ReadLine();
+                Port.ReadTo(UserPrompt);
+            }
+            finally
+            {
+                // Restore normal read timeout
+                Port.ReadTimeout = originalReadTimeout;
+            }
 
             sampleRate = ParseSampleRateReponse(response);
         }
