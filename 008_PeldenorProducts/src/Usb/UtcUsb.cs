@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO.Ports;
 
 namespace Peldenor.Products.Usb
@@ -68,7 +69,7 @@ namespace Peldenor.Products.Usb
             Port.ReadTo(UserPrompt);
 
             double temperature;
-            if (!double.TryParse(line, out temperature))
+            if (!double.TryParse(line, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temperature))
                 throw UnexpectedResponseException("F", line);
 
             return temperature;
@@ -87,7 +88,7 @@ namespace Peldenor.Products.Usb
             Port.ReadTo(UserPrompt);
 
             double temperature;
-            if (!double.TryParse(line, out temperature))
+            if (!double.TryParse(line, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temperature))
                 throw UnexpectedResponseException("C", line);
 
             return temperature;
@@ -108,7 +109,7 @@ namespace Peldenor.Products.Usb
             var fields = line.Split(new[] { ' ', ',' }, 2);
 
             double temperature;
-            if (fields.Length != 2 || !double.TryParse(fields[1], out temperature))
+            if (fields.Length != 2 || !double.TryParse(fields[1], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temperature))
                 throw UnexpectedResponseException("PA", line);
 
             return temperature;
