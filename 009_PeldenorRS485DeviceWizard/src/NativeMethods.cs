@@ -105,7 +105,7 @@ namespace Peldenor.RS485DeviceWizard
         internal static extern FTStatus FT_CreateDeviceInfoList(out uint numDevs);
 
         [DllImport("ftd2xx.dll")]
-        internal static extern FTStatus FT_GetDeviceInfoList(FTDeviceListInfoNode[] nodes, out uint numDevs);
+        internal static extern FTStatus FT_GetDeviceInfoList([In, Out] FTDeviceListInfoNode[] nodes, out uint numDevs);
 
         [DllImport("ftd2xx.dll")]
         internal static extern FTStatus FT_GetDeviceInfoDetail(
