@@ -77,6 +77,7 @@ namespace Peldenor.RS485DeviceWizard.ViewModels
                 if (Set(() => this.CurrentPageIndex, ref this.currentPageIndex, value))
                 {
                     RaisePropertyChanged(() => this.CurrentPage);
+                    RaisePropertyChanged(() => this.Title);
                 }
             }
         }
