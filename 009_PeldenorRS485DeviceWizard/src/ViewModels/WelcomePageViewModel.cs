@@ -272,7 +272,14 @@ namespace Peldenor.RS485DeviceWizard.ViewModels
                                 foreach (var portName in SerialPort.GetPortNames())
                                 {
                                     this.StatusMessage = string.Format("Detecting devices on {0}", portName);
-                                    allDevices.AddRange(this.rs485Service.DetectRS485Devices(portName).ToList());
+                                    try
+                                    {
+                                        allDevices.AddRange(this.rs485Service.DetectRS485Devices(portName).ToList());
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        Trace.TraceError("Error detecting devices on {0}: {1}", portName, ex);
+                                    }
                                 }
 
                                 this.DetectedDevices = allDevices;
@@ -282,6 +289,12 @@ namespace Peldenor.RS485DeviceWizard.ViewModels
                                 this.StatusMessage = string.Format("Detecting devices on {0}", this.rs485PortName);
                                 this.DetectedDevices = this.rs485Service.DetectRS485Devices(this.rs485PortName).ToList();
                             }
+                        }
+                        catch (Exception ex)
+                        {
+                            Trace.TraceError("Error detecting devices: {0}", ex);
+
+                            this.DetectedDevices = new List<DetectedRS485Info>();
                         }
                         finally
                         {
