@@ -21,6 +21,7 @@ namespace Peldenor.RS485DeviceWizard
             public WindowHook(Window window)
             {
                 this.window = window;
+                this.window.Closed += this.Window_Closed;
                 this.hwndSource = PresentationSource.FromVisual(window) as HwndSource;
 
                 if (this.hwndSource != null)
@@ -109,6 +110,25 @@ namespace Peldenor.RS485DeviceWizard
             public void WindowHelpCanExecuteChanged(object sender, EventArgs e)
             {
                 this.UpdateHelpButtonFromCommand();
+            }
+
+            private void Window_Closed(object sender, EventArgs e)
+            {
+                this.window.Closed -= this.Window_Closed;
+
+                if (this.closeCommand != null)
+                {
+                    this.closeCommand.CanExecuteChanged -= this.CloseCommandCanExecuteChanged;
+                    this.closeCommand = null;
+                }
+
+                if (this.windowHelpCommand != null)
+                {
+                    this.windowHelpCommand.CanExecuteChanged -= this.WindowHelpCanExecuteChanged;
+                    this.windowHelpCommand = null;
+                }
+
+                WindowTitleBar.associations.Remove(this.window);
             }
 
             public void DisableClose()
