@@ -91,6 +91,7 @@ namespace Peldenor.UsbhInlineCalibrationWizard.ViewModels
 				if (Set(() => CurrentPageIndex, ref currentPageIndex, value))
 				{
 					RaisePropertyChanged(() => CurrentPage);
+					RaisePropertyChanged(() => Title);
 				}
 			}
 		}
