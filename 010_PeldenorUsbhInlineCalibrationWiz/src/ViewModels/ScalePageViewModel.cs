@@ -34,7 +34,9 @@ namespace Peldenor.UsbhInlineCalibrationWizard.ViewModels
 
                     if (!string.IsNullOrWhiteSpace(uom))
                     {
-                        var index = availableUnitsOfMeasure.FindIndex(u => uom.StartsWith(u.DisplayName, StringComparison.InvariantCultureIgnoreCase));
+                        string match = uom.StartsWith("mb ", StringComparison.InvariantCultureIgnoreCase) ? "mbar" + uom.Substring(2) : uom;
+                        var index = availableUnitsOfMeasure.FindIndex(u => match.StartsWith(u.DisplayName, StringComparison.InvariantCultureIgnoreCase)
+                            && !availableUnitsOfMeasure.Any(o => o.DisplayName.Length > u.DisplayName.Length && match.StartsWith(o.DisplayName, StringComparison.InvariantCultureIgnoreCase)));
 
                         if (index >= 0)
                         {
@@ -54,6 +56,7 @@ namespace Peldenor.UsbhInlineCalibrationWizard.ViewModels
             set
             {
                 double newValue = value;
+                this.ClearError(() => UserSensorLowScale);
 
                 if (newValue != 0)
                 {
@@ -90,6 +93,7 @@ namespace Peldenor.UsbhInlineCalibrationWizard.ViewModels
             set
             {
                 double newValue = value;
+                this.ClearError(() => UserSensorHighScale);
 
                 if (newValue != 0)
                 {
