@@ -85,7 +85,16 @@ namespace Peldenor.UsbhInlineCalibrationWizard.ViewModels
                                 {
                                     if (tt.Exception != null)
                                     {
+                                        String message = tt.Exception.InnerException.Message;
                                         base.SelectedInlineSensor = null;
+                                        SensorConfiguration = null;
+                                        Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                                        {
+                                            MessageBox.Show(Application.Current.MainWindow,
+                                                Strings.ReadingSetupErrorMessage + ":" + Environment.NewLine + message,
+                                                Strings.ReadingSetupErrorMessageTitle, MessageBoxButton.OK,
+                                                MessageBoxImage.Stop, MessageBoxResult.OK);
+                                        }));
                                     }
                                     else
                                     {
@@ -158,7 +167,16 @@ namespace Peldenor.UsbhInlineCalibrationWizard.ViewModels
         {
             if (CanExecuteDetectSensorsCommand())
             {
-                DetectInlineSensorTask();
+                DetectInlineSensorTask().ContinueWith(
+                    (tt) =>
+                    {
+                        String message = tt.Exception.InnerException.Message;
+                        Application.Current.Dispatcher.BeginInvoke((Action)(() =>
+                        {
+                            MessageBox.Show(Application.Current.MainWindow, message, DisplayName,
+                                MessageBoxButton.OK, MessageBoxImage.Stop, MessageBoxResult.OK);
+                        }));
+                    }, TaskContinuationOptions.OnlyOnFaulted);
             }
         }
 
