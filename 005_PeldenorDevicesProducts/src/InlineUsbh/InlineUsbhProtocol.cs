@@ -870,7 +870,7 @@ namespace Peldenor.Devices.Products.InlineUsbh
 
         protected void StopStreamingThread()
         {
-            if (this.streamingThread != null)
+            if (this.streamingThread != null && this.streamingThread != Thread.CurrentThread)
             {
                 this.stopStreamingRequestEvent.Set();
                 this.streamingThread.Join(5000);
@@ -991,14 +991,21 @@ namespace Peldenor.Devices.Products.InlineUsbh
             }
             finally
             {
-                this.StoppedStreamingEvent.Set();
                 try
                 {
                     this.GetToUserPrompt();
                 }
-                catch (System.IO.IOException ex)
+                catch (Exception ex)
                 {
                     DeviceSource.TraceEvent(TraceEventType.Error, 0, "IN-USBH: Error getting to user prompt after streaming: " + ex);
+                }
+
+                try
+                {
+                    this.StoppedStreamingEvent.Set();
+                }
+                catch (ObjectDisposedException)
+                {
                 }
             }
         }

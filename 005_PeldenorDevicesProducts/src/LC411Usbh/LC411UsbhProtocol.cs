@@ -572,7 +572,7 @@ namespace Peldenor.Devices.Products.LC411Usbh
 
         protected void StopStreamingThread()
         {
-            if (this.streamingThread != null)
+            if (this.streamingThread != null && this.streamingThread != Thread.CurrentThread)
             {
                 this.stopStreamingRequestEvent.Set();
                 this.streamingThread.Join(5000);
@@ -693,7 +693,6 @@ namespace Peldenor.Devices.Products.LC411Usbh
             }
             finally
             {
-                this.StoppedStreamingEvent.Set();
                 try
                 {
                     this.GetToUserPrompt();
@@ -701,6 +700,14 @@ namespace Peldenor.Devices.Products.LC411Usbh
                 catch (Exception ex)
                 {
                     Tracing.DeviceSource.TraceEvent(TraceEventType.Error, 0, "LC411-USBH: Error getting to user prompt after streaming: " + ex);
+                }
+
+                try
+                {
+                    this.StoppedStreamingEvent.Set();
+                }
+                catch (ObjectDisposedException)
+                {
                 }
             }
         }

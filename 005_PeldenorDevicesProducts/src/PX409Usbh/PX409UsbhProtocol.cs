@@ -488,7 +488,7 @@ namespace Peldenor.Devices.Products.PX409Usbh
 
         protected void StopStreamingThread()
         {
-            if (streamingThread != null)
+            if (streamingThread != null && streamingThread != Thread.CurrentThread)
             {
                 // signal the loop to stop.
                 stopStreamingRequestEvent.Set();
@@ -606,17 +606,23 @@ namespace Peldenor.Devices.Products.PX409Usbh
             }
             finally
             {
-                StoppedStreamingEvent.Set();
-
                 try
                 {
                     // Get the PX409 back to the application protocol.
                     GetToUserPrompt();
                 }
-                catch (IOException x)
+                catch (Exception x)
                 {
                     Tracing.DeviceSource.TraceEvent(TraceEventType.Error, 0,
                             "PX409-USBH: Error getting to user prompt after streaming: " + x);
+                }
+
+                try
+                {
+                    StoppedStreamingEvent.Set();
+                }
+                catch (ObjectDisposedException)
+                {
                 }
             }
         }
