@@ -492,6 +492,7 @@ namespace Peldenor.Devices.Products.PX409RS485
                 AlarmValue = 10;
                 IsTerminationResistorEnabled = false;
                 IsAnalogOutputEnabled = true;
+                ShuntStatus = false;
             }
         }
     }
