@@ -121,8 +121,21 @@ namespace Peldenor.UsbhInlineCalibrationWizard.ViewModels
                                 newFileName = Path.Combine(Path.GetDirectoryName(tempFilePath), newFileName);
 
                                 File.Move(tempFilePath, newFileName);
-                                Process.Start(newFileName).WaitForInputIdle();
-                                File.Delete(newFileName);
+                                Process viewer = Process.Start(newFileName);
+                                if (viewer != null)
+                                {
+                                    viewer.Exited += (sender, e) =>
+                                    {
+                                        try
+                                        {
+                                            File.Delete(newFileName);
+                                        }
+                                        catch (IOException)
+                                        {
+                                        }
+                                    };
+                                    viewer.EnableRaisingEvents = true;
+                                }
                             }
                         }
                     }));
