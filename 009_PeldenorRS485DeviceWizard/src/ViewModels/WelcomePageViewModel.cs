@@ -142,6 +142,7 @@ namespace Peldenor.RS485DeviceWizard.ViewModels
                             {
                                 Trace.TraceError("Error reading configuration: {0}", ex);
 
+                                this.DeviceConfiguration = null;
                                 this.SelectedDevice = null;
                             }
                         }
@@ -181,6 +182,7 @@ namespace Peldenor.RS485DeviceWizard.ViewModels
                         {
                             Trace.TraceError("Error reading configuration: {0}", ex);
 
+                            this.DeviceConfiguration = null;
                             this.SelectedDevice = null;
                         }
                     }
