@@ -849,14 +849,27 @@ namespace Peldenor.Cake.Desktop.ViewModels
                 dlg.FileName = GenerateDefaultImageFileName();
                 if (dlg.ShowDialog(Application.Current.MainWindow) == true)
                 {
-                    if (Path.GetExtension(dlg.FileName).ToUpperInvariant() == ".PNG")
+                    try
                     {
-                        File.Copy(tempImagePath, dlg.FileName, true);
+                        if (Path.GetExtension(dlg.FileName).ToUpperInvariant() == ".PNG")
+                        {
+                            File.Copy(tempImagePath, dlg.FileName, true);
+                        }
+                        else if (Path.GetExtension(dlg.FileName).ToUpperInvariant() == ".SVG")
+                        {
+                            File.Copy(tempSVGPath, dlg.FileName, true);
+                        }
                     }
-                    else if (Path.GetExtension(dlg.FileName).ToUpperInvariant() == ".SVG")
-		            {
-                        File.Copy(tempSVGPath, dlg.FileName, true);
-		            }
+                    catch (IOException)
+                    {
+                        MessageBox.Show("There was an error saving the image file. Please make sure you " +
+                            "can write to the selected file location", "File Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                    }
+                    catch (UnauthorizedAccessException)
+                    {
+                        MessageBox.Show("There was an error saving the image file. Please make sure you " +
+                            "can write to the selected file location", "File Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                    }
                 }
             }
             finally
@@ -876,11 +889,11 @@ namespace Peldenor.Cake.Desktop.ViewModels
         }
         private string GenerateDefaultImageFileName()
         {
-            string defaultName = string.Format("USBH Chart {0:yyyy-MM-dd hhmmss}", DateTime.Now);
+            string defaultName = string.Format("USBH Chart {0:yyyy-MM-dd HHmmss}", DateTime.Now);
             if (IncludedChannels.Count == 1)
             {
                 var item = IncludedChannels[0];
-                defaultName = string.Format("{0} {1:yyyy-MM-dd hhmmss}", item.Channel.Configuration.Title, DateTime.Now);
+                defaultName = string.Format("{0} {1:yyyy-MM-dd HHmmss}", item.Channel.Configuration.Title, DateTime.Now);
             }
             return defaultName;
         }
