@@ -202,6 +202,7 @@ namespace Peldenor.Cake.Desktop
                             inner = inner.InnerException;
                         }
                         Trace.TraceError(erorMessage);
+                        sensor.Dispose();
                     }
                     else
                     {
