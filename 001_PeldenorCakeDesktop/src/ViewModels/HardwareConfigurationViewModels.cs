@@ -538,6 +538,14 @@ namespace Peldenor.Cake.Desktop.ViewModels
 					isRunningUsbhWizard = false;
 					CommandManager.InvalidateRequerySuggested();
 
+					if (tt.IsFaulted)
+					{
+						Trace.TraceError("Error running USBH calibration wizard: {0}", tt.Exception);
+						MessageBox.Show(Application.Current.MainWindow, "There was an error running the USBH calibration wizard.",
+							"Device Error", MessageBoxButton.OK, MessageBoxImage.Error);
+						shouldReloadAfterWizard.Set();
+					}
+
 					if (channel != null && shouldReloadAfterWizard.WaitOne(0))
 					{
 						try
