@@ -92,7 +92,7 @@ namespace Peldenor.Cake.Sensors.Usb
 		/// <see cref="Peldenor.Cake.Sensors.ISensor.IsInitialized" />
 		public bool IsInitialized
 		{
-			get { return inlineUsbh.Initialized; }
+			get { return inlineUsbh != null && inlineUsbh.Initialized; }
 		}
 
 		/// <summary>

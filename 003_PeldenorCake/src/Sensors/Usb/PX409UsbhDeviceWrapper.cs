@@ -56,7 +56,7 @@ namespace Peldenor.Cake.Sensors.Usb
         public string UsbSerialNumber { get { return ftd2xxInfoNode.SerialNumber; } }
         public string Identifier { get { return "PX409-USBH;" + UsbSerialNumber; } }
         public string ConnectionResourceName { get { return ftd2xxInfoNode.ResourceName; } }
-        public bool IsInitialized { get { return px409.Initialized; } }
+        public bool IsInitialized { get { return px409 != null && px409.Initialized; } }
         public string FirmwareName { get { return px409.EnqResponse.FirmwareName; } }
         public string FirmwareVersion { get { return px409.EnqResponse.FirmwareRevision; } }
         public string SerialNumber { get { return px409.SerialNumber; } }

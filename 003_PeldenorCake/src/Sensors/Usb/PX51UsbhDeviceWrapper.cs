@@ -86,7 +86,7 @@ namespace Peldenor.Cake.Sensors.Usb
 		/// <see cref="Peldenor.Cake.Sensors.ISensor.IsInitialized" />
 		public bool IsInitialized
 		{
-			get { return px51.Initialized; }
+			get { return px51 != null && px51.Initialized; }
 		}
 
 		/// <summary>

@@ -82,7 +82,7 @@ namespace Peldenor.Cake.Sensors.Usb
 		/// <see cref="Peldenor.Cake.Sensors.ISensor.IsInitialized" />
 		public bool IsInitialized
 		{
-			get { return rhUsb.Initialized; }
+			get { return rhUsb != null && rhUsb.Initialized; }
 		}
 
 		/// <summary>
