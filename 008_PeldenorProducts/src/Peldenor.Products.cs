@@ -8,6 +8,7 @@
  * background thread that owns the port until a stop request, and is tracked by two wait handles.
  */
 using System;
+using System.Globalization;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO.Ports;
@@ -730,8 +731,7 @@ namespace Peldenor.Products.Usb
 
         /// <summary>
         /// Sends P and takes the first space-separated token of the reply line as the value, so a
-        /// reply such as "12.5 X" gives 12.5. Double.TryParse uses the current culture, so the
-        /// decimal separator must match it.
+        /// reply such as "12.5 X" gives 12.5, whatever the current culture.
         /// </summary>
         public double ReadPressure()
         {
@@ -751,7 +751,7 @@ namespace Peldenor.Products.Usb
             // Consumes everything up to the prompt so leftover text does not become the next
             // command's reply.
             Port.ReadTo(UserPrompt);
-            if (!Double.TryParse(response.Split(new char[] { ' ' }, 2)[0], out result))
+            if (!Double.TryParse(response.Split(new char[] { ' ' }, 2)[0], NumberStyles.Float, CultureInfo.InvariantCulture, out result))
             {
                 throw SerialDeviceBase.UnexpectedResponseException("P", response);
             }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 using System.Linq;
@@ -102,7 +103,7 @@ namespace Peldenor.Products.Usb
 
             // Peldenor language style on the "P" command!
             double reading;
-            if (!double.TryParse(line.Split(new[] { ' ' }, 2)[0], out reading))
+            if (!double.TryParse(line.Split(new[] { ' ' }, 2)[0], NumberStyles.Float, CultureInfo.InvariantCulture, out reading))
                 throw UnexpectedResponseException("P", line);
 
             return reading;

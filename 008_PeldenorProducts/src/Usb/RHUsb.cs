@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 
@@ -38,7 +39,7 @@ namespace Peldenor.Products.Usb
 
             double result;
             string[] bits = response.Split(new char[] { ' ' }, 2);
-            if (bits.Length != 2 || !double.TryParse(bits[0], out result))
+            if (bits.Length != 2 || !double.TryParse(bits[0], NumberStyles.Float, CultureInfo.InvariantCulture, out result))
             {
                 throw UnexpectedResponseException("H", response);
             }
@@ -58,7 +59,7 @@ namespace Peldenor.Products.Usb
 
             double result;
             string[] bits = response.Split(new char[] { ' ' }, 2);
-            if (bits.Length != 2 || !double.TryParse(bits[0], out result))
+            if (bits.Length != 2 || !double.TryParse(bits[0], NumberStyles.Float, CultureInfo.InvariantCulture, out result))
             {
                 throw UnexpectedResponseException("F", response);
             }
@@ -78,7 +79,7 @@ namespace Peldenor.Products.Usb
 
             double result;
             string[] bits = response.Split(new char[] { ' ' }, 2);
-            if (bits.Length != 2 || !double.TryParse(bits[0], out result))
+            if (bits.Length != 2 || !double.TryParse(bits[0], NumberStyles.Float, CultureInfo.InvariantCulture, out result))
             {
                 throw UnexpectedResponseException("C", response);
             }

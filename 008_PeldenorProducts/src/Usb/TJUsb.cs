@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO.Ports;
 
@@ -58,7 +59,7 @@ namespace Peldenor.Products.Usb
             Port.ReadTo(UserPrompt);
 
             double result;
-            if (!double.TryParse(response, out result))
+            if (!double.TryParse(response, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
             {
                 throw UnexpectedResponseException("F", response);
             }
@@ -77,7 +78,7 @@ namespace Peldenor.Products.Usb
             Port.ReadTo(UserPrompt);
 
             double result;
-            if (!double.TryParse(response, out result))
+            if (!double.TryParse(response, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
             {
                 throw UnexpectedResponseException("C", response);
             }
@@ -97,7 +98,7 @@ namespace Peldenor.Products.Usb
 
             double result;
             string[] bits = response.Split(new char[] { ' ', ',' }, 2);
-            if (bits.Length != 2 || !double.TryParse(bits[1], out result))
+            if (bits.Length != 2 || !double.TryParse(bits[1], NumberStyles.Float, CultureInfo.InvariantCulture, out result))
             {
                 throw UnexpectedResponseException("PA", response);
             }

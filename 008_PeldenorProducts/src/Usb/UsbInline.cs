@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -113,7 +114,7 @@ namespace Peldenor.Products.Usb
 
             double result;
             string[] bits = response.Split(new char[] { ' ' }, 2);
-            if (!double.TryParse(bits[0], out result))
+            if (!double.TryParse(bits[0], NumberStyles.Float, CultureInfo.InvariantCulture, out result))
             {
                 throw UnexpectedResponseException("P", response);
             }
