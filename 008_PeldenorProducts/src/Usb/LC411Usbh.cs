@@ -485,9 +485,16 @@ namespace Peldenor.Products.Usb
             // This can apparently take quite a while to complete.  Documentation indicates up to 5 seconds.
             var prevReadTimeout = Port.ReadTimeout;
             Port.ReadTimeout = 8000;
-            var response = Port.ReadLine();
-            Port.ReadTo(UserPrompt);
-            Port.ReadTimeout = prevReadTimeout;
+            string response;
+            try
+            {
+                response = Port.ReadLine();
+                Port.ReadTo(UserPrompt);
+            }
+            finally
+            {
+                Port.ReadTimeout = prevReadTimeout;
+            }
 
             sampleRate = ParseSampleRateReponse(response);
         }
@@ -510,6 +517,8 @@ namespace Peldenor.Products.Usb
             int bytesConsumed;
             while (!buffer.TryParseUsbh3BPacket(0, bytesRead, out value, out bytesConsumed))
             {
+                if (bytesRead >= packetLength)
+                    throw UnexpectedResponseException("B", string.Join(", ", buffer.Select(b => b.ToString("X2")).ToArray()));
                 bytesRead += Port.Read(buffer, bytesRead, packetLength - bytesRead);
             }
 
@@ -565,7 +574,11 @@ namespace Peldenor.Products.Usb
                         ticksWithNoData = 0;
                         byte[] buffer = new byte[bytesToRead + incompletePacketBytes];
                         Buffer.BlockCopy(packetBuffer, packetBufferOffset, buffer, 0, incompletePacketBytes);
-                        Port.Read(buffer, incompletePacketBytes, bytesToRead);
+                        int bytesRead = Port.Read(buffer, incompletePacketBytes, bytesToRead);
+                        if (bytesRead < bytesToRead)
+                        {
+                            Array.Resize(ref buffer, incompletePacketBytes + bytesRead);
+                        }
 
                         // Parse until there is insufficient data to complete another packet.
                         int currentOffset = 0;

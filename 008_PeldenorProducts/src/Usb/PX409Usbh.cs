@@ -480,6 +480,10 @@ namespace Peldenor.Products.Usb
             while (!ByteArrayExtensions.TryParseUsbh3BPacket(
                 buf, 0, received, out reading, out bytesConsumed))
             {
+                if (received >= 10)
+                {
+                    throw UnexpectedResponseException("B", string.Join(", ", buf.Select(b => b.ToString("X2")).ToArray()));
+                }
                 received += this.Port.Read(buf, received, 10 - received);
             }
 

@@ -459,7 +459,11 @@ namespace Peldenor.Products.Usb
                 float result;
                 int bytesUsed;
                 while (!buffer.TryParseUsbh3BPacket(0, bytesRead, out result, out bytesUsed))
+                {
+                    if (bytesRead >= 10)
+                        throw UnexpectedResponseException("B", string.Join(", ", buffer.Select(r => r.ToString("X2")).ToArray()));
                     bytesRead += Port.Read(buffer, bytesRead, 10 - bytesRead);
+                }
 
                 return result;
             }
@@ -501,7 +505,11 @@ namespace Peldenor.Products.Usb
 
                         byte[] readBuffer = new byte[availableBytes + carryInLength];
                         Buffer.BlockCopy(carryInData, carryInIndex, readBuffer, 0, carryInLength);
-                        Port.Read(readBuffer, carryInLength, availableBytes);
+                        int bytesRead = Port.Read(readBuffer, carryInLength, availableBytes);
+                        if (bytesRead < availableBytes)
+                        {
+                            Array.Resize(ref readBuffer, carryInLength + bytesRead);
+                        }
 
                         dataReceivedEventTimeoutCount = 0;
 
