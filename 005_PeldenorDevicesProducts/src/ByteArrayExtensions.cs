@@ -51,7 +51,7 @@ namespace Peldenor.Devices.Products
                 if (buffer[iBuffer] == 0xAA)
                 {
                     ++iBuffer;
-                    if (buffer[iBuffer] != 0xAA)
+                    if (iBuffer >= offset + count || buffer[iBuffer] != 0xAA)
                         return false; // default to checksum failure
                 }
 
