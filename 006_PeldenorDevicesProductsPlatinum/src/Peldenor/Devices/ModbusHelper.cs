@@ -384,34 +384,13 @@ namespace Peldenor.Devices
                             break;
 
                         case ModbusFunctionCode.WriteSingleRegister:
-                            {
-                                var one = new byte[2];
-                                int read = stream.Read(one, 0, one.Length);
-                                while (read < one.Length) { read += stream.Read(one, read, one.Length - read); }
-                                frame.AddRange(one);
-                                read = stream.Read(one, 0, one.Length);
-                                while (read < one.Length) { read += stream.Read(one, read, one.Length - read); }
-                                frame.AddRange(one);
-                            }
+                            frame.AddRange(ReadFully(stream, 2));
+                            frame.AddRange(ReadFully(stream, 2));
                             break;
 
                         case ModbusFunctionCode.WriteMultipleRegisters:
-                            {
-                                var one = new byte[2];
-                                var read = stream.Read(one, 0, one.Length);
-                                while (read < one.Length)
-                                {
-                                    read += stream.Read(one, read, (one.Length - read));
-                                }
-                                frame.AddRange(one);
-                                read = stream.Read(one, 0, one.Length);
-                                while (read < one.Length)
-                                {
-                                    read += stream.Read(one, read, one.Length - read);
-                                }
-                                frame.AddRange(one);
-
-                            }
+                            frame.AddRange(ReadFully(stream, 2));
+                            frame.AddRange(ReadFully(stream, 2));
                             break;
                     }
                 }
@@ -509,34 +488,13 @@ namespace Peldenor.Devices
                             break;
 
                         case ModbusFunctionCode.WriteSingleRegister:
-                            {
-                                var one = new byte[2];
-                                int read = stream.Read(one, 0, one.Length);
-                                while (read < one.Length) { read += stream.Read(one, read, one.Length - read); }
-                                frame.AddRange(one);
-                                read = stream.Read(one, 0, one.Length);
-                                while (read < one.Length) { read += stream.Read(one, read, one.Length - read); }
-                                frame.AddRange(one);
-                            }
+                            frame.AddRange(ReadFully(stream, 2));
+                            frame.AddRange(ReadFully(stream, 2));
                             break;
 
                         case ModbusFunctionCode.WriteMultipleRegisters:
-                            {
-                                var one = new byte[2];
-                                var read = stream.Read(one, 0, one.Length);
-                                while (read < one.Length)
-                                {
-                                    read += stream.Read(one, read, (one.Length - read));
-                                }
-                                frame.AddRange(one);
-                                read = stream.Read(one, 0, one.Length);
-                                while (read < one.Length)
-                                {
-                                    read += stream.Read(one, read, one.Length - read);
-                                }
-                                frame.AddRange(one);
-
-                            }
+                            frame.AddRange(ReadFully(stream, 2));
+                            frame.AddRange(ReadFully(stream, 2));
                             break;
                     }
                 }
