@@ -371,15 +371,7 @@ namespace Peldenor.Devices
                                     throw new DeviceException("Invalid byte count for " + code + " function response.");
                                 }
                                 frame.Add((byte)byteCount);
-                                var one = new byte[byteCount];
-                                int read = stream.Read(one, 0, one.Length);
-                                while (read < byteCount)
-                                {
-                                    var n = stream.Read(one, read, one.Length - read);
-                                    if (n <= 0) { throw new DeviceException("Stream ended before the response was complete."); }
-                                    read += n;
-                                }
-                                frame.AddRange(one);
+                                frame.AddRange(ReadFully(stream, byteCount));
                             }
                             break;
 
@@ -475,15 +467,7 @@ namespace Peldenor.Devices
                                     throw new DeviceException("Invalid byte count for " + code + " function response.");
                                 }
                                 frame.Add((byte)byteCount);
-                                var one = new byte[byteCount];
-                                int read = stream.Read(one, 0, one.Length);
-                                while (read < byteCount)
-                                {
-                                    var n = stream.Read(one, read, one.Length - read);
-                                    if (n <= 0) { throw new DeviceException("Stream ended before the response was complete."); }
-                                    read += n;
-                                }
-                                frame.AddRange(one);
+                                frame.AddRange(ReadFully(stream, byteCount));
                             }
                             break;
 
