@@ -73,7 +73,8 @@ namespace Peldenor.Tests {
 		public void AFilterWrittenToAUsbThermocoupleIsReadBack() {
 			using (var utc = new StandInDevice(null, @"IFILTER\r\n => I = 12\r\n>", @"IFILTER\r\n => I = 8\r\n>", @"IFILTER 8\r\n => I = 8\r\n>")) {
 				Ftd2xxStandIn.SetDevices("UT1|USB Thermocouple|5||" + utc.Link);
-				using (var device = new UtcUsbDevice()) {
+				// A device made in simulation reads the real filter once initialized without it.
+				using (var device = new UtcUsbDevice { Simulate = true }) {
 					device.Initialize(Resource("USB Thermocouple"), false, false, string.Empty);
 					Assert.Equal(12, device.IirFilter);
 					device.IirFilter = 8;

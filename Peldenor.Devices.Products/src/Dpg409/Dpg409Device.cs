@@ -660,10 +660,13 @@ namespace Peldenor.Devices.Products.Dpg409
             }
             set
             {
+                bool wasSimulating = base.Simulate;
                 base.Simulate = value;
 
                 if (value)
                     this.stateCache.InitializeSimulatedValues();
+                else if (wasSimulating)
+                    this.stateCache = new StateCache();
             }
         }
 

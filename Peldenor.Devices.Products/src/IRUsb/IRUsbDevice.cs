@@ -105,10 +105,15 @@ namespace Peldenor.Devices.Products.IRUsb
 
             set
             {
+                bool wasSimulating = base.Simulate;
                 base.Simulate = value;
                 if (value)
                 {
                     this.stateCache.InitializeSimulatedValues();
+                }
+                else if (wasSimulating)
+                {
+                    this.stateCache = new StateCache();
                 }
             }
         }

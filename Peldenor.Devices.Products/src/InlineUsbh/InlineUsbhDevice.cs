@@ -437,9 +437,12 @@ namespace Peldenor.Devices.Products.InlineUsbh
 		{
 			get { return base.Simulate; }
 			set {
+				bool wasSimulating = base.Simulate;
 				base.Simulate = value;
 				if (value) {
 					stateCache.InitializeSimulatedValues ();
+				} else if (wasSimulating) {
+					stateCache = new StateCache ();
 				}
 			}
 		}

@@ -209,10 +209,15 @@ namespace Peldenor.Devices.Products.LC411Usbh
             }
             set
             {
+                bool wasSimulating = base.Simulate;
                 base.Simulate = value;
                 if (value)
                 {
                     stateCache.InitializeSimulatedValues();
+                }
+                else if (wasSimulating)
+                {
+                    stateCache = new StateCache();
                 }
             }
         }

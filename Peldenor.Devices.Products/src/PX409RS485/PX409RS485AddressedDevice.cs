@@ -403,10 +403,13 @@ namespace Peldenor.Devices.Products.PX409RS485
             }
             set
             {
+                bool wasSimulating = base.Simulate;
                 base.Simulate = value;
 
                 if (value)
                     stateCache.InitializeSimulatedValues(UnitAddress);
+                else if (wasSimulating)
+                    stateCache = new StateCache();
             }
         }
 

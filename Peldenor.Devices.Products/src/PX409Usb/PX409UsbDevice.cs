@@ -167,11 +167,16 @@ namespace Peldenor.Devices.Products.PX409Usb
 
       set
       {
+        bool wasSimulating = base.Simulate;
         base.Simulate = value;
 
         if (value)
         {
           this.stateCache.InitializeSimulatedValues();
+        }
+        else if (wasSimulating)
+        {
+          this.stateCache = new StateCache();
         }
       }
     }

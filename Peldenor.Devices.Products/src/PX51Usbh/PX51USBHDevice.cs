@@ -293,10 +293,15 @@ namespace Peldenor.Devices.Products.PX51Usbh
 			}
 			set
 			{
+				bool wasSimulating = base.Simulate;
 				base.Simulate = value;
 				if (value)
 				{
 				    this.stateCache.InitializeSimulatedValues();
+				}
+				else if (wasSimulating)
+				{
+				    this.stateCache = new StateCache();
 				}
 			}
 		}

@@ -62,10 +62,15 @@ namespace Peldenor.Devices.Products.RHUsb
 			
 			set
 			{
+			    bool wasSimulating = base.Simulate;
 			    base.Simulate = value;
 			    if (value)
 			    {
 			        this.stateCache.InitializeSimulatedValues();
+			    }
+			    else if (wasSimulating)
+			    {
+			        this.stateCache = new StateCache();
 			    }
 			}
 		}

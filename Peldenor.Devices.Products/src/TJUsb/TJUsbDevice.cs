@@ -133,11 +133,16 @@ namespace Peldenor.Devices.Products.TJUsb
             }
             set
             {
+                bool wasSimulating = base.Simulate;
                 base.Simulate = value;
 
                 if (value)
                 {
                     stateCache.InitializeSimulatedValues();
+                }
+                else if (wasSimulating)
+                {
+                    stateCache = new StateCache();
                 }
             }
         }

@@ -171,11 +171,16 @@ namespace Peldenor.Devices.Products.UtcUsb
             }
             set
             {
+                bool wasSimulating = base.Simulate;
                 base.Simulate = value;
 
                 if (value)
                 {
                     stateCache.InitializeSimulatedValues();
+                }
+                else if (wasSimulating)
+                {
+                    stateCache = new StateCache();
                 }
             }
         }
