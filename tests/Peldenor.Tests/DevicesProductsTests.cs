@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using Peldenor.Devices.IO.Ftd2xx;
 using Peldenor.Devices.Products.Dpg409;
@@ -11,6 +13,7 @@ using Peldenor.Devices.Products.IRUsb;
 using Peldenor.Devices.Products.LC411Usbh;
 using Peldenor.Devices.Products.PX409RS485;
 using Peldenor.Devices.Products.PX409Usb;
+using Peldenor.Devices.Products.PX409Usbh;
 using Peldenor.Devices.Products.RHUsb;
 using Peldenor.Devices.Products.TJUsb;
 using Peldenor.Devices.Products.UtcUsb;
@@ -192,6 +195,23 @@ namespace Peldenor.Tests {
 				Assert.Equal(PressureReference.Gauge, device.TransducerPressureReference);
 				Assert.Equal(new[] { @"UP\x0D\x0A", @"UP 0\x0D\x0A", @"SR 4\x0D\x0A", @"SR\x0D\x0A", @"DC 35\x0D\x0A" }, dpg.Requests);
 			}
+		}
+
+		[Fact]
+		public void AUsbhBinaryReadingWhosePacketArrivesInPiecesIsParsed() {
+			// All four float bytes are 0xAA, so each is escaped and the packet fills ten bytes.
+			var prompt = Encoding.ASCII.GetBytes("@command unsupported\r\n>");
+			var packet = new byte[] { 0xAA, 0x3B, 0xAA, 0xAA, 0xAA, 0xAA, 0xAA, 0xAA, 0xAA, 0xAA };
+			using (var protocol = new PX409UsbhProtocol(new PiecewiseReplies(prompt.Concat(prompt).Concat(packet).ToArray()))) {
+				Assert.Equal(BitConverter.ToSingle(new byte[] { 0xAA, 0xAA, 0xAA, 0xAA }, 0), protocol.ReadBinaryMeasurement(), 3);
+			}
+		}
+
+		/// <summary>Replies that arrive at most six bytes a read, as a USB link may hand them on.</summary>
+		sealed class PiecewiseReplies : MemoryStream {
+			public PiecewiseReplies(byte[] replies) : base(replies) { }
+			public override void Write(byte[] buffer, int offset, int count) { }
+			public override int Read(byte[] buffer, int offset, int count) { return base.Read(buffer, offset, Math.Min(count, 6)); }
 		}
 
 		[Fact]

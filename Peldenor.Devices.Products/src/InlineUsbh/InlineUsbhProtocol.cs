@@ -246,11 +246,11 @@ namespace Peldenor.Devices.Products.InlineUsbh
 
             while (!buffer.TryParseUsbh3BPacket(0, total, out value, out index))
             {
-                total += this.Read(buffer, total, 10 - total); 
                 if (total >= 10)
                 {
                     throw new DeviceException("Unexpected response.");
                 }
+                total += this.Read(buffer, total, 10 - total); 
             }
        
             return value;

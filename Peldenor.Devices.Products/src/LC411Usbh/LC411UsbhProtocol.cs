@@ -239,11 +239,11 @@ namespace Peldenor.Devices.Products.LC411Usbh
             int unit;
             while (!buffer.TryParseUsbh3BPacket(0, numRead, out measurement, out unit))
             {
-                numRead += this.Read(buffer, numRead, 10 - numRead);
                 if (numRead >= 10)
                 {
                     throw new DeviceException("Unexpected response.");
                 }
+                numRead += this.Read(buffer, numRead, 10 - numRead);
             }
 
             return measurement;

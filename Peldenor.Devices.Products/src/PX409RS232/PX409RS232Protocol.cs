@@ -197,9 +197,9 @@ namespace Peldenor.Devices.Products.PX409RS232
 			int remainingBytes;
 			while (!data.TryParseUsbh3BPacket(0, bytesReceived, out value, out remainingBytes))
 			{
-				bytesReceived += Read(data, bytesReceived, 10 - bytesReceived);
 				if (bytesReceived >= 10)
 					throw new DeviceException("Unexpected response.");
+				bytesReceived += Read(data, bytesReceived, 10 - bytesReceived);
 			}
 
 			return value;

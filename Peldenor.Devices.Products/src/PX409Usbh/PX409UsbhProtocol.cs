@@ -201,11 +201,11 @@ namespace Peldenor.Devices.Products.PX409Usbh
             int type;
             while (!buffer.TryParseUsbh3BPacket(0, offset, out reading, out type))
             {
-                offset += Read(buffer, offset, 10 - offset);
                 if (offset >= 10)
                 {
                     throw new DeviceException("Unexpected response.");
                 }
+                offset += Read(buffer, offset, 10 - offset);
             }
             return reading;
         }

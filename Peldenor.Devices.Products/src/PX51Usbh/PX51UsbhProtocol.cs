@@ -214,11 +214,11 @@ namespace Peldenor.Devices.Products.PX51Usbh
 
             while (buffer.TryParseUsbh3BPacket(0, count, out reading, out countsIndex) == false)
             {
-                count += this.Read(buffer, count, 10 - count);
                 if (count >= 10)
                 {
                     throw new DeviceException("Unexpected response.");
                 }
+                count += this.Read(buffer, count, 10 - count);
             }
 
             return reading;
