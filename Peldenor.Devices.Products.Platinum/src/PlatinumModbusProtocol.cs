@@ -31,11 +31,11 @@ namespace Peldenor.Devices.Products.Platinum
         }
 
 		/// <summary>
-		/// Sets only the stream, so ModbusEncoder keeps its default of null, while every read and
-		/// write below calls through ModbusEncoder.
+		/// Sets only the stream and frames every read and write below as RTU, the Modbus serial
+		/// default.
 		/// </summary>
 		public PlatinumModbusProtocol(System.IO.Stream stream)
-			: base(stream)
+			: this(stream, new RtuModbusFrameEncoder())
 		{
 		}
 

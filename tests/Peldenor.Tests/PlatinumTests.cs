@@ -63,7 +63,8 @@ namespace Peldenor.Tests {
 				@":090306000001ED\r\n => :0903020001F1\r\n",
 				@":090306000001ED\r\n => :0903020001F2\r\n"))
 			using (var stream = new SerialPortStreamWrapper(new SerialPort(device.Link, 9600, Parity.None, 8, StopBits.One) { ReadTimeout = 2000 })) {
-				var rtu = new PlatinumModbusProtocol(stream, new ModbusHelper.RtuModbusFrameEncoder());
+				// Given only a stream, the protocol frames as RTU.
+				var rtu = new PlatinumModbusProtocol(stream);
 				Assert.Equal(0x0E1D, rtu.ReadDeviceId(7));
 				Assert.Contains("IllegalDataAddress", Assert.Throws<DeviceException>(() => rtu.ReadDeviceId(7)).Message);
 				Assert.Contains("checksum", Assert.Throws<DeviceException>(() => rtu.ReadDeviceId(7)).Message);
