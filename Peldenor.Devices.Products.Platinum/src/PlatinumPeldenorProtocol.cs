@@ -228,7 +228,7 @@ namespace Peldenor.Devices.Products.Platinum
 
 			// platinum 1550 gives weird responses like
 			// -nanE+00
-			if (string.Equals(response, "-nan", StringComparison.InvariantCultureIgnoreCase))
+			if (response.StartsWith("-nan", StringComparison.InvariantCultureIgnoreCase))
 				return double.NaN;
 
 			double value;

@@ -38,6 +38,7 @@ namespace Peldenor.Tests {
 				@"*GF20\r => GF2003000510\r",
 				@"*G110\r => G110+0012.50\r",
 				@"*G110\r => Command Failed\r",
+				@"*G110\r => G110-nanE+00\r",
 				@"*P141 1\r => P141\r"))
 			using (var platinum = new PlatinumSerialDevice()) {
 				platinum.Initialize(device.Link, false, false, "DriverSetup=VISA=false");
@@ -45,6 +46,7 @@ namespace Peldenor.Tests {
 				Assert.Equal("3.0.5.16", platinum.FirmwareVersion.ToString());
 				Assert.Equal(12.5, platinum.GetProcessReading());
 				Assert.Throws<DeviceException>(() => platinum.GetProcessReading());
+				Assert.True(double.IsNaN(platinum.GetProcessReading()));
 				platinum.ResetTare();
 				Assert.Contains(@"*W320 00010\x0D", device.Requests);
 				Assert.Contains(@"*P141 1\x0D", device.Requests);
