@@ -160,7 +160,7 @@ namespace Peldenor.Cake.Desktop.ViewModels
 
             private int realtimeCapacity = 20000;
 
-            private object dataLock = new object();
+            internal object dataLock = new object();
             #endregion
             public class MeasurementDataPoint : IDataPointProvider
             {
@@ -907,8 +907,11 @@ namespace Peldenor.Cake.Desktop.ViewModels
             {
                 foreach (ChannelChartItemViewModel item in IncludedChannels)
                 {
-                    item.DataPoints.Clear();
-                    item.LineSeries.Points.Clear();
+                    lock (item.dataLock)
+                    {
+                        item.DataPoints.Clear();
+                        item.LineSeries.Points.Clear();
+                    }
                 }
 
                 if (IsCharting)
@@ -926,6 +929,10 @@ namespace Peldenor.Cake.Desktop.ViewModels
         {
             if (MessageBox.Show("This will discard all graph data, settings, and channels.", "Reset Graph Settings?", MessageBoxButton.OKCancel, MessageBoxImage.Question) == MessageBoxResult.OK)
             {
+                if (IsCharting)
+                {
+                    StopCharting_Executed();
+                }
                 updatePlotTimer.Change(Timeout.Infinite, Timeout.Infinite);
 
                 if (PlotModel != null)
