@@ -156,30 +156,45 @@ namespace Peldenor.Tests {
 		}
 
 		[Fact]
-		public void AWirelessReceiverReportsTwoPacketsInARow() {
+		public void AWirelessReceiverReportsTwoPacketsInARowAndSkipsNoiseWhenListeningAgain() {
 			// The first packet's checksum is 0x7E, a header byte.
 			using (var receiver = new StandInDevice(null, @"? => \x7E\x00\x0C\x01\x00\x05\x9E\x00\x4B\x00\xFA\x02\xD3\x0B\xB8\x7E"
-				+ @"\x7E\x00\x0C\x01\x00\x06\x50\x00\x4B\x01\x2C\x02\xD3\x0B\xB8\x98"))
+				+ @"\x7E\x00\x0C\x01\x00\x06\x50\x00\x4B\x01\x2C\x02\xD3\x0B\xB8\x98",
+				"~ => " + string.Concat(Enumerable.Repeat(@"\x00", 1000)),
+				// a packet with a corrupted checksum, then a good one
+				@"! => \x7E\x00\x0C\x01\x00\x05\x9E\x00\x4B\x00\xFA\x02\xD3\x0B\xB8\x7F"
+				+ @"\x7E\x00\x0C\x01\x00\x07\x50\x00\x4B\x01\x2C\x02\xD3\x0B\xB8\x97"))
 			using (var port = new SerialPort(receiver.Link))
 			using (var protocol = new UwtcRec1SerialPortProtocol { SerialPort = port }) {
 				var packets = new List<UniversalWirelessDataPacket>();
 				protocol.WirelessDataReceived += (s, e) => { lock (packets) packets.Add(e.Packet); };
-				port.Open();
-				protocol.StartListening();
-				port.Write("?");
-				Assert.True(SpinWait.SpinUntil(() => port.BytesToRead == 32, 5000));
 				// Mono's SerialPort never raises DataReceived: raise it as the Windows driver would.
 				var raise = typeof(SerialPort).GetMethod("OnDataReceived", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(SerialDataReceivedEventArgs) }, null);
 				var args = Activator.CreateInstance(typeof(SerialDataReceivedEventArgs), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { SerialData.Chars }, null);
-				for (int i = 0; i < 20 && !SpinWait.SpinUntil(() => { lock (packets) return packets.Count == 2; }, 250); i++) {
-					raise.Invoke(port, new[] { args });
-				}
+				Action<string, int, Func<bool>> receive = (request, length, done) => {
+					port.Write(request);
+					Assert.True(SpinWait.SpinUntil(() => port.BytesToRead == length, 5000));
+					for (int i = 0; i < 20 && !SpinWait.SpinUntil(done, 250); i++) {
+						raise.Invoke(port, new[] { args });
+					}
+				};
+				port.Open();
+				protocol.StartListening();
+				receive("?", 32, () => { lock (packets) return packets.Count == 2; });
 				protocol.StopListening();
+				Assert.False(((Thread)typeof(UwtcRec1Protocol).GetField("streamingThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(protocol)).IsAlive);
 				Assert.Equal(new[] { 5, 6 }, packets.Select(p => p.Address));
 				Assert.Equal(new[] { 250.0, 300.0 }, packets.Select(p => p.ProcessValue));
 				Assert.Equal(UniversalWirelessDeviceType.UWUtcK, packets[0].DeviceType);
 				Assert.Equal(72.3, packets[1].AmbientTemperatureF);
 				Assert.Equal(3000, packets[1].BatteryMillivolts);
+
+				// Listening again, line noise without a header is dropped and a corrupted packet skipped.
+				protocol.StartListening();
+				receive("~", 1000, () => port.BytesToRead == 0);
+				receive("!", 32, () => { lock (packets) return packets.Count == 3; });
+				protocol.StopListening();
+				Assert.Equal(new[] { 5, 6, 7 }, packets.Select(p => p.Address));
 			}
 		}
 

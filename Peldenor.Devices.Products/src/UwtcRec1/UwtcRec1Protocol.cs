@@ -33,6 +33,7 @@ namespace Peldenor.Devices.Products.UwtcRec1
 
         public void StartListening()
         {
+            stopStreamingEvent.Reset();
             streamingThread = new Thread(StreamingLoop);
             streamingThread.IsBackground = true;
             streamingThread.Start();
@@ -41,7 +42,7 @@ namespace Peldenor.Devices.Products.UwtcRec1
         public void StopListening()
         {
             stopStreamingEvent.Set();
-            streamingThread.Join(5);
+            streamingThread.Join(TimeSpan.FromSeconds(5));
         }
 
         public void Dispose()
@@ -181,7 +182,9 @@ namespace Peldenor.Devices.Products.UwtcRec1
                     var dataEnd = 0;
                     while (!stopStreamingEvent.WaitOne(0))
                     {
-                        dataReceivedEvent.Wait();
+                        // a stop request ends the wait as data does
+                        if (WaitHandle.WaitAny(new[] { dataReceivedEvent.WaitHandle, stopStreamingEvent }) != 0)
+                            continue;
 
                         if (!IsOpen)
                             continue;
@@ -198,7 +201,7 @@ namespace Peldenor.Devices.Products.UwtcRec1
                             dataStart = 0;
 
                             // We'll need to resize the buffer if it's full packet is larger than the available buffer space
-                            if (bytesToRead > rawPacketData.Length)
+                            while (bytesToRead + dataEnd > rawPacketData.Length)
                             {
                                 var arr = new byte[rawPacketData.Length * 2];
                                 Buffer.BlockCopy(rawPacketData, 0, arr, 0, dataEnd);
@@ -243,7 +246,18 @@ namespace Peldenor.Devices.Products.UwtcRec1
                             var packet = new byte[packetLength + 4];
                             Array.Copy(rawPacketData, indexOfPacketStart, packet, 0, packet.Length);
 
-                            var dataPacket = ParsePacket7E(packet);
+                            UniversalWirelessDataPacket dataPacket;
+                            try
+                            {
+                                dataPacket = ParsePacket7E(packet);
+                            }
+                            catch (ArgumentException)
+                            {
+                                // a corrupted packet, look for the next header
+                                dataStart = indexOfPacketStart + 1;
+                                indexOfPacketStart = Array.IndexOf(rawPacketData, (byte)0x7E, dataStart);
+                                continue;
+                            }
                             var tempEvent = WirelessDataReceived;
                             if (tempEvent != null)
                             {
@@ -254,6 +268,12 @@ namespace Peldenor.Devices.Products.UwtcRec1
 
                             // find next header
                             indexOfPacketStart = Array.IndexOf(rawPacketData, (byte)0x7E, dataStart);
+                        }
+
+                        // no header among the bytes read: drop them
+                        if (indexOfPacketStart < 0 || indexOfPacketStart >= dataEnd)
+                        {
+                            dataStart = dataEnd;
                         }
                     }
                 }
