@@ -58,7 +58,7 @@ namespace Peldenor.Cake.Desktop.Services
          request.Method = WebRequestMethods.Ftp.DownloadFile;
          var response = (FtpWebResponse)request.GetResponse();
 
-         var downloadFileName = Path.Combine(NativeMethods.GetKnownFolderPath(NativeMethods.KnownFolderDownloads), downloadInfo.FileName);
+         var downloadFileName = Path.Combine(NativeMethods.GetKnownFolderPath(NativeMethods.KnownFolderDownloads), Path.GetFileName(downloadInfo.FileName));
 
 
          using (var sr = response.GetResponseStream())
